@@ -1,0 +1,10 @@
+namespace Facebook.Unity
+{
+  public interface IShareResult : IResult
+  {
+    /// <summary>
+    /// Identifier of the published post.
+    /// </summary>
+    string PostId { get; }
+  }
+}

@@ -1,0 +1,11 @@
+#if UNITY_ANDROID && !UNITY_EDITOR
+namespace Facebook.Unity.Mobile.Android
+{
+  internal interface IAndroidJavaClass
+  {
+    T CallStatic<T>(string methodName);
+
+    void CallStatic(string methodName, params object[] args);
+  }
+}
+#endif

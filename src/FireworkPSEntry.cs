@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class FireworkPSEntry : MonoBehaviour
+{
+	private ParticleSystem _psEntry;
+	private void Awake ()
+	{
+		_psEntry = GetComponent<ParticleSystem>();
+	}
+
+	public void OnEnable()
+	{
+		_psEntry.Play(true);
+	}
+
+	public void OnForceStopPS()
+	{
+		// Stop and recycle only while the effect is still playing; a finished one is handled in
+		// Update.
+		if (_psEntry.IsAlive())
+		{
+			_psEntry.Stop(true);
+			gameObject.Recycle();
+		}
+	}
+
+	private void Update ()
+	{
+		// Returns the firework to the pool once all its particles have died.
+		if (!_psEntry.IsAlive())
+		{
+			_psEntry.Stop(true);
+			gameObject.Recycle();
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds inspector references only; it has no methods, so nothing here runs on its own.
+/// </summary>
+public class TestScript : MonoBehaviour {
+
+    public GameObject ref1, ref2, ref3;
+    public Collider col1;
+    public Rigidbody rigid;
+    public Bounds bounds;
+    public Quaternion quat;
+    
+}
