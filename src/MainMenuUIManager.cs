@@ -165,7 +165,7 @@ public class MainMenuUIManager : MonoBehaviour
             FadingManager.Instance.blackOverlay.SetActive(true);
             FadingManager.Instance.curveFader.SetVisible(true);
             // Fades the overlay from fully opaque (255) to clear over gameNameTransitionTime.
-            FadingManager.Instance.curveFader.StartFading(255, 0, gameNameTransitionTime);
+            FadingManager.Instance.curveFader.StartFading(255, 0, gameNameTransitionTime, isFadeIn: false);
         }
 
         _currentHighScore = GameManager.HighScore;
@@ -310,7 +310,7 @@ public class MainMenuUIManager : MonoBehaviour
         FadingManager.Instance.curveFader.OnFadeOutFinished.AddListener(OnSplashScreenFadeOutFinished);
         FadingManager.Instance.blackOverlay.SetActive(true);
         FadingManager.Instance.curveFader.SetVisible(true);
-        FadingManager.Instance.curveFader.StartFading(255, 0, gameNameTransitionTime);
+        FadingManager.Instance.curveFader.StartFading(255, 0, gameNameTransitionTime, isFadeIn: false);
 
         gameNameAnimator.SetTrigger(AnimatorParameterHelper.StartTransition);
     }

@@ -815,6 +815,7 @@ public class MySoundManager : MonoBehaviour
         AudioSource newSource = OnPlaySFX(luckywheelRotateAudio);
         if (newSource)
             newSource.tag = TagManagement.SFXSpinLuckyWheel;
+        _luckywheelSFX = newSource;
     }
 
     /// <summary>
@@ -981,7 +982,7 @@ public class MySoundManager : MonoBehaviour
     /// Pitch follows the wheel speed and is capped at 1. A speed of zero or less stops and releases
     /// the source.
     /// </summary>
-    public void StopSFXSpinLuckyWheel(float speed)
+    public void StopSFXSpinLuckyWheel(float speed = 0f)
     {
         if (Instance._luckywheelSFX == null)
             return;

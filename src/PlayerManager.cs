@@ -289,7 +289,7 @@ public class PlayerManager : MonoBehaviour {
             if (MainGameManager.Score > 5 && _delayChangeScene <= 1f && !MainGameManager.HasNewBest && !_isScreenshotTaked)
             {
                 _isScreenshotTaked = true;
-                MainGameManager.Instance.fbConnect.OnTakeScreenshot();
+                MainGameManager.Instance.fbConnect.OnTakeScreenshot(false);
             }
 
             if (_delayChangeScene <= 0f)

@@ -9,7 +9,7 @@ public static class SpriteSwapButtonController
 	/// <summary>
 	/// Set Sprite Swap for Selected State
 	/// </summary>
-	public static void SetSpriteState(Button targetButton, SpriteSwapButtonController.ButtonState buttonState, Sprite targetSprite) {
+	public static void SetSpriteState(this Button targetButton, SpriteSwapButtonController.ButtonState buttonState, Sprite targetSprite) {
 		// Buttons that do not use the sprite swap transition are left untouched.
 		if (targetButton.transition != Selectable.Transition.SpriteSwap)
 			return;

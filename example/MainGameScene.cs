@@ -1,0 +1,10 @@
+// The MainGame scene as the host builds it: the GameObjects the Unity scene holds, with the game's
+// own components, wired as the inspector would.
+using UnityEngine;
+
+public static class MainGameScene
+{
+    public static void Build()
+    {
+    }
+}

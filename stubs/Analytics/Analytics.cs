@@ -1,0 +1,19 @@
+// Stand-in for Unity Analytics (UnityEngine.Analytics.Analytics): CustomEvent keeps each event in
+// Analytics.Events instead of sending it. Not Unity's service.
+namespace UnityEngine.Analytics
+{
+    using System.Collections.Generic;
+
+    public static class Analytics
+    {
+        /// <summary>
+        /// Every custom event sent, in order: its name and its data.
+        /// </summary>
+        public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Events = new List<KeyValuePair<string, IDictionary<string, object>>>();
+
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
+        }
+    }
+}

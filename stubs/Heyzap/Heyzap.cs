@@ -1,0 +1,244 @@
+// Stand-in for the Heyzap ads SDK (namespace Heyzap): fetching makes an ad tag available (when the
+// device is online), showing one runs the display listener through "show" (then
+// "incentivized_result_complete" for rewarded ads) and "hide" at once; no ad is shown. Not the real SDK.
+namespace Heyzap
+{
+    using System.Collections.Generic;
+    using UnityEngine;
+
+    public class HeyzapAds
+    {
+        public const int FLAG_NO_OPTIONS = 0;
+        public const int FLAG_DISABLE_AUTOMATIC_FETCHING = 1 << 0;
+
+        public delegate void NetworkCallbackListener(string network, string callback);
+
+        private static NetworkCallbackListener _networkCallbackListener;
+
+        /// <summary>
+        /// With automatic fetching an ad tag is fetched again after each show.
+        /// </summary>
+        internal static bool AutomaticFetching = true;
+
+        public static void Start(string publisherId, int options)
+        {
+            AutomaticFetching = (options & FLAG_DISABLE_AUTOMATIC_FETCHING) == 0;
+        }
+
+        public static void ShowMediationTestSuite()
+        {
+            Debug.Log("Heyzap: the mediation test suite was asked for.");
+        }
+
+        public static void SetNetworkCallbackListener(NetworkCallbackListener listener)
+        {
+            // No mediated network shows ads here, so the listener is kept but never called.
+            _networkCallbackListener = listener;
+        }
+    }
+
+    public class HZShowOptions
+    {
+        private string _tag = "default";
+
+        public string Tag
+        {
+            get
+            {
+                return _tag;
+            }
+            set
+            {
+                _tag = value ?? "default";
+            }
+        }
+    }
+
+    public class HZIncentivizedShowOptions : HZShowOptions
+    {
+    }
+
+    public class HZBannerShowOptions : HZShowOptions
+    {
+    }
+
+    /// <summary>
+    /// Fetched tags and the display listener of one ad kind.
+    /// </summary>
+    internal class HZAdKind
+    {
+        private readonly HashSet<string> _available = new HashSet<string>();
+
+        private readonly HashSet<string> _asked = new HashSet<string>();
+
+        internal System.Action<string, string> Listener;
+
+        internal void Fetch(string tag)
+        {
+            _asked.Add(tag);
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Tell("fetch_failed", tag);
+                return;
+            }
+            _available.Add(tag);
+            Tell("available", tag);
+        }
+
+        internal bool IsAvailable(string tag)
+        {
+            // With automatic fetching, a tag once asked for is fetched again whenever online.
+            if (HeyzapAds.AutomaticFetching && _asked.Contains(tag) && !_available.Contains(tag))
+            {
+                Fetch(tag);
+            }
+            return _available.Contains(tag);
+        }
+
+        internal void Show(string tag, bool incentivized)
+        {
+            if (!_available.Remove(tag))
+            {
+                Tell("failed", tag);
+                return;
+            }
+            Tell("show", tag);
+            if (incentivized)
+            {
+                Tell("incentivized_result_complete", tag);
+            }
+            Tell("hide", tag);
+            if (HeyzapAds.AutomaticFetching)
+            {
+                Fetch(tag);
+            }
+        }
+
+        private void Tell(string state, string tag)
+        {
+            if (Listener != null)
+            {
+                Listener(state, tag);
+            }
+        }
+    }
+
+    public class HZInterstitialAd
+    {
+        public delegate void AdDisplayListener(string state, string tag);
+
+        private static readonly HZAdKind _kind = new HZAdKind();
+
+        public static void Fetch(string tag)
+        {
+            _kind.Fetch(tag);
+        }
+
+        public static bool IsAvailable(string tag)
+        {
+            return _kind.IsAvailable(tag);
+        }
+
+        public static void ShowWithOptions(HZShowOptions showOptions)
+        {
+            _kind.Show(showOptions.Tag, false);
+        }
+
+        public static void SetDisplayListener(AdDisplayListener listener)
+        {
+            _kind.Listener = listener == null ? null : new System.Action<string, string>(listener);
+        }
+    }
+
+    public class HZVideoAd
+    {
+        public delegate void AdDisplayListener(string state, string tag);
+
+        private static readonly HZAdKind _kind = new HZAdKind();
+
+        public static void Fetch(string tag)
+        {
+            _kind.Fetch(tag);
+        }
+
+        public static bool IsAvailable(string tag)
+        {
+            return _kind.IsAvailable(tag);
+        }
+
+        public static void ShowWithOptions(HZShowOptions showOptions)
+        {
+            _kind.Show(showOptions.Tag, false);
+        }
+
+        public static void SetDisplayListener(AdDisplayListener listener)
+        {
+            _kind.Listener = listener == null ? null : new System.Action<string, string>(listener);
+        }
+    }
+
+    public class HZIncentivizedAd
+    {
+        public delegate void AdDisplayListener(string state, string tag);
+
+        private static readonly HZAdKind _kind = new HZAdKind();
+
+        public static void Fetch(string tag)
+        {
+            _kind.Fetch(tag);
+        }
+
+        public static bool IsAvailable(string tag)
+        {
+            return _kind.IsAvailable(tag);
+        }
+
+        public static void ShowWithOptions(HZIncentivizedShowOptions showOptions)
+        {
+            _kind.Show(showOptions.Tag, true);
+        }
+
+        public static void SetDisplayListener(AdDisplayListener listener)
+        {
+            _kind.Listener = listener == null ? null : new System.Action<string, string>(listener);
+        }
+    }
+
+    public class HZBannerAd
+    {
+        public delegate void AdDisplayListener(string state, string tag);
+
+        private static AdDisplayListener _listener;
+
+        private static string _loadedTag;
+
+        public static void ShowWithOptions(HZBannerShowOptions showOptions)
+        {
+            // A banner is loaded once per tag until it is destroyed. No banner is drawn.
+            if (_loadedTag == showOptions.Tag)
+            {
+                return;
+            }
+            _loadedTag = showOptions.Tag;
+            if (_listener != null)
+            {
+                _listener("loaded", _loadedTag);
+            }
+        }
+
+        public static void Hide()
+        {
+            // No banner is drawn, so there is nothing to hide.
+        }
+
+        public static void Destroy()
+        {
+            _loadedTag = null;
+        }
+
+        public static void SetDisplayListener(AdDisplayListener listener)
+        {
+            _listener = listener;
+        }
+    }
+}
