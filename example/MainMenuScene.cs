@@ -1,10 +1,345 @@
 // The MainMenu scene as the host builds it: the GameObjects the Unity scene holds, with the game's
 // own components, wired as the inspector would.
 using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class MainMenuScene
 {
     public static void Build()
     {
+        MenuManagers managers = BuildPersistentManagers();
+
+        Camera mainCamera = SceneKit.Go<Camera>("Main Camera", null, new Vector3(0f, 0f, -10f));
+        mainCamera.tag = TagManagement.MainCamera;
+        mainCamera.orthographicSize = 3.84f;
+        Camera uiCamera = SceneKit.Go<Camera>("UICamera", null, new Vector3(0f, 0f, -10f));
+        uiCamera.tag = TagManagement.UICameraTag;
+        uiCamera.orthographicSize = 3.84f;
+
+        // The menu canvas: 100 pixels a world unit, so the UI's pixel positions meet the world's.
+        GameObject canvasObject = SceneKit.Ui("MainMenuCanvas", null, Vector2.zero, new Vector2(1366f, 768f));
+        canvasObject.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
+        Canvas canvas = canvasObject.AddComponent<Canvas>();
+        canvas.worldCamera = uiCamera;
+        Transform ui = canvasObject.transform;
+
+        // The audience and the stage lights.
+        MainMenuViewerController viewers = SceneKit.Ui<MainMenuViewerController>("Viewers", ui, new Vector2(0f, -250f));
+        GameAssets.Set(viewers, "uiCanvas", canvas);
+        SceneKit.Image("ViewersImage", viewers.transform);
+        MainMenuLightingManager lighting = SceneKit.Ui<MainMenuLightingManager>("Lighting", ui, new Vector2(0f, 384f));
+        lighting.transform.localRotation = Quaternion.Euler(0f, 0f, lighting.minAngle);
+        lighting.lightingImages = new[] { SceneKit.Image("LightLeft", lighting.transform), SceneKit.Image("LightRight", lighting.transform) };
+        lighting.lightColor = new[] { Color.white, Color.yellow, new Color(1f, 0.6f, 0.8f) };
+        lighting.changingColorTime = new[] { 2f, 3f, 4f };
+        lighting.delayTimeValues = new[] { 0.5f, 1f, 1.5f };
+
+        Image gameNameImage = SceneKit.Image("GameNameImage", ui, new Vector2(0f, 250f));
+        SceneKit.Text("BestScoreLabel", ui, "BEST", new Vector2(0f, 150f));
+        Text bestScoreValue = SceneKit.Text("BestScoreValue", ui, "0", new Vector2(0f, 110f));
+
+        // The play button the characters land on, with its shadow and the fireworks it starts.
+        GameObject container = SceneKit.Ui("PlayButtonContainer", ui, new Vector2(0f, -150f), new Vector2(300f, 120f));
+        Button play = SceneKit.Button("Play", container.transform);
+        play.GetComponent<RectTransform>().sizeDelta = new Vector2(300f, 120f);
+        play.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(300f, 120f);
+        AnimatorController playAnimation = SceneKit.Animator(play.gameObject);
+        RunStates(playAnimation, "Idle");
+        Image shadow = SceneKit.Image("Shadow", container.transform, new Vector2(0f, 70f));
+        AnimatorController shadowAnimation = SceneKit.Animator(shadow.gameObject);
+        shadowAnimation.AddState("Hidden", 1f, true);
+        shadowAnimation.AddState("Collided", 0.5f);
+        shadowAnimation.AddState("Shown", 1f, true);
+        shadowAnimation.AddTransition(null, "Collided", "Collided");
+        shadowAnimation.AddExitTransition("Collided", "Shown");
+
+        RectTransform fireworkBoundary = SceneKit.Ui("FireworkBoundary", ui, new Vector2(0f, 200f), new Vector2(1200f, 400f)).GetComponent<RectTransform>();
+        ParticleController fireworks = SceneKit.Go<ParticleController>("Fireworks");
+        fireworks.boundaryReference = fireworkBoundary;
+        fireworks.delayTimeValues = new[] { 0.5f, 1f, 1.5f };
+        fireworks.firework = new GameObject[3];
+        for (int i = 0; i < fireworks.firework.Length; i++)
+        {
+            fireworks.firework[i] = SceneKit.Go<ParticleSystem>("Firework" + (i + 1), fireworks.transform).gameObject;
+        }
+
+        // The characters wait above the screen until the intro lets them fall onto the play button.
+        SpriteRenderer characters = SceneKit.SpriteRenderer("Characters", null, 200, 150, new Vector3(0f, 3f, 0f));
+        characters.tag = TagManagement.MainMenuCharacters;
+        Rigidbody2D charactersBody = characters.gameObject.AddComponent<Rigidbody2D>();
+        charactersBody.isKinematic = true;
+        characters.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 1.5f);
+        AnimatorController charactersAnimation = SceneKit.Animator(characters.gameObject);
+        RunStates(charactersAnimation, "Falling");
+        MainMenuCharacterManager characterManager = characters.gameObject.AddComponent<MainMenuCharacterManager>();
+        characterManager.playButtonReference = play.gameObject;
+        characterManager.fastRunTimeValues = new[] { 2f, 3f, 5f };
+
+        PlayButtonScript playScript = play.gameObject.AddComponent<PlayButtonScript>();
+        playScript.charactersReference = characters.gameObject;
+        playScript.shadowReference = shadow.gameObject;
+        playScript.fireworkController = fireworks;
+        playScript.playButtonContainer = container.GetComponent<RectTransform>();
+
+        // The menu buttons: each pops and fades in when the characters land.
+        Button soundButton = MenuButton("Sound Button", ui, new Vector2(-375f, -330f));
+        Button soundOffButton = MenuButton("Sound Off Button", ui, new Vector2(-375f, -330f));
+        soundOffButton.gameObject.SetActive(false);
+        Button gamecenterButton = MenuButton("GameCenterButton", ui, new Vector2(-225f, -330f));
+        gamecenterButton.transition = Selectable.Transition.SpriteSwap;
+        Button noAdsButton = MenuButton("NoAdsButton", ui, new Vector2(-75f, -330f));
+        Button shopButton = MenuButton("ShopButton", ui, new Vector2(75f, -330f));
+        ShopNotification shopNotification = shopButton.gameObject.AddComponent<ShopNotification>();
+        shopNotification.notification = SceneKit.Image("Notification", shopButton.transform, new Vector2(40f, 40f)).gameObject;
+        Button likeButton = MenuButton("LikeButton", ui, new Vector2(225f, -330f));
+        FacebookFanPage fanPage = likeButton.gameObject.AddComponent<FacebookFanPage>();
+
+        // The splash: the game name drops onto its box; its animation events tell the menu.
+        GameObject splash = SceneKit.Go("SplashScreen", null, new Vector3(0f, 2.5f, 0f));
+        SpriteRenderer gameName = SceneKit.SpriteRenderer("GameName", splash.transform, 400, 150);
+        gameName.sortingLayerName = "Splash";
+        gameName.sortingOrder = 10;
+        SpriteRenderer gameNameBox = SceneKit.SpriteRenderer("GameNameBox", splash.transform, 450, 200);
+        AnimatorController boxAnimation = SceneKit.Animator(gameNameBox.gameObject);
+        boxAnimation.AddState("Idle", 1f, true);
+        boxAnimation.AddState("Hit", 0.5f);
+        boxAnimation.AddTransition("Idle", "Hit", "Start");
+        boxAnimation.AddExitTransition("Hit", "Idle");
+        SplashScreenScript splashScript = splash.AddComponent<SplashScreenScript>();
+        splashScript.gameNameSprite = gameName;
+        splashScript.gameNameBoxAnimator = gameNameBox.GetComponent<Animator>();
+        AnimatorController splashAnimation = SceneKit.Animator(splash);
+        splashAnimation.AddState("Idle", 1f, true);
+        splashAnimation.AddState("Appear", 2f)
+            .AddEvent(0.8f, "HitGameNameBox")
+            .AddEvent(1.8f, "OnGameNameAppeared");
+        splashAnimation.AddState("Shown", 1f, true);
+        splashAnimation.AddTransition("Idle", "Appear", "Start");
+        splashAnimation.AddExitTransition("Appear", "Shown");
+        // Once the characters drop, the splash name rolls away and the menu's game name shows.
+        CurveFader gameNameFader = splash.AddComponent<CurveFader>();
+        gameNameFader.targetSpriteRederers = new[] { gameName, gameNameBox };
+        gameNameFader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        gameNameFader.useInProgressEvent = true;
+        SceneKit.Wire(gameNameFader.InProgressEvent, managers.soundManager.PlaySFXGameNameAppear);
+        UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(gameNameFader.InProgressEvent, gameNameImage.gameObject.SetActive, true);
+
+        GameObject eventSystem = SceneKit.Go("EventSystem");
+        eventSystem.AddComponent<EventSystem>();
+        GameObject easyInputHelper = SceneKit.Go("EasyInputHelper");
+        easyInputHelper.tag = TagManagement.EasyInputHelper;
+        eventSystem.AddComponent<InputModuleSetting>().easyInputHelper = easyInputHelper;
+
+        GameObject menuObject = SceneKit.Go("MainMenuUIManager", ui);
+        menuObject.tag = TagManagement.MenuManager;
+        MainMenuUIManager menu = menuObject.AddComponent<MainMenuUIManager>();
+        menu.splashScreenScript = splashScript;
+        menu.gameNameAnimator = splash.GetComponent<Animator>();
+        menu.gameNameCurveFader = gameNameFader;
+        menu.bestScoreValue = bestScoreValue.gameObject;
+        menu.soundButtonReference = soundButton.gameObject;
+        menu.soundOffButtonReference = soundOffButton.gameObject;
+        menu.playButtonReference = play.gameObject;
+        menu.gamecenterButton = gamecenterButton.gameObject;
+        menu.likeButton = likeButton.gameObject;
+        menu.shopButton = shopButton.gameObject;
+        menu.shopButtonReference = shopButton.gameObject;
+        menu.noAdsButton = noAdsButton.gameObject;
+        menu.gameNameImage = gameNameImage.gameObject;
+        menu.characterReference = charactersBody;
+        menu.uiButton = new[] { play, soundButton, soundOffButton, gamecenterButton, noAdsButton, shopButton, likeButton };
+        menu.uiButtonTransition = new[] { soundButton, soundOffButton, gamecenterButton, noAdsButton, shopButton, likeButton };
+        menu.uiCamera = uiCamera;
+        menu.googlePlayButtonNormalSprite = SceneKit.Sprite("GooglePlayButton", 100, 100);
+        menu.googlePlayButtonHighlightSprite = SceneKit.Sprite("GooglePlayButtonHighlighted", 100, 100);
+        menu.easyInputHelperObject = easyInputHelper;
+        menu.mainMenuCharacterManager = characterManager;
+        menu.soundButtonFader = soundButton.GetComponent<CurveFader>();
+        menu.soundOffButtonFader = soundOffButton.GetComponent<CurveFader>();
+        menu.gamecenterButtonFader = gamecenterButton.GetComponent<CurveFader>();
+        menu.heyZapManager = managers.heyZapManagerPrefab;
+        menu.shopNotificationScript = shopNotification;
+        splashScript.mainMenuManager = menu;
+        playScript.maimMenuUiManager = menu;
+        foreach (Button button in menu.uiButton)
+        {
+            button.interactable = false;
+        }
+
+        SceneKit.Wire(play.onClick, menu.PlayGame);
+        SceneKit.Wire(soundButton.onClick, menu.SwitchSoundOption);
+        SceneKit.Wire(soundButton.onClick, menu.UpdateSoundUINavigation);
+        SceneKit.Wire(soundOffButton.onClick, menu.SwitchSoundOption);
+        SceneKit.Wire(soundOffButton.onClick, menu.UpdateSoundUINavigation);
+        SceneKit.Wire(gamecenterButton.onClick, menu.OpenRankingMenu);
+        SceneKit.Wire(noAdsButton.onClick, menu.BuyNoAdsHandle);
+        SceneKit.Wire(shopButton.onClick, menu.OpenShopMenu);
+        SceneKit.Wire(likeButton.onClick, fanPage.GotoFacebookFanPage);
+
+        // The overlay fader only reports a finished fade with an inspector listener; the menu's
+        // navigation reset is the one it has (a target gone after a scene load is skipped).
+        SceneKit.Wire(managers.overlayFader.OnFadeOutFinished, menu.ResetUINavigation);
+        SceneKit.Wire(managers.overlayFader.OnFadeInFinished, menu.ResetHighlightObject);
+    }
+
+    /// <summary>A menu button that pops (CurveScaler) and fades in (CurveFader) from invisible.</summary>
+    private static Button MenuButton(string name, Transform parent, Vector2 position)
+    {
+        Button button = SceneKit.Button(name, parent);
+        button.GetComponent<RectTransform>().anchoredPosition = position;
+        Image image = button.GetComponent<Image>();
+        image.color = new Color(1f, 1f, 1f, 0f);
+        CurveScaler scaler = button.gameObject.AddComponent<CurveScaler>();
+        scaler.scaleActionCurve = new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(0.6f, 1.2f), new Keyframe(1f, 1f));
+        scaler.totalTime = 0.5f;
+        CurveFader fader = button.gameObject.AddComponent<CurveFader>();
+        fader.targetImages = new[] { image };
+        fader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        return button;
+    }
+
+    /// <summary>The run the characters and the play button share: landing on Collided, then running, fast while FastRun.</summary>
+    private static void RunStates(AnimatorController controller, string first)
+    {
+        controller.AddState(first, 1f, true);
+        controller.AddState("Collided", 0.5f);
+        controller.AddState("Run", 0.6f, true);
+        controller.AddState("FastRun", 0.4f, true);
+        controller.AddTransition(first, "Collided", "Collided");
+        controller.AddExitTransition("Collided", "Run");
+        controller.AddTransition("Run", "FastRun", "FastRun", true);
+        controller.AddTransition("FastRun", "Run", "FastRun", false);
+    }
+
+    /// <summary>
+    /// The managers the menu holds that keep themselves across scene loads (DontDestroyOnLoad in
+    /// their Awake): GameManager with the InternetDetector, MySoundManager, AnalyticsManager,
+    /// GameCenterManager, PurchaseManager, FadingManager with the black overlay, ShopManager with
+    /// the shop popup; and the HZManager prefab that MainMenuUIManager instantiates. The overlay
+    /// fader's inspector listeners, without which it reports no finished fade, are wired by Build.
+    /// </summary>
+    public static MenuManagers BuildPersistentManagers()
+    {
+        MenuManagers managers = new MenuManagers();
+
+        GameManager gameManager = SceneKit.Go<GameManager>("GameManager");
+        gameManager.sceneType = GameManager.SceneType.MainMenu;
+        gameManager.internetDetectorScript = gameManager.gameObject.AddComponent<InternetDetector>();
+
+        MySoundManager sound = SceneKit.Go<MySoundManager>("SoundManager");
+        MainMenuKit.Sounds(sound);
+        managers.soundManager = sound;
+
+        SceneKit.Go<AnalyticsManager>("AnalyticsManager");
+
+        GameCenterManager gameCenter = SceneKit.Go<GameCenterManager>("GameCenterManager");
+        GameAssets.Set(gameCenter, "unavailablePopupPrefab", ServiceUnavailablePopupPrefab());
+        GameAssets.Set(gameCenter, "gpgsPopupControllerPrefab", GPGSPopupPrefab());
+
+        PurchaseManager purchase = SceneKit.Go<PurchaseManager>("PurchaseManager");
+        purchase.internetConnectionPopupPrefab = InternetConnectionPopupPrefab();
+        GameObject noAdsIndicator = SceneKit.Image("NoAdsBlackOverlayIndicator", null).gameObject;
+        noAdsIndicator.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
+        GameAssets.Set(purchase, "noAdsBlackOverlayIndicatorPrefab", SceneKit.Prefab(noAdsIndicator));
+
+        // The black overlay: a full-screen image whose fader the menu and the game fade through.
+        FadingManager fading = SceneKit.Go<FadingManager>("FadingManager");
+        GameObject overlay = SceneKit.Ui("BlackOverlay", fading.transform);
+        overlay.AddComponent<Canvas>();
+        Image overlayImage = overlay.AddComponent<Image>();
+        overlayImage.color = Color.black;
+        CurveFader overlayFader = overlay.AddComponent<CurveFader>();
+        overlayFader.targetImages = new[] { overlayImage };
+        overlayFader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        fading.blackOverlay = overlay;
+        fading.curveFader = overlayFader;
+        managers.overlayFader = overlayFader;
+
+        GameObject heyZap = SceneKit.Go("HeyZapManager");
+        heyZap.AddComponent<HZManager>();
+        managers.heyZapManagerPrefab = SceneKit.Prefab(heyZap);
+
+        // The shop: its own camera and the popup canvas (its entries come with the shop).
+        ShopManager shop = SceneKit.Go<ShopManager>("ShopManager");
+        shop.characterPrefsSO = GameAssets.CharacterPrefs();
+        Camera shopCamera = SceneKit.Go<Camera>("ShopCamera", shop.transform);
+        GameAssets.Set(shop, "shopCamera", shopCamera);
+        GameObject popup = SceneKit.Ui("ShopPopup", shop.transform);
+        popup.AddComponent<Canvas>().worldCamera = shopCamera;
+        popup.AddComponent<CanvasGroup>();
+        ShopControllerPopup shopController = popup.AddComponent<ShopControllerPopup>();
+        GameAssets.Set(shopController, "totalCoinDisplay", SceneKit.Text("TotalCoin", popup.transform));
+        shopController.parentScrollView = ScrollView("ParentScrollView", popup.transform);
+        shopController.parentScrollView.gameObject.AddComponent<HorizontalScrollSnapHelper>();
+        shopController.playerScrollView = ScrollView("PlayerScrollView", shopController.parentScrollView.content);
+        shopController.petScrollView = ScrollView("PetScrollView", shopController.parentScrollView.content);
+        shopController.backButton = SceneKit.Button("BackButton", popup.transform, shopController.CloseShopPopup);
+        shopController.playGameInShopButton = SceneKit.Button("PlayGameInShopButton", popup.transform, shopController.PlayGameInShop);
+        shop.shopController = shopController;
+
+        return managers;
+    }
+
+    /// <summary>GameCenterManager's popup when the game service is not signed in.</summary>
+    private static GameObject ServiceUnavailablePopupPrefab()
+    {
+        GameCenterPopup popup = SceneKit.Go<GameCenterPopup>("ServiceUnavailablePopup");
+        GameObject canvas = SceneKit.Ui("PopupCanvas", popup.transform);
+        canvas.AddComponent<CanvasGroup>();
+        GameAssets.Set(popup, "popupCanvas", canvas.AddComponent<Canvas>());
+        SceneKit.Text("Message", canvas.transform, "The game service is not available.");
+        GameAssets.Set(popup, "closeButton", SceneKit.Button("CloseButton", canvas.transform, popup.OnClosePopup));
+        GameAssets.Set(popup, "gameCenterHeader", SceneKit.Image("GameCenterHeader", canvas.transform).gameObject);
+        GameAssets.Set(popup, "googlePlayServiceHeader", SceneKit.Image("GooglePlayServiceHeader", canvas.transform).gameObject);
+        return SceneKit.Prefab(popup.gameObject);
+    }
+
+    /// <summary>GameCenterManager's leaderboard and achievements popup.</summary>
+    private static GameObject GPGSPopupPrefab()
+    {
+        GPGSPopupController popup = SceneKit.Go<GPGSPopupController>("GPGSPopup");
+        GameAssets.Set(popup, "_ownerCanvas", popup.gameObject.AddComponent<Canvas>());
+        GameAssets.Set(popup, "_userNameDisplay", SceneKit.Text("UserName", popup.transform));
+        SceneKit.Button("LeaderboardButton", popup.transform, popup.OnShowLeaderboardUI);
+        SceneKit.Button("AchievementButton", popup.transform, popup.OnShowAchievementUI);
+        SceneKit.Button("CloseButton", popup.transform, popup.OnClosePopup);
+        return SceneKit.Prefab(popup.gameObject);
+    }
+
+    /// <summary>PurchaseManager's popup when there is no connection: it drops in, and on close drops out and fades its background.</summary>
+    private static GameObject InternetConnectionPopupPrefab()
+    {
+        GameObject root = SceneKit.Go("InternetConnectionPopup");
+        root.AddComponent<Canvas>();
+        Image background = SceneKit.Image("PopupsBackground", root.transform);
+        background.color = new Color(0f, 0f, 0f, 200f / 255f);
+        CurveFader backgroundFader = background.gameObject.AddComponent<CurveFader>();
+        backgroundFader.targetImages = new[] { background };
+        backgroundFader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        GameObject panel = SceneKit.Ui("Popup", root.transform);
+        InternetConnetionPopup popup = panel.AddComponent<InternetConnetionPopup>();
+        popup.popupsBackground = background.gameObject;
+        SceneKit.Text("Message", panel.transform, "No internet connection.");
+        popup.closeButton = SceneKit.Button("CloseButton", panel.transform, popup.OnClose).gameObject;
+        popup.closeButtonHighlightedSprite = SceneKit.Sprite("CloseButtonHighlighted", 64, 64);
+        AnimatorController animation = SceneKit.Animator(panel);
+        animation.AddState("Appear", 0.5f).AddEvent(0.5f, "OnAppeared");
+        animation.AddState("Shown", 1f, true);
+        animation.AddState("Disappear", 0.5f).AddEvent(0.5f, "OnDisappeared");
+        animation.AddExitTransition("Appear", "Shown");
+        animation.AddTransition(null, "Disappear", "Disappear");
+        SceneKit.Wire(backgroundFader.OnFadeOutFinished, popup.OnInternetConnectionBackgroundFadeOutFinished);
+        return SceneKit.Prefab(root);
+    }
+
+    /// <summary>A scroll view with its content.</summary>
+    public static ScrollRect ScrollView(string name, Transform parent)
+    {
+        ScrollRect scroll = SceneKit.Ui<ScrollRect>(name, parent);
+        scroll.content = SceneKit.Ui(name + "Content", scroll.transform).GetComponent<RectTransform>();
+        scroll.viewport = scroll.GetComponent<RectTransform>();
+        return scroll;
     }
 }

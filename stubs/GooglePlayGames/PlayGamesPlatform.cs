@@ -29,6 +29,12 @@ namespace GooglePlayGames
             }
         }
 
+        /// <summary>A fresh start signs nobody in and forgets the scores kept in memory.</summary>
+        internal static void ResetStatics()
+        {
+            _instance = null;
+        }
+
         public static PlayGamesPlatform Activate()
         {
             Social.Active = Instance;

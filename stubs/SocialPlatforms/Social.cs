@@ -25,6 +25,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A fresh start signs nobody in and forgets the scores kept in memory.</summary>
+        internal static void ResetStatics()
+        {
+            _active = null;
+        }
+
         public static ILocalUser localUser
         {
             get

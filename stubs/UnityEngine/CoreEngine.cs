@@ -403,12 +403,8 @@ namespace UnityEngine
             foreach (Behaviour b in Running())
                 if (b.m_Started && b.m_Enabled && !b.m_Destroyed) CallMessage(b, "LateUpdate");
             RunCoroutines(true);
-            foreach (KeyValuePair<Object, float> d in _destroys.ToArray())
-            {
-                if (d.Value > Time.time) continue;
-                _destroys.Remove(d);
-                DestroyNow(d.Key);
-            }
+            // The scene load comes before the destroys, so what the new scene's Awake destroys (a
+            // second copy of a kept singleton) is gone before the next frame's Start, as in Unity.
             if (_pendingScene != null)
             {
                 string name = _pendingScene;
@@ -416,6 +412,12 @@ namespace UnityEngine
                 _pendingScene = null;
                 LoadSceneNow(name);
                 op.isDone = true;
+            }
+            foreach (KeyValuePair<Object, float> d in _destroys.ToArray())
+            {
+                if (d.Value > Time.time) continue;
+                _destroys.Remove(d);
+                DestroyNow(d.Key);
             }
         }
 
@@ -441,7 +443,7 @@ namespace UnityEngine
             foreach (Type t in typeof(Engine).Assembly.GetTypes())
             {
                 MethodInfo reset = t.GetMethod("ResetStatics", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-                if (reset != null && t.Namespace != null && t.Namespace.StartsWith("Unity")) reset.Invoke(null, null);
+                if (reset != null && t.Namespace != null) reset.Invoke(null, null);
             }
         }
     }

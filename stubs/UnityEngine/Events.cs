@@ -18,19 +18,27 @@ namespace UnityEngine.Events
     {
         public Object target;
         public MethodInfo method;
+        // A bool the inspector gives the call (Unity's AddBoolPersistentListener), when set.
+        public bool hasBoolArgument;
+        public bool boolArgument;
 
         // Calls the method on the target; a destroyed target is skipped, as in Unity.
         internal void Invoke()
         {
             if (target == null)
                 return;
+            if (hasBoolArgument)
+            {
+                ((UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), target, method))(boolArgument);
+                return;
+            }
             ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method))();
         }
 
         // A method with no parameter may be wired to an event that has one (a "void" listener).
         internal void Invoke<T0>(T0 arg0)
         {
-            if (method.GetParameters().Length == 0)
+            if (method.GetParameters().Length == 0 || hasBoolArgument)
             {
                 Invoke();
                 return;
@@ -52,7 +60,7 @@ namespace UnityEngine.Events
         }
 
         // As Unity: the target must be a UnityEngine.Object and the method not static.
-        internal void AddPersistentCall(Delegate call)
+        internal PersistentCall AddPersistentCall(Delegate call)
         {
             Object target = call.Target as Object;
             if (target == null || call.Method.IsStatic)
@@ -61,6 +69,14 @@ namespace UnityEngine.Events
             persistentCall.target = target;
             persistentCall.method = call.Method;
             m_PersistentCalls.Add(persistentCall);
+            return persistentCall;
+        }
+
+        // As Unity's InvokableCall: a listener whose target object was destroyed is skipped.
+        internal static bool AllowInvoke(Delegate call)
+        {
+            Object target = call.Target as Object;
+            return ReferenceEquals(target, null) || target != null;
         }
 
         internal PersistentCall[] GetPersistentCalls()
@@ -104,7 +120,8 @@ namespace UnityEngine.Events
             for (int i = 0; i < persistentCalls.Length; i++)
                 persistentCalls[i].Invoke();
             for (int i = 0; i < calls.Length; i++)
-                calls[i]();
+                if (AllowInvoke(calls[i]))
+                    calls[i]();
         }
     }
 
@@ -139,7 +156,8 @@ namespace UnityEngine.Events
             for (int i = 0; i < persistentCalls.Length; i++)
                 persistentCalls[i].Invoke(arg0);
             for (int i = 0; i < calls.Length; i++)
-                calls[i](arg0);
+                if (AllowInvoke(calls[i]))
+                    calls[i](arg0);
         }
     }
 }
@@ -161,6 +179,14 @@ namespace UnityEditor.Events
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
         {
             unityEvent.AddPersistentCall(call);
+        }
+
+        // A call with a bool set in the inspector, such as GameObject.SetActive(true).
+        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
+        {
+            PersistentCall persistentCall = unityEvent.AddPersistentCall(call);
+            persistentCall.hasBoolArgument = true;
+            persistentCall.boolArgument = argument;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics (Physics2D, Rigidbody2D, Collider2D, BoxCollider2D, CircleCollider2D, Collision2D,
 // RaycastHit2D): not the real engine (no Box2D). Colliders are boxes (or circles) from the transform; a falling body
-// stops on top of a solid collider; overlapping pairs with a trigger get OnTriggerEnter2D/Exit2D; raycasts test the
+// stops on top of a solid collider; overlapping pairs with a trigger and a body on one side get OnTriggerEnter2D/Exit2D; raycasts test the
 // colliders' shapes. Also the 3D Rigidbody and Collider, declared only (nothing uses them).
 using System.Collections.Generic;
 using System.Linq;
@@ -96,6 +96,7 @@ namespace UnityEngine
         {
             Collider2D[] all = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
             Bounds[] bounds = all.Select(c => c.bounds).ToArray();
+            bool[] bodies = all.Select(c => c.attachedRigidbody != null).ToArray();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
@@ -104,6 +105,8 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
+                    // As in Unity, two colliders without a Rigidbody2D (static ones) send each other nothing.
+                    if (!bodies[i] && !bodies[j]) continue;
                     if (a.gameObject == b.gameObject) continue;
                     if (!Overlaps(a, bounds[i], b, bounds[j])) continue;
                     (Collider2D, Collider2D) key = Key(a, b);

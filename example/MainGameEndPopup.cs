@@ -1,0 +1,277 @@
+// The MainGame scene's end of round as far as a death opening the popup with its score: the
+// EndGamePopup with its EndGameTransition (its two fields point at the same object), the pieces
+// the popup's first step touches (lucky wheel panel, score faders and scalers, the end buttons,
+// the spin counter, the AchievementManager), the Facebook leaderboard panel with the Connect that
+// fills it, and the double-coins panel a death may offer first.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class MainGameEndPopup
+{
+    public static EndGamePopup Build(Transform canvas, Camera uiCamera, EventSystem eventSystem)
+    {
+        GameObject root = SceneKit.Ui("EndGamePopup", canvas);
+        root.tag = TagManagement.EndGamePopup;
+        EndGamePopup popup = root.AddComponent<EndGamePopup>();
+
+        GameObject background = SceneKit.Ui("EndGameBackground", root.transform);
+        SceneKit.Image("EndGameBackgroundImage", background.transform);
+        popup.endGameBackgroundCanvas = background.transform;
+        popup.ignoreAnyTouchsPanel = SceneKit.Image("IgnoreAnyTouchsPanel", root.transform).gameObject;
+        // The double-coins offer shows before the popup opens, so its container is outside it.
+        popup.doubleCoinsContainer = SceneKit.Ui("DoubleCoinsContainer", canvas);
+
+        popup.scoreDisplay = SceneKit.Text("EndScore", root.transform, "0");
+        popup.bestScoreDisplay = SceneKit.Text("EndBestScore", root.transform, "0");
+        Image bestScoreImage = SceneKit.Image("BestScoreImage", root.transform);
+        popup.newBestScoreDisplay = SceneKit.Image("NewBestScore", root.transform).gameObject;
+
+        GameObject transitionGo = SceneKit.Ui("EndGameTransition", root.transform);
+        transitionGo.tag = TagManagement.EndGameTransition;
+        EndGameTransition transition = transitionGo.AddComponent<EndGameTransition>();
+        popup.endGameTransition = transition;
+        popup.endgameTrasition = transition;
+        transition.endGamePopup = popup;
+        transition.eventSystemScipt = eventSystem;
+        transition.scoreScaler = Scaler(popup.scoreDisplay.gameObject);
+        transition.scoreFader = Fader(popup.scoreDisplay.gameObject);
+        transition.bestScoreScaler = Scaler(popup.bestScoreDisplay.gameObject);
+        transition.bestScroreFader = Fader(popup.bestScoreDisplay.gameObject);
+        transition.bestScoreImageScaler = Scaler(bestScoreImage.gameObject);
+        transition.bestScoreImageFader = Fader(bestScoreImage.gameObject);
+
+        // The lucky wheel (its workings come with the wheel): hidden until the score has shown.
+        GameObject wheelPanel = SceneKit.Ui("LuckyWheelPanel", root.transform);
+        transition.luckyWheelFader = Fader(wheelPanel);
+        LuckyWheelController wheel = wheelPanel.AddComponent<LuckyWheelController>();
+        wheel.LuckyWheelPanel = wheelPanel;
+        transition.luckyWheelPanel = wheelPanel;
+        transition.luckyWheelController = wheel;
+        transition.luckyWheelButton = SceneKit.Button("LuckyWheelButton", wheelPanel.transform).gameObject;
+        transition.luckyWheelButtonCover = SceneKit.Image("LuckyWheelButtonCover", wheelPanel.transform).gameObject;
+        transition.luckyWheelAdsButton = SceneKit.Button("LuckyWheelAdsButton", wheelPanel.transform).gameObject;
+        transition.luckyWheelAdsButtonCover = SceneKit.Image("LuckyWheelAdsButtonCover", wheelPanel.transform).gameObject;
+        wheelPanel.SetActive(false);
+        popup.luckyWheelPanel = wheelPanel;
+        popup.luckyWheelControllerScript = wheel;
+
+        GameObject spinPanel = SceneKit.Ui("NumberOfSpinPanel", root.transform);
+        transition.numberOfSpinPanel = spinPanel;
+        transition.numberOfTurnText = SceneKit.Text("NumberOfSpin", spinPanel.transform);
+        transition.iconSpinText = SceneKit.Text("IconSpin", spinPanel.transform);
+        transition.followerScript = SceneKit.Ui<FollowerScript>("SpinFollower", spinPanel.transform);
+
+        GameObject plus20 = SceneKit.Image("ItemPlus20", root.transform).gameObject;
+        ItemPlus20 itemPlus20 = plus20.AddComponent<ItemPlus20>();
+        itemPlus20.endGameTransition = transition;
+        itemPlus20.targetTransform = spinPanel.transform;
+        plus20.SetActive(false);
+        transition.itemPlus20 = plus20;
+        transition.notificationLeaderBoardObject = SceneKit.Image("LeaderboardNotification", root.transform).gameObject;
+        transition.crossPromotionPanel = SceneKit.Ui("CrossPromotionPanel", root.transform);
+        transition.crossPromotionPanel.SetActive(false);
+        transition.googlePlayButtonNormalSprite = SceneKit.Sprite("GooglePlayButton", 64, 64);
+        transition.googlePlayButtonHighlightSprite = SceneKit.Sprite("GooglePlayButtonHighlighted", 64, 64);
+
+        // The end buttons, shown once the chain has run.
+        GameObject buttons = SceneKit.Ui("ButtonPanel", root.transform);
+        popup.buttonPanel = buttons;
+        popup.replayButton = EndButton("ReplayButton", buttons.transform, popup.Replay);
+        Button home = EndButton("HomeButton", buttons.transform, popup.OnHomeButtonClick);
+        Button leaderboard = EndButton("LeaderboardButton", buttons.transform, popup.OnShowFacebookLeaderboard);
+        Button shop = EndButton("ShopButton", buttons.transform, popup.OpenShopEndGame);
+        Button gameCenter = EndButton("GameCenterButton", buttons.transform, popup.OnShowGameCenter);
+        popup.takeScreenShotButton = EndButton(EndGameTransition.TakeScreenButtonName, buttons.transform, popup.OnTakeScreenShot);
+        popup.everyPlayButton = SceneKit.Button("EveryPlayButton", buttons.transform);
+        popup.everyPlayButton.gameObject.SetActive(false);
+        GameObject shopBadge = SceneKit.Image("ShopNotification", shop.transform).gameObject;
+        transition.shopNotificatonScript = shop.gameObject.AddComponent<ShopNotification>();
+        transition.shopNotificatonScript.notification = shopBadge;
+        transition.uiButtonReference = new[] { popup.replayButton.gameObject, home.gameObject, leaderboard.gameObject, shop.gameObject, gameCenter.gameObject, popup.takeScreenShotButton.gameObject };
+        transition.replayButton = popup.replayButton.gameObject;
+        transition.homeButton = home.gameObject;
+        transition.leaderBoardButton = leaderboard.gameObject;
+        transition.shopButton = shop.gameObject;
+        transition.gameCenterButton = gameCenter.gameObject;
+        transition.takeScreenButton = popup.takeScreenShotButton.gameObject;
+
+        popup.facebookPanel = FacebookPanel(root.transform, canvas.GetComponent<Canvas>(), popup);
+        transition.leaderBoardPanel = popup.facebookPanel;
+        Achievements(root.transform, uiCamera, transition);
+        return popup;
+    }
+
+    private static Button EndButton(string name, Transform parent, UnityEngine.Events.UnityAction call)
+    {
+        Button button = SceneKit.Button(name, parent, call);
+        Fader(button.gameObject);
+        Scaler(button.gameObject);
+        return button;
+    }
+
+    private static CurveFader Fader(GameObject go)
+    {
+        CurveFader fader = go.AddComponent<CurveFader>();
+        Text text = go.GetComponent<Text>();
+        Image image = go.GetComponent<Image>();
+        fader.targetTexts = text != null ? new[] { text } : new Text[0];
+        fader.targetImages = image != null ? new[] { image } : new Image[0];
+        fader.targetSpriteRederers = new SpriteRenderer[0];
+        fader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        return fader;
+    }
+
+    private static CurveScaler Scaler(GameObject go)
+    {
+        CurveScaler scaler = go.AddComponent<CurveScaler>();
+        scaler.scaleActionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        scaler.totalTime = 0.3f;
+        return scaler;
+    }
+
+    /// <summary>
+    /// The friends leaderboard panel and the Connect (tag FacebookManagerTag) that fills it, with
+    /// the local leaderboard when offline or logged out.
+    /// </summary>
+    private static GameObject FacebookPanel(Transform parent, Canvas canvas, EndGamePopup popup)
+    {
+        GameObject panel = SceneKit.Ui("FacebookPanel", parent);
+        panel.AddComponent<CanvasGroup>();
+        FacebookPopupController controller = panel.AddComponent<FacebookPopupController>();
+        controller.UICanvas = canvas;
+        controller.leaderboardPanel = SceneKit.Ui("LeaderboardPanel", panel.transform).GetComponent<RectTransform>();
+        controller.scrollRect = SceneKit.Ui<ScrollRect>("LeaderboardScrollView", controller.leaderboardPanel);
+        controller.scrollRect.content = SceneKit.Ui("LeaderboardContent", controller.scrollRect.transform).GetComponent<RectTransform>();
+        controller.scrollRect.viewport = controller.scrollRect.GetComponent<RectTransform>();
+        controller.claimButon = SceneKit.Button("ClaimButton", panel.transform, controller.OnClaimSpin);
+        controller.claimSpinText = SceneKit.Text("ClaimSpin", controller.claimButon.transform);
+        controller.loginButton = SceneKit.Button("LoginButton", panel.transform, popup.OnLoginFacebook).gameObject;
+        controller.logoutButton = SceneKit.Button("LogoutButton", panel.transform, popup.OnLogoutFacebook).gameObject;
+        controller.closeButton = SceneKit.Button("CloseButton", panel.transform, popup.OnCloseFacebookLeaderboard).gameObject;
+        PanelFadingHelper fading = panel.AddComponent<PanelFadingHelper>();
+        fading.ignoreTouchDuringFading = SceneKit.Image("IgnoreTouchDuringFading", panel.transform).gameObject;
+        fading.panelFadeInFinished = new UnityEngine.Events.UnityEvent();
+
+        GameObject manager = SceneKit.Go("FacebookManager");
+        manager.tag = TagManagement.FacebookManagerTag;
+        Connect connect = manager.AddComponent<Connect>();
+        connect.facebookPopupController = controller;
+        connect.leaderboardScrollRect = controller.scrollRect;
+        connect.leaderboardContentListTransform = controller.scrollRect.content;
+        connect.loginFacebookButton = controller.loginButton;
+        connect.logoutFacebookButton = controller.logoutButton;
+        connect.userEntryPrefab = UserEntry();
+        connect.userEmptyEntryPrefab = SceneKit.Prefab(SceneKit.Ui("UserEmptyEntry", null));
+        connect.iconRanks = new List<Sprite>();
+        for (int i = 0; i < 5; i++) connect.iconRanks.Add(SceneKit.Sprite("IconRank" + i, 64, 64));
+        connect.backgroundEntrys = new List<Sprite> { SceneKit.Sprite("EntryOwn", 500, 100), SceneKit.Sprite("EntryOdd", 500, 100), SceneKit.Sprite("EntryEven", 500, 100) };
+        connect.avatarEmptySprite = SceneKit.Sprite("AvatarEmpty", 128, 128);
+        return panel;
+    }
+
+    private static GameObject UserEntry()
+    {
+        GameObject entry = SceneKit.Ui("UserEntry", null);
+        LeaderboardUserEntry script = entry.AddComponent<LeaderboardUserEntry>();
+        script.background = SceneKit.Image("Background", entry.transform);
+        script.rankIcon = SceneKit.Image("RankIcon", entry.transform);
+        script.avatar = SceneKit.Image("Avatar", entry.transform);
+        script.rankIndex = SceneKit.Text("RankIndex", entry.transform);
+        script.username = SceneKit.Text("Username", entry.transform);
+        script.userscore = SceneKit.Text("UserScore", entry.transform);
+        return SceneKit.Prefab(entry);
+    }
+
+    /// <summary>
+    /// The new-best celebration's manager with the objects its reset touches (the celebration itself
+    /// comes with the end-of-round chain); its thresholds also rank the leaderboard icons.
+    /// </summary>
+    private static void Achievements(Transform parent, Camera camera, EndGameTransition transition)
+    {
+        AchievementManager manager = SceneKit.Go<AchievementManager>("AchievementManager");
+        manager.referenceCamera = camera;
+        manager.endGameTransition = transition;
+        manager.level2Threshold = 20;
+        manager.level3Threshold = 50;
+        manager.level4Threshold = 100;
+        manager.level5Threshold = 200;
+        manager.uiCanvas = parent.GetComponentInParent<Canvas>();
+
+        SpriteRenderer congratulator = SceneKit.SpriteRenderer("Congratulator", manager.transform);
+        congratulator.gameObject.AddComponent<CurveMover>();
+        manager.congratulatorRigidbody = congratulator.gameObject.AddComponent<Rigidbody2D>();
+        manager.congratulatorRigidbody.isKinematic = true;
+        manager.congratulator = congratulator.gameObject;
+        manager.congratulatorSpriteRenderer = congratulator;
+        manager.congratulatorSprite = new SpriteRenderer[0];
+        manager.attacher = SceneKit.SpriteRenderer("Attacher", congratulator.transform).gameObject;
+        GameObject podium = SceneKit.SpriteRenderer("Podium", manager.transform).gameObject;
+        podium.AddComponent<CurveMover>();
+        manager.podiumAnimator = podium.AddComponent<Animator>();
+        manager.podium = podium;
+        manager.newBestCup = SceneKit.SpriteRenderer("NewBestCup", manager.transform).gameObject;
+        manager.newBestCup.AddComponent<CurveMover>();
+        manager.congratulatorStartedPosition = SceneKit.Go("CongratulatorStart", manager.transform, new Vector3(0f, 10f, 0f)).transform;
+        manager.congratulatorEndPosition = SceneKit.Go("CongratulatorEnd", manager.transform).transform;
+        manager.newBestCupEndPosition = SceneKit.Go("NewBestCupEnd", manager.transform).transform;
+        manager.iconImages = new Image[0];
+        manager.iconSprite = new SpriteRenderer[0];
+        manager.uiCups = new GameObject[0];
+
+        manager.fadingBackground = SceneKit.Image("AchievementFading", parent).gameObject;
+        AchievementTransition fading = manager.fadingBackground.AddComponent<AchievementTransition>();
+        fading.fadingBackground = manager.fadingBackground.GetComponent<Image>();
+        manager.transitionScript = fading;
+        GameObject uiPodium = SceneKit.Image("UiPodium", parent).gameObject;
+        Fader(uiPodium);
+        manager.uiPodium = uiPodium;
+        manager.achievementParticles = Particles("AchievementParticles", manager.transform);
+        manager.uiParticles = Particles("UiParticles", parent);
+    }
+
+    private static AchievementParticles Particles(string name, Transform parent)
+    {
+        AchievementParticles particles = SceneKit.Go<AchievementParticles>(name, parent);
+        particles.backgroundParticle = SceneKit.Go<ParticleSystem>(name + "Background", particles.transform);
+        particles.randormParticles = new[] { SceneKit.Go<ParticleSystem>(name + "Random", particles.transform) };
+        particles.delayValues = new[] { 1f, 2f };
+        return particles;
+    }
+
+    /// <summary>
+    /// The double-coins offer a death with coins may show before the popup: it counts down five
+    /// seconds, or plays a rewarded ad that doubles the round's coins.
+    /// </summary>
+    public static GameObject DoubleCoinsPanel()
+    {
+        GameObject panel = SceneKit.Ui("DoubleCoinsPanel", null);
+        AnimatorController c = SceneKit.Animator(panel);
+        c.AddState("Hidden", 1f, true);
+        c.AddState("Appear", 0.5f);
+        c.AddState("Shown", 1f, true);
+        c.AddState("FadeOutReward", 1f);
+        c.AddTransition(null, "Appear", "Appear");
+        c.AddExitTransition("Appear", "Shown");
+        c.AddTransition(null, "FadeOutReward", "FadeOutReward");
+        DoubleCoinsHandler handler = panel.AddComponent<DoubleCoinsHandler>();
+        handler.doubleCoinsAnimator = panel.GetComponent<Animator>();
+        handler.doubleCoinText = SceneKit.Text("DoubleCoin", panel.transform);
+        handler.rewardCoinText = SceneKit.Text("RewardCoin", panel.transform);
+        handler.plusImageRectTransform = SceneKit.Image("PlusImage", panel.transform).GetComponent<RectTransform>();
+        GameAssets.Set(panel.AddComponent<CircleCounDown>(), "CircleImage", SceneKit.Image("CountDownCircle", panel.transform));
+        DoubleCoinsEffectController effects = panel.AddComponent<DoubleCoinsEffectController>();
+        GameObject blur = SceneKit.Image("BlurEffect", panel.transform).gameObject;
+        AnimatorController blurController = SceneKit.Animator(blur);
+        blurController.AddState("Normal", 1f, true);
+        blurController.AddState("Blur", 1f, true);
+        blurController.AddTransition("Normal", "Blur", "IsBlur", true);
+        blurController.AddTransition("Blur", "Normal", "IsBlur", false);
+        effects.blurEffect = blur.GetComponent<Animator>();
+        effects.randomParticle = new[] { SceneKit.Go<ParticleSystem>("CoinsParticle", panel.transform) };
+        SceneKit.Button("WatchAdButton", panel.transform, handler.PlayIncentivizedVideo);
+        SceneKit.Button("SkipButton", panel.transform, handler.OnSkipDoubleCoins);
+        return SceneKit.Prefab(panel);
+    }
+}
