@@ -11,9 +11,15 @@ public static class GameAssets
 
     private static CharacterPrefsScriptableObject _characterPrefs;
 
+    private static readonly string[] PlayerNames = { "Pig", "SuperPig", "TrooperPig", "TigerPans", "BeastPig", "IronPig" };
+    private static readonly int[] PlayerPrices = { 0, 200, 500, 1000, 1500, 2000 };
+    private static readonly string[] PetNames = { "Dog", "SuperDog", "TrooperDog", "Donkey", "BeastDog", "IronDog" };
+    private static readonly int[] PetPrices = { 0, 300, 600, 900, 1200, 1500 };
+
     /// <summary>
-    /// The character data asset: the default player and pet with their prefabs. Made again after an
-    /// engine reset has destroyed the prefabs.
+    /// The character data asset: every player and pet, in PlayerType / PetType order, with its
+    /// prefab and price (the defaults are free). Made again after an engine reset has destroyed the
+    /// prefabs.
     /// </summary>
     public static CharacterPrefsScriptableObject CharacterPrefs()
     {
@@ -21,14 +27,16 @@ public static class GameAssets
         {
             _characterPrefs = ScriptableObject.CreateInstance<CharacterPrefsScriptableObject>();
             _characterPrefs.name = "CharacterPrefsData";
-            _characterPrefs.listPlayerTypes = new[]
+            _characterPrefs.listPlayerTypes = new PlayerBase[(int)PlayerType.Count];
+            for (int i = 0; i < _characterPrefs.listPlayerTypes.Length; i++)
             {
-                new PlayerBase { playerType = PlayerType.Default, playerPrefab = PlayerPrefab("Pig"), coinUnlock = 0 }
-            };
-            _characterPrefs.listPetTypes = new[]
+                _characterPrefs.listPlayerTypes[i] = new PlayerBase { playerType = (PlayerType)i, playerPrefab = PlayerPrefab(PlayerNames[i]), coinUnlock = PlayerPrices[i] };
+            }
+            _characterPrefs.listPetTypes = new PetBase[(int)PetType.Count];
+            for (int i = 0; i < _characterPrefs.listPetTypes.Length; i++)
             {
-                new PetBase { petType = PetType.Default, petPrefab = PetPrefab("Dog"), coinUnlock = 0 }
-            };
+                _characterPrefs.listPetTypes[i] = new PetBase { petType = (PetType)i, petPrefab = PetPrefab(PetNames[i]), coinUnlock = PetPrices[i] };
+            }
         }
         return _characterPrefs;
     }
@@ -165,7 +173,7 @@ public static class GameAssets
     }
 
     /// <summary>A particle effect prefab (nothing is drawn; it holds its play state).</summary>
-    public static GameObject Particles(string name, float duration, bool loop = false)
+    private static GameObject Particles(string name, float duration, bool loop = false)
     {
         ParticleSystem ps = SceneKit.Go<ParticleSystem>(name);
         ParticleSystem.MainModule main = ps.main;

@@ -1,5 +1,6 @@
 // The start: a console host that does the engine's part for the game's scripts. It registers the two
-// scenes' builders, loads MainMenu and runs typed commands (tap, click NAME, wait SECONDS, show, quit).
+// scenes' builders, loads MainMenu and runs typed commands (tap, click NAME, wait SECONDS, show,
+// internet on|off, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,10 +100,13 @@ public static class Host
                 return "";
             case "show":
                 return Show();
+            case "internet":
+                Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                return "";
             case "quit":
                 return null;
             default:
-                return "unknown command: " + parts[0] + " (tap, click NAME, wait SECONDS, show, quit)\n";
+                return "unknown command: " + parts[0] + " (tap, click NAME, wait SECONDS, show, internet on|off, quit)\n";
         }
     }
 }

@@ -13,7 +13,6 @@ public static class MainGameEndPopup
     public static EndGamePopup Build(Transform canvas, Camera uiCamera, EventSystem eventSystem)
     {
         GameObject root = SceneKit.Ui("EndGamePopup", canvas);
-        root.tag = TagManagement.EndGamePopup;
         EndGamePopup popup = root.AddComponent<EndGamePopup>();
 
         GameObject background = SceneKit.Ui("EndGameBackground", root.transform);
@@ -26,7 +25,6 @@ public static class MainGameEndPopup
         popup.scoreDisplay = SceneKit.Text("EndScore", root.transform, "0");
         popup.bestScoreDisplay = SceneKit.Text("EndBestScore", root.transform, "0");
         Image bestScoreImage = SceneKit.Image("BestScoreImage", root.transform);
-        popup.newBestScoreDisplay = SceneKit.Image("NewBestScore", root.transform).gameObject;
 
         GameObject transitionGo = SceneKit.Ui("EndGameTransition", root.transform);
         transitionGo.tag = TagManagement.EndGameTransition;
@@ -58,7 +56,6 @@ public static class MainGameEndPopup
         popup.luckyWheelControllerScript = wheel;
 
         GameObject spinPanel = SceneKit.Ui("NumberOfSpinPanel", root.transform);
-        transition.numberOfSpinPanel = spinPanel;
         transition.numberOfTurnText = SceneKit.Text("NumberOfSpin", spinPanel.transform);
         transition.iconSpinText = SceneKit.Text("IconSpin", spinPanel.transform);
         transition.followerScript = SceneKit.Ui<FollowerScript>("SpinFollower", spinPanel.transform);
@@ -84,18 +81,11 @@ public static class MainGameEndPopup
         Button shop = EndButton("ShopButton", buttons.transform, popup.OpenShopEndGame);
         Button gameCenter = EndButton("GameCenterButton", buttons.transform, popup.OnShowGameCenter);
         popup.takeScreenShotButton = EndButton(EndGameTransition.TakeScreenButtonName, buttons.transform, popup.OnTakeScreenShot);
-        popup.everyPlayButton = SceneKit.Button("EveryPlayButton", buttons.transform);
-        popup.everyPlayButton.gameObject.SetActive(false);
         GameObject shopBadge = SceneKit.Image("ShopNotification", shop.transform).gameObject;
         transition.shopNotificatonScript = shop.gameObject.AddComponent<ShopNotification>();
         transition.shopNotificatonScript.notification = shopBadge;
         transition.uiButtonReference = new[] { popup.replayButton.gameObject, home.gameObject, leaderboard.gameObject, shop.gameObject, gameCenter.gameObject, popup.takeScreenShotButton.gameObject };
-        transition.replayButton = popup.replayButton.gameObject;
-        transition.homeButton = home.gameObject;
-        transition.leaderBoardButton = leaderboard.gameObject;
-        transition.shopButton = shop.gameObject;
         transition.gameCenterButton = gameCenter.gameObject;
-        transition.takeScreenButton = popup.takeScreenShotButton.gameObject;
 
         popup.facebookPanel = FacebookPanel(root.transform, canvas.GetComponent<Canvas>(), popup);
         transition.leaderBoardPanel = popup.facebookPanel;
@@ -147,9 +137,9 @@ public static class MainGameEndPopup
         controller.scrollRect.viewport = controller.scrollRect.GetComponent<RectTransform>();
         controller.claimButon = SceneKit.Button("ClaimButton", panel.transform, controller.OnClaimSpin);
         controller.claimSpinText = SceneKit.Text("ClaimSpin", controller.claimButon.transform);
-        controller.loginButton = SceneKit.Button("LoginButton", panel.transform, popup.OnLoginFacebook).gameObject;
-        controller.logoutButton = SceneKit.Button("LogoutButton", panel.transform, popup.OnLogoutFacebook).gameObject;
-        controller.closeButton = SceneKit.Button("CloseButton", panel.transform, popup.OnCloseFacebookLeaderboard).gameObject;
+        GameObject login = SceneKit.Button("LoginButton", panel.transform, popup.OnLoginFacebook).gameObject;
+        GameObject logout = SceneKit.Button("LogoutButton", panel.transform, popup.OnLogoutFacebook).gameObject;
+        SceneKit.Button("CloseButton", panel.transform, popup.OnCloseFacebookLeaderboard);
         PanelFadingHelper fading = panel.AddComponent<PanelFadingHelper>();
         fading.ignoreTouchDuringFading = SceneKit.Image("IgnoreTouchDuringFading", panel.transform).gameObject;
         fading.panelFadeInFinished = new UnityEngine.Events.UnityEvent();
@@ -160,8 +150,8 @@ public static class MainGameEndPopup
         connect.facebookPopupController = controller;
         connect.leaderboardScrollRect = controller.scrollRect;
         connect.leaderboardContentListTransform = controller.scrollRect.content;
-        connect.loginFacebookButton = controller.loginButton;
-        connect.logoutFacebookButton = controller.logoutButton;
+        connect.loginFacebookButton = login;
+        connect.logoutFacebookButton = logout;
         connect.userEntryPrefab = UserEntry();
         connect.userEmptyEntryPrefab = SceneKit.Prefab(SceneKit.Ui("UserEmptyEntry", null));
         connect.iconRanks = new List<Sprite>();

@@ -79,7 +79,6 @@ public static class MainGameObstacles
     {
         float height = isDouble ? 1.2f : 0.8f;
         GameObject parent = SceneKit.Go(isDouble ? "SpringDouble" : "SpringNormal", group, new Vector3(x, 0f, 0f));
-        parent.tag = isDouble ? TagManagement.ObstacleJumpDoubleTag : TagManagement.ObstacleJumpNormalTag;
         Trigger(parent, new Vector2(0f, 0.5f * height + 0.05f), new Vector2(0.8f, height + 0.1f));
         ObstacleParent obstacleParent = parent.AddComponent<ObstacleParent>();
         GameAssets.Set(obstacleParent, "isDoubleSpring", isDouble);
@@ -155,7 +154,6 @@ public static class MainGameObstacles
     {
         GroupObstacleHelper group = Group("GroupBonusCoins", 5f);
         GameObject entry = SceneKit.Go("BonusEntry", group.transform);
-        entry.tag = TagManagement.BonusEntryColliderTag;
         Trigger(entry, new Vector2(0f, 2.5f), new Vector2(0.3f, 5f));
         entry.AddComponent<BonusEntryCollision>();
         for (int i = 0; i < 5; i++) Coin(group.transform, new Vector3(1f + i, 0.5f, 0f));
@@ -167,18 +165,15 @@ public static class MainGameObstacles
     {
         GroupObstacleHelper group = Group("GroupRingFire", 1f);
         GameObject post = SceneKit.Go("RingFirePost", group.transform);
-        post.tag = TagManagement.RingFireTag;
-        Trigger(post, new Vector2(0f, 0.55f), new Vector2(0.3f, 1.1f));
+        Trigger(post, new Vector2(0f, 0.5f), new Vector2(0.3f, 1f));
         post.AddComponent<RingFire>().shadowObstaclePrefab = _shadow;
         GameObject top = SceneKit.Go("RingFireTop", group.transform);
-        top.tag = TagManagement.RingFireTag;
-        Trigger(top, new Vector2(0f, 3.8f), new Vector2(0.3f, 0.4f));
+        Trigger(top, new Vector2(0f, 4.2f), new Vector2(0.3f, 0.4f));
         top.AddComponent<RingFire>();
         GameObject hole = SceneKit.Go("RingFireHole", group.transform);
-        hole.tag = TagManagement.RingFireScoreTag;
-        Trigger(hole, new Vector2(0f, 2.35f), new Vector2(0.2f, 2.5f));
+        Trigger(hole, new Vector2(0f, 2.5f), new Vector2(0.2f, 3f));
         hole.AddComponent<RingScoreCollision>();
-        SceneKit.SpriteRenderer("RingArt", group.transform, 60, 300, new Vector3(0f, 2.35f, 0f));
+        SceneKit.SpriteRenderer("RingArt", group.transform, 60, 340, new Vector3(0f, 2.5f, 0f));
         return SceneKit.Prefab(group.gameObject);
     }
 
@@ -187,7 +182,6 @@ public static class MainGameObstacles
     {
         GroupObstacleHelper group = Group("GroupSwingRope", 1f);
         GameObject rope = SceneKit.Go("SwingRope", group.transform, new Vector3(0f, 4f, 0f));
-        rope.tag = TagManagement.SwingSwingRopeTag;
         Trigger(rope, new Vector2(0f, -1.8f), new Vector2(0.6f, 0.8f));
         rope.AddComponent<SwingRope>();
         SceneKit.SpriteRenderer("RopeArt", rope.transform, 10, 200, new Vector3(0f, -1f, 0f));

@@ -63,7 +63,7 @@ public static class MainGameScene
         game.coundownPauseGamePopupPrefab = PauseCountdown();
         GameAssets.Set(game, "_doubleCoinsPanelPrefab", MainGameEndPopup.DoubleCoinsPanel());
 
-        MainGameDisplay display = Display(canvas.transform, eventSystem);
+        Display(canvas.transform);
         EndGamePopup popup = MainGameEndPopup.Build(canvas.transform, uiCamera, eventSystem);
         Tutorial(canvas, popup, levels);
         ScoreEffects();
@@ -74,12 +74,10 @@ public static class MainGameScene
     /// The in-game display: the full-screen tap area that makes the player jump, the score and
     /// coins, the pause button and the pause popup with resume, home and sound buttons.
     /// </summary>
-    private static MainGameDisplay Display(Transform canvas, EventSystem eventSystem)
+    private static void Display(Transform canvas)
     {
         GameObject root = SceneKit.Ui("MainGameDisplay", canvas);
-        root.tag = TagManagement.MainGameDisplay;
         MainGameDisplay display = root.AddComponent<MainGameDisplay>();
-        display.eventSystemScript = eventSystem;
         SceneKit.Button("TapArea", root.transform, display.TouchControlPlayer).GetComponent<Image>().color = Color.clear;
 
         Text score = SceneKit.Text("Score", root.transform, "0", new Vector2(0f, 480f));
@@ -99,8 +97,6 @@ public static class MainGameScene
         display.homeButtonReference = SceneKit.Button("HomeButton", resume.transform, display.OnHomeButtonClicked).gameObject;
         display.soundButtonReference = SceneKit.Button("Sound Button", resume.transform, display.SwitchSoundOption).gameObject;
         display.soundOffButtonReference = SceneKit.Button("Sound Off Button", resume.transform, display.SwitchSoundOption).gameObject;
-        display.buttonFocusContainer = SceneKit.Ui("ButtonFocusContainer", root.transform);
-        return display;
     }
 
     /// <summary>
@@ -155,8 +151,8 @@ public static class MainGameScene
         overlay.AddComponent<TutorialCircleFocus>().UICanvas = canvas;
         tutorial.blackOverlayPanel = overlay;
         tutorial.luckyWheelTransform = popup.luckyWheelPanel.transform;
-        tutorial.leaderboardBtnTransform = popup.endgameTrasition.leaderBoardButton.transform;
-        tutorial.facebookConnectBtnTransform = popup.facebookPanel.GetComponent<FacebookPopupController>().loginButton.transform;
+        tutorial.leaderboardBtnTransform = popup.buttonPanel.transform.Find("LeaderboardButton");
+        tutorial.facebookConnectBtnTransform = popup.facebookPanel.transform.Find("LoginButton");
         tutorial.ftueObstaclePrefab = levels.ftueGroup;
         tutorial.checkpointPrefab = levels.checkpoint;
 

@@ -258,7 +258,7 @@ public static class MainMenuScene
         managers.overlayFader = overlayFader;
 
         GameObject heyZap = SceneKit.Go("HeyZapManager");
-        heyZap.AddComponent<HZManager>();
+        ServicesScene.HeyZapDebugCanvas(heyZap.AddComponent<HZManager>());
         managers.heyZapManagerPrefab = SceneKit.Prefab(heyZap);
 
         // The shop: its own camera and the popup canvas (its entries come with the shop).
@@ -278,6 +278,7 @@ public static class MainMenuScene
         shopController.backButton = SceneKit.Button("BackButton", popup.transform, shopController.CloseShopPopup);
         shopController.playGameInShopButton = SceneKit.Button("PlayGameInShopButton", popup.transform, shopController.PlayGameInShop);
         shop.shopController = shopController;
+        ShopPart.Build(shopController);
 
         return managers;
     }

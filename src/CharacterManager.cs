@@ -48,8 +48,8 @@ public class CharacterManager : MonoBehaviour
 
     [Header("Obstacles")]
     // Random gap added to the last group's width before the next group.
-    public float minDistanceSpawnObstacle = 4f;
-    public float maxDistanceSpawnObstacle = 6f;
+    public float minDistanceSpawnObstacle = 5f;
+    public float maxDistanceSpawnObstacle = 8f;
     // Seconds between level changes.
     public float timeSegmentIncreaseLevel = 15f;
     // One entry per level, in order.

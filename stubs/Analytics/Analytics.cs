@@ -15,5 +15,11 @@ namespace UnityEngine.Analytics
         {
             Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
         }
+
+        /// <summary>A fresh start forgets the events kept.</summary>
+        internal static void ResetStatics()
+        {
+            Events.Clear();
+        }
     }
 }

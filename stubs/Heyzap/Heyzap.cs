@@ -1,6 +1,7 @@
 // Stand-in for the Heyzap ads SDK (namespace Heyzap): fetching makes an ad tag available (when the
 // device is online), showing one runs the display listener through "show" (then
-// "incentivized_result_complete" for rewarded ads) and "hide" at once; no ad is shown. Not the real SDK.
+// "incentivized_result_complete" for rewarded ads) and "hide" at once; no ad is drawn: shows are
+// counted and printed, and the banner's tag is kept (and printed) while it is on screen. Not the real SDK.
 namespace Heyzap
 {
     using System.Collections.Generic;
@@ -25,9 +26,23 @@ namespace Heyzap
             AutomaticFetching = (options & FLAG_DISABLE_AUTOMATIC_FETCHING) == 0;
         }
 
+        /// <summary>
+        /// Whether the mediation test suite was opened (it stands for the SDK's own debug screen).
+        /// </summary>
+        public static bool MediationTestSuiteShown { get; private set; }
+
         public static void ShowMediationTestSuite()
         {
+            MediationTestSuiteShown = true;
             Debug.Log("Heyzap: the mediation test suite was asked for.");
+        }
+
+        /// <summary>A fresh start: automatic fetching on, no listener, the test suite closed.</summary>
+        internal static void ResetStatics()
+        {
+            AutomaticFetching = true;
+            _networkCallbackListener = null;
+            MediationTestSuiteShown = false;
         }
 
         public static void SetNetworkCallbackListener(NetworkCallbackListener listener)
@@ -71,7 +86,19 @@ namespace Heyzap
 
         private readonly HashSet<string> _asked = new HashSet<string>();
 
+        private readonly string _name;
+
         internal System.Action<string, string> Listener;
+
+        /// <summary>
+        /// How many ads of this kind were shown.
+        /// </summary>
+        internal int Shown;
+
+        internal HZAdKind(string name)
+        {
+            _name = name;
+        }
 
         internal void Fetch(string tag)
         {
@@ -102,6 +129,8 @@ namespace Heyzap
                 Tell("failed", tag);
                 return;
             }
+            Shown++;
+            Debug.Log("Heyzap: " + _name + " ad '" + tag + "' shown and closed.");
             Tell("show", tag);
             if (incentivized)
             {
@@ -127,7 +156,22 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string state, string tag);
 
-        private static readonly HZAdKind _kind = new HZAdKind();
+        private static HZAdKind _kind = new HZAdKind("an interstitial");
+
+        /// <summary>How many of these ads were shown since the start.</summary>
+        public static int ShownCount
+        {
+            get
+            {
+                return _kind.Shown;
+            }
+        }
+
+        /// <summary>A fresh start: nothing fetched, no listener.</summary>
+        internal static void ResetStatics()
+        {
+            _kind = new HZAdKind("an interstitial");
+        }
 
         public static void Fetch(string tag)
         {
@@ -154,7 +198,13 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string state, string tag);
 
-        private static readonly HZAdKind _kind = new HZAdKind();
+        private static HZAdKind _kind = new HZAdKind("a video");
+
+        /// <summary>A fresh start: nothing fetched, no listener.</summary>
+        internal static void ResetStatics()
+        {
+            _kind = new HZAdKind("a video");
+        }
 
         public static void Fetch(string tag)
         {
@@ -181,7 +231,13 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string state, string tag);
 
-        private static readonly HZAdKind _kind = new HZAdKind();
+        private static HZAdKind _kind = new HZAdKind("a rewarded");
+
+        /// <summary>A fresh start: nothing fetched, no listener.</summary>
+        internal static void ResetStatics()
+        {
+            _kind = new HZAdKind("a rewarded");
+        }
 
         public static void Fetch(string tag)
         {
@@ -212,9 +268,22 @@ namespace Heyzap
 
         private static string _loadedTag;
 
+        /// <summary>The tag of the banner on screen, or null when it is hidden or destroyed.</summary>
+        public static string ShownTag { get; private set; }
+
+        /// <summary>A fresh start: no banner, no listener.</summary>
+        internal static void ResetStatics()
+        {
+            _listener = null;
+            _loadedTag = null;
+            ShownTag = null;
+        }
+
         public static void ShowWithOptions(HZBannerShowOptions showOptions)
         {
-            // A banner is loaded once per tag until it is destroyed. No banner is drawn.
+            // A banner is loaded once per tag until it is destroyed, and stays on screen until
+            // hidden. No banner is drawn.
+            SetShown(showOptions.Tag);
             if (_loadedTag == showOptions.Tag)
             {
                 return;
@@ -228,12 +297,22 @@ namespace Heyzap
 
         public static void Hide()
         {
-            // No banner is drawn, so there is nothing to hide.
+            SetShown(null);
         }
 
         public static void Destroy()
         {
             _loadedTag = null;
+            SetShown(null);
+        }
+
+        private static void SetShown(string tag)
+        {
+            if (tag != ShownTag)
+            {
+                Debug.Log(tag == null ? "Heyzap: the banner is off the screen." : "Heyzap: banner '" + tag + "' on the screen.");
+            }
+            ShownTag = tag;
         }
 
         public static void SetDisplayListener(AdDisplayListener listener)

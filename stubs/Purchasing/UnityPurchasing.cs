@@ -191,6 +191,12 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static bool NextPurchasePaid;
 
+        /// <summary>A fresh start: nothing is paid.</summary>
+        internal static void ResetStatics()
+        {
+            NextPurchasePaid = false;
+        }
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             List<Product> products = new List<Product>();

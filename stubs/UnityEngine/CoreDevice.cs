@@ -82,7 +82,7 @@ namespace UnityEngine
         }
         public static void Quit() { Console.WriteLine("Application.Quit"); }
 
-        internal static void ResetStatics() { OpenedUrls.Clear(); }
+        internal static void ResetStatics() { OpenedUrls.Clear(); internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
     public static class Screen

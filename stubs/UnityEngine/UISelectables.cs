@@ -1,7 +1,8 @@
-// Stand-in for Unity's UI controls (UnityEngine.UI): Selectable, Button, Toggle, Dropdown and ScrollRect.
+// Stand-in for Unity's UI controls (UnityEngine.UI): Selectable, Button, Toggle, ToggleGroup, Dropdown and ScrollRect.
 // The host calls OnPointerClick / the drag handlers; a control reacts when active and interactable (its own
 // flag and every CanvasGroup above it). Nothing raycasts or draws. Not Unity's code.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -124,8 +125,11 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         private bool m_IsOn;
+        private ToggleGroup m_Group;
 
-        // Setting a different value fires onValueChanged, also from code.
+        // Setting a different value fires onValueChanged, also from code. In an active group, a
+        // toggle turned on turns the group's others off; one turned off stays on when it was the
+        // group's last and the group does not allow switching off.
         public bool isOn
         {
             get { return m_IsOn; }
@@ -134,8 +138,42 @@ namespace UnityEngine.UI
                 if (m_IsOn == value)
                     return;
                 m_IsOn = value;
+                if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+                {
+                    if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                    {
+                        m_IsOn = true;
+                        m_Group.NotifyToggleOn(this);
+                    }
+                }
                 onValueChanged.Invoke(m_IsOn);
             }
+        }
+
+        // The group the toggle belongs to while it is enabled (set in the inspector).
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                if (m_Group != null)
+                    m_Group.UnregisterToggle(this);
+                m_Group = value;
+                if (m_Group != null && IsActive())
+                    m_Group.RegisterToggle(this);
+            }
+        }
+
+        void OnEnable()
+        {
+            if (m_Group != null)
+                m_Group.RegisterToggle(this);
+        }
+
+        void OnDisable()
+        {
+            if (m_Group != null)
+                m_Group.UnregisterToggle(this);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -145,6 +183,39 @@ namespace UnityEngine.UI
             if (!IsActive() || !IsInteractable())
                 return;
             isOn = !isOn;
+        }
+    }
+
+    // The enabled toggles that point at this group; at most one of them is on.
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+
+        [NonSerialized] private List<Toggle> m_Toggles = new List<Toggle>();
+
+        internal void RegisterToggle(Toggle toggle)
+        {
+            if (!m_Toggles.Contains(toggle))
+                m_Toggles.Add(toggle);
+        }
+
+        internal void UnregisterToggle(Toggle toggle)
+        {
+            m_Toggles.Remove(toggle);
+        }
+
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in m_Toggles.ToArray())
+            {
+                if (other != toggle)
+                    other.isOn = false;
+            }
+        }
+
+        internal bool AnyTogglesOn()
+        {
+            return m_Toggles.Exists(t => t.isOn);
         }
     }
 
