@@ -90,6 +90,7 @@ public static class MainGameEndPopup
         popup.facebookPanel = FacebookPanel(root.transform, canvas.GetComponent<Canvas>(), popup);
         transition.leaderBoardPanel = popup.facebookPanel;
         Achievements(root.transform, uiCamera, transition);
+        ShopPart.WireEndPopup(popup);
         return popup;
     }
 

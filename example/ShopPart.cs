@@ -66,15 +66,17 @@ public static class ShopPart
     }
 
     /// <summary>
-    /// The end popup's side of the shop: its shop button also tells the lucky wheel the shop
-    /// opened (the wheel hides its coin and spin counters and lets its flyers run unscaled), and
-    /// the wheel shares the button's badge.
+    /// The end popup's side of the shop: its shop button (the one that carries the badge) also
+    /// tells the lucky wheel the shop opened (the wheel hides its coin and spin counters and lets
+    /// its flyers run unscaled), and the wheel shares the button's badge. The wheel's coinObject,
+    /// spinObject, flyerController and coinText, which OnShopOpened / OnShopClosed use, come with
+    /// the wheel.
     /// </summary>
     public static void WireEndPopup(EndGamePopup popup)
     {
-        Button shop = popup.endGameTransition.shopButton.GetComponent<Button>();
-        SceneKit.Wire(shop.onClick, popup.luckyWheelControllerScript.OnShopOpened);
-        popup.luckyWheelControllerScript.shopNotificationScript = popup.endGameTransition.shopNotificatonScript;
+        ShopNotification badge = popup.endGameTransition.shopNotificatonScript;
+        SceneKit.Wire(badge.GetComponent<Button>().onClick, popup.luckyWheelControllerScript.OnShopOpened);
+        popup.luckyWheelControllerScript.shopNotificationScript = badge;
     }
 
     /// <summary>One page: a vertical list as tall as six rows, its top edge at the view's top.</summary>

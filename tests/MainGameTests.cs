@@ -10,7 +10,7 @@ using Random = UnityEngine.Random;
 /// <summary>
 /// The round, played from the menu's Play button. A small player taps when the next obstacle is
 /// a quarter to three quarters of a second ahead (or, asked to, nearly a second ahead, which lands it
-/// on a spring) and lets go of a rope on a forward swing.
+/// on a spring) and lets go of a rope on a backward swing.
 /// </summary>
 public class MainGameTests : EngineTest
 {
@@ -53,21 +53,30 @@ public class MainGameTests : EngineTest
         if (Game == null || Game.playerManager == null || !MainGameManager.IsGamePlayed) return false;
         PlayerManager player = Game.playerManager;
         if (!MainGameDisplay.IsAllowPlayerJumpControl) return MainGameManager.GameSpeed == 0f;
-        // Let go of a rope while swinging forward and down, to drop back onto the pet.
-        if (player.IsSpinCling) return (_clinging += Time.deltaTime) > 0.3f && player.transform.eulerAngles.z > 20f && player.transform.eulerAngles.z < 80f;
+        // Let go of a rope while swinging back and down, to drop back onto the slowed pet.
+        if (player.IsSpinCling) return (_clinging += Time.deltaTime) > 0.3f && player.transform.eulerAngles.z > 290f && player.transform.eulerAngles.z < 340f;
         _clinging = 0f;
-        float speed = Game.petManager.Speed;
         foreach (Transform group in Game.transform)
         {
             if (!group.gameObject.activeSelf || group.name.StartsWith("GroupBonus")) continue;
+            // Seconds until the player is over the obstacle; a moving spring is jumped over its whole rail.
+            DynamicObstacle rail = group.GetComponentInChildren<DynamicObstacle>();
             float x = group.name.StartsWith("GroupCoinsSpring") ? group.position.x + 4f
-                : group.name.StartsWith("GroupDynamic") ? group.Find("DynamicObstacle/DynamicSpring").position.x
+                : rail != null ? group.position.x + 0.5f * rail.length
                 : group.position.x;
-            float d = x - player.transform.position.x;
-            bool land = early != null && early(group);
-            if (land ? d > speed * 0.8f && d <= speed * 0.95f : d > speed * 0.22f && d <= speed * 0.7f) return true;
+            float t = (x - player.transform.position.x) / Game.petManager.Speed;
+            if (early != null && early(group) ? t > 0.8f && t <= 0.95f : rail != null ? t > 0.35f && t <= 0.62f : t > 0.22f && t <= 0.7f) return true;
         }
         return false;
+    }
+
+    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
+    private void LoadSaved()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = SaveFolder;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        UserDataHelper.LoadData();
     }
 
     /// <summary>The group nearest the player (where points just came from).</summary>
@@ -129,10 +138,7 @@ public class MainGameTests : EngineTest
         // The app goes to the background: the best is saved.
         int best = GameManager.HighScore;
         foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) go.SendMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
+        LoadSaved();
         Assert.Equal(best, GameManager.HighScore);
     }
 
@@ -148,7 +154,12 @@ public class MainGameTests : EngineTest
         for (int i = 0; i < order.Length; i++)
         {
             LevelObstacles current = Object.FindObjectOfType<LevelObstacles>();
-            Assert.True(RunUntil(() => (fastest = Mathf.Max(fastest, Game.petManager.Speed)) > 0f && Object.FindObjectOfType<LevelObstacles>() != current, 40f, true));
+            Func<bool> changed = () =>
+            {
+                fastest = Mathf.Max(fastest, Game.petManager.Speed);
+                return Object.FindObjectOfType<LevelObstacles>() != current;
+            };
+            Assert.True(RunUntil(changed, 40f, true));
             Assert.Equal(order[i] + "(Clone)", Object.FindObjectOfType<LevelObstacles>().name);
             // By then the pet had eased to the level before's speed (one step more a level, never past
             // the maximum); the change has had one frame to ease it on toward the next.
@@ -204,10 +215,7 @@ public class MainGameTests : EngineTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Empty(Engine.Exceptions);
 
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
+        LoadSaved();
         Assert.Equal(1, GameManager.NumberOfTimesPlay);
         Assert.Equal(3, GameManager.NumberOfFTUEShowTimes);
     }
@@ -218,7 +226,15 @@ public class MainGameTests : EngineTest
         Play(tutorialSeen: true);
         BackgroundManager background = BackgroundManager.Instance;
         Transform camera = Camera.main.transform;
-        RunUntil(() => false, 20f, true);
+        Animator[] crowd = background.transform.Find("NearViewerLayer").GetComponentsInChildren<Animator>();
+        Assert.NotEmpty(crowd);
+        bool cheered = false;
+        RunUntil(() =>
+        {
+            cheered |= crowd.Any(a => a.GetCurrentAnimatorStateInfo(0).IsName("Happy"));
+            return false;
+        }, 20f, true);
+        Assert.False(Game.playerManager.IsPlayerDied);
         Assert.True(camera.position.x > 60f);
         foreach (Transform layer in background.transform)
         {
@@ -231,7 +247,8 @@ public class MainGameTests : EngineTest
         BlurLightingSpriteEntry[] lights = Object.FindObjectsOfType<BlurLightingSpriteEntry>();
         Assert.NotEmpty(lights);
         Assert.All(lights, l => Assert.InRange(l.transform.position.x, camera.position.x - 6f, camera.position.x + 6f));
-        Assert.NotEmpty(background.transform.Find("NearViewerLayer").GetComponentsInChildren<Animator>());
+        // The crowd cheered the clean jumps; the stage light stays over the pet.
+        Assert.True(cheered);
         AutoChangeTheatreLightColor light = Object.FindObjectOfType<AutoChangeTheatreLightColor>();
         Assert.Equal(Game.petManager.transform.position.x, light.transform.position.x, 1);
         Assert.Empty(Engine.Exceptions);
