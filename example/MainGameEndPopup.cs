@@ -1,7 +1,7 @@
 // The MainGame scene's end of round as far as a death opening the popup with its score: the
 // EndGamePopup with its EndGameTransition (its two fields point at the same object), the pieces
 // the popup's first step touches (lucky wheel panel, score faders and scalers, the end buttons,
-// the spin counter, the AchievementManager), the Facebook leaderboard panel with the Connect that
+// the spin counter, the AchievementManager), the Facebook leaderboard panel (FacebookPart) with the Connect that
 // fills it, and the double-coins panel a death may offer first.
 using System.Collections.Generic;
 using UnityEngine;
@@ -87,10 +87,11 @@ public static class MainGameEndPopup
         transition.uiButtonReference = new[] { popup.replayButton.gameObject, home.gameObject, leaderboard.gameObject, shop.gameObject, gameCenter.gameObject, popup.takeScreenShotButton.gameObject };
         transition.gameCenterButton = gameCenter.gameObject;
 
-        popup.facebookPanel = FacebookPanel(root.transform, canvas.GetComponent<Canvas>(), popup);
+        popup.facebookPanel = FacebookPart.Build(root.transform, canvas.GetComponent<Canvas>(), popup);
         transition.leaderBoardPanel = popup.facebookPanel;
         Achievements(root.transform, uiCamera, transition);
         ShopPart.WireEndPopup(popup);
+        LuckyWheelPart.Build(popup, canvas, uiCamera);
         return popup;
     }
 
@@ -120,59 +121,6 @@ public static class MainGameEndPopup
         scaler.scaleActionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         scaler.totalTime = 0.3f;
         return scaler;
-    }
-
-    /// <summary>
-    /// The friends leaderboard panel and the Connect (tag FacebookManagerTag) that fills it, with
-    /// the local leaderboard when offline or logged out.
-    /// </summary>
-    private static GameObject FacebookPanel(Transform parent, Canvas canvas, EndGamePopup popup)
-    {
-        GameObject panel = SceneKit.Ui("FacebookPanel", parent);
-        panel.AddComponent<CanvasGroup>();
-        FacebookPopupController controller = panel.AddComponent<FacebookPopupController>();
-        controller.UICanvas = canvas;
-        controller.leaderboardPanel = SceneKit.Ui("LeaderboardPanel", panel.transform).GetComponent<RectTransform>();
-        controller.scrollRect = SceneKit.Ui<ScrollRect>("LeaderboardScrollView", controller.leaderboardPanel);
-        controller.scrollRect.content = SceneKit.Ui("LeaderboardContent", controller.scrollRect.transform).GetComponent<RectTransform>();
-        controller.scrollRect.viewport = controller.scrollRect.GetComponent<RectTransform>();
-        controller.claimButon = SceneKit.Button("ClaimButton", panel.transform, controller.OnClaimSpin);
-        controller.claimSpinText = SceneKit.Text("ClaimSpin", controller.claimButon.transform);
-        GameObject login = SceneKit.Button("LoginButton", panel.transform, popup.OnLoginFacebook).gameObject;
-        GameObject logout = SceneKit.Button("LogoutButton", panel.transform, popup.OnLogoutFacebook).gameObject;
-        SceneKit.Button("CloseButton", panel.transform, popup.OnCloseFacebookLeaderboard);
-        PanelFadingHelper fading = panel.AddComponent<PanelFadingHelper>();
-        fading.ignoreTouchDuringFading = SceneKit.Image("IgnoreTouchDuringFading", panel.transform).gameObject;
-        fading.panelFadeInFinished = new UnityEngine.Events.UnityEvent();
-
-        GameObject manager = SceneKit.Go("FacebookManager");
-        manager.tag = TagManagement.FacebookManagerTag;
-        Connect connect = manager.AddComponent<Connect>();
-        connect.facebookPopupController = controller;
-        connect.leaderboardScrollRect = controller.scrollRect;
-        connect.leaderboardContentListTransform = controller.scrollRect.content;
-        connect.loginFacebookButton = login;
-        connect.logoutFacebookButton = logout;
-        connect.userEntryPrefab = UserEntry();
-        connect.userEmptyEntryPrefab = SceneKit.Prefab(SceneKit.Ui("UserEmptyEntry", null));
-        connect.iconRanks = new List<Sprite>();
-        for (int i = 0; i < 5; i++) connect.iconRanks.Add(SceneKit.Sprite("IconRank" + i, 64, 64));
-        connect.backgroundEntrys = new List<Sprite> { SceneKit.Sprite("EntryOwn", 500, 100), SceneKit.Sprite("EntryOdd", 500, 100), SceneKit.Sprite("EntryEven", 500, 100) };
-        connect.avatarEmptySprite = SceneKit.Sprite("AvatarEmpty", 128, 128);
-        return panel;
-    }
-
-    private static GameObject UserEntry()
-    {
-        GameObject entry = SceneKit.Ui("UserEntry", null);
-        LeaderboardUserEntry script = entry.AddComponent<LeaderboardUserEntry>();
-        script.background = SceneKit.Image("Background", entry.transform);
-        script.rankIcon = SceneKit.Image("RankIcon", entry.transform);
-        script.avatar = SceneKit.Image("Avatar", entry.transform);
-        script.rankIndex = SceneKit.Text("RankIndex", entry.transform);
-        script.username = SceneKit.Text("Username", entry.transform);
-        script.userscore = SceneKit.Text("UserScore", entry.transform);
-        return SceneKit.Prefab(entry);
     }
 
     /// <summary>

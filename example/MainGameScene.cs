@@ -68,6 +68,7 @@ public static class MainGameScene
         Tutorial(canvas, popup, levels);
         ScoreEffects();
         Notifications(canvas);
+        EndGameChain.Build(popup, canvas);
     }
 
     /// <summary>
@@ -143,34 +144,12 @@ public static class MainGameScene
         TutorialManager tutorial = SceneKit.Go<TutorialManager>("TutorialManager");
         tutorial.UICanvas = canvas;
         tutorial.buttonPanel = popup.buttonPanel;
-        Image overlayImage = SceneKit.Image("BlackOverlayPanel", canvas.transform);
-        // The circle-focus shader's material (a hole cut at the highlighted button).
-        overlayImage.material = new Material(Shader.Find("UI/TutorialCircleFocus"));
-        GameObject overlay = overlayImage.gameObject;
-        overlay.AddComponent<CanvasGroup>();
-        overlay.AddComponent<TutorialCircleFocus>().UICanvas = canvas;
-        tutorial.blackOverlayPanel = overlay;
+        TutorialPart.Build(tutorial, canvas);
         tutorial.luckyWheelTransform = popup.luckyWheelPanel.transform;
         tutorial.leaderboardBtnTransform = popup.buttonPanel.transform.Find("LeaderboardButton");
         tutorial.facebookConnectBtnTransform = popup.facebookPanel.transform.Find("LoginButton");
         tutorial.ftueObstaclePrefab = levels.ftueGroup;
         tutorial.checkpointPrefab = levels.checkpoint;
-
-        GameObject ftue = SceneKit.Ui("FTUETutorial", null);
-        GameObject panel = SceneKit.Ui("FTUETutorialPanel", ftue.transform);
-        panel.AddComponent<Canvas>();
-        FTUETutorialController controller = panel.AddComponent<FTUETutorialController>();
-        // The tutorial's "tap to jump": a full-screen tap area over the game's.
-        Button tap = SceneKit.Button("TapArea", panel.transform, controller.PlayerTouchToJump);
-        Button tvos = SceneKit.Button("TVOSTapArea", panel.transform, controller.PlayerTouchToJump);
-        GameAssets.Set(controller, "mobilePlatform", tap);
-        GameAssets.Set(controller, "tvosPlatform", tvos);
-        FTUETVOSControl tvosControl = tvos.gameObject.AddComponent<FTUETVOSControl>();
-        GameAssets.Set(tvosControl, "tutorialController", controller);
-        GameAssets.Set(controller, "tvosControlScript", tvosControl);
-        panel.SetActive(false);
-        GameAssets.Set(ftue.AddComponent<FTUETutorial>(), "ftueController", controller);
-        tutorial.ftueUIPrefab = SceneKit.Prefab(ftue);
     }
 
     /// <summary>The points that pop up where an obstacle is passed (sprites for 1, 2, 3, 5, 10 and the bonus 2, 4, 6, 10, 20).</summary>

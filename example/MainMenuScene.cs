@@ -303,8 +303,8 @@ public static class MainMenuScene
         GPGSPopupController popup = SceneKit.Go<GPGSPopupController>("GPGSPopup");
         GameAssets.Set(popup, "_ownerCanvas", popup.gameObject.AddComponent<Canvas>());
         GameAssets.Set(popup, "_userNameDisplay", SceneKit.Text("UserName", popup.transform));
-        SceneKit.Button("LeaderboardButton", popup.transform, popup.OnShowLeaderboardUI);
-        SceneKit.Button("AchievementButton", popup.transform, popup.OnShowAchievementUI);
+        SceneKit.Button("GameServiceLeaderboardButton", popup.transform, popup.OnShowLeaderboardUI);
+        SceneKit.Button("GameServiceAchievementButton", popup.transform, popup.OnShowAchievementUI);
         SceneKit.Button("CloseButton", popup.transform, popup.OnClosePopup);
         return SceneKit.Prefab(popup.gameObject);
     }

@@ -43,8 +43,6 @@ public static class ShopPart
 
         ToggleGroup players = shopController.playerScrollView.content.gameObject.AddComponent<ToggleGroup>();
         ToggleGroup pets = shopController.petScrollView.content.gameObject.AddComponent<ToggleGroup>();
-        shopController.playerButtonTVOS = new Button[(int)PlayerType.Count];
-        shopController.petButtonTVOS = new Button[(int)PetType.Count];
         for (int i = 0; i < (int)PlayerType.Count; i++)
         {
             ShopPlayerEntry entry = Row<ShopPlayerEntry>("Player", i, shopController, shopController.playerScrollView.content, players);
@@ -52,7 +50,6 @@ public static class ShopPart
             SceneKit.Text("Player" + (i + 1) + "Name", entry.transform, entry.playerType.ToString());
             SceneKit.Wire(entry.checkBox.onValueChanged, entry.CharacterSelected);
             GameAssets.Set(entry.elementLockScript, "playerEntry", entry);
-            shopController.playerButtonTVOS[i] = entry.shopElementControl.onTVOSControl;
         }
         for (int i = 0; i < (int)PetType.Count; i++)
         {
@@ -61,7 +58,6 @@ public static class ShopPart
             SceneKit.Text("Pet" + (i + 1) + "Name", entry.transform, entry.petType.ToString());
             SceneKit.Wire(entry.checkBox.onValueChanged, entry.CharacterSelected);
             GameAssets.Set(entry.elementLockScript, "petEntry", entry);
-            shopController.petButtonTVOS[i] = entry.shopElementControl.onTVOSControl;
         }
     }
 

@@ -34,7 +34,7 @@ public class MainGameTests : EngineTest
     }
 
     /// <summary>Runs frames (tapping or not) until the condition holds; false when the time runs out.</summary>
-    private bool RunUntil(Func<bool> done, float seconds, bool tap, Func<Transform, bool> early = null)
+    internal static bool RunUntil(Func<bool> done, float seconds, bool tap, Func<Transform, bool> early = null)
     {
         float end = Time.time + seconds;
         while (!done())
@@ -46,9 +46,9 @@ public class MainGameTests : EngineTest
         return true;
     }
 
-    private float _clinging;
+    private static float _clinging;
 
-    private bool WantsTap(Func<Transform, bool> early)
+    private static bool WantsTap(Func<Transform, bool> early)
     {
         if (Game == null || Game.playerManager == null || !MainGameManager.IsGamePlayed) return false;
         PlayerManager player = Game.playerManager;

@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using Heyzap;
 using UnityEngine;
+using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
@@ -19,6 +23,47 @@ public class ServicesTests : EngineTest
         typeof(PurchaseManager).GetField("_storeController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(PurchaseManager).GetField("_storeExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Host.Start(SaveFolder);
+    }
+
+    /// <summary>From the menu: Play, with the first-jump tutorials seen or not; the round starts.</summary>
+    private void Play(bool tutorialSeen)
+    {
+        Launch();
+        Host.Command("wait 8");
+        if (tutorialSeen) GameManager.NumberOfFTUEShowTimes = 3;
+        Assert.True(Host.Click("Play"));
+        UnityEngine.Random.InitState(1);
+        Host.Command("wait 3");
+        Assert.True(MainGameManager.IsGamePlayed);
+    }
+
+    /// <summary>Runs the round, tapping now and then or not at all, until the player has died once more.</summary>
+    private static void RunUntilDeath(bool tap)
+    {
+        int died = GameManager.NumberOfDied;
+        for (int i = 0; i < 400 && GameManager.NumberOfDied == died; i++)
+        {
+            if (tap) Host.Command("tap");
+            Host.Command("wait 0.25");
+        }
+        Assert.NotEqual(died, GameManager.NumberOfDied);
+    }
+
+    private static bool EndPopupShown()
+    {
+        return EndGamePopup.Instance != null && EndGamePopup.Instance.gameObject.activeSelf;
+    }
+
+    /// <summary>Plays rounds, tapping now and then, until one scores enough for the end popup.</summary>
+    private static void PlayUntilTheEndPopup()
+    {
+        for (int round = 0; round < 5 && !EndPopupShown(); round++)
+        {
+            RunUntilDeath(tap: true);
+            // The interstitial, perhaps the double-coins offer, then the popup or a new round.
+            for (int i = 0; i < 80 && !EndPopupShown() && !MainGameManager.IsGamePlayed; i++) Host.Command("wait 0.25");
+        }
+        Assert.True(EndPopupShown());
     }
 
     [Fact]
@@ -84,6 +129,108 @@ public class ServicesTests : EngineTest
         GameManager.NoAdsActive = false;
         UserDataHelper.LoadData();
         Assert.True(GameManager.NoAdsActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheBannerWaitsForTheTutorialsTheInterstitialComesOnEveryFifthDeathAndNoAdsStopsBoth()
+    {
+        Play(tutorialSeen: false);
+        Assert.Null(HZBannerAd.ShownTag);
+        Assert.True(Host.Click("MediationTestButton"));
+        Assert.True(HeyzapAds.MediationTestSuiteShown);
+
+        Play(tutorialSeen: true);
+        Assert.Equal(MainGameManager.MainGameBannerTag, HZBannerAd.ShownTag);
+        RunUntilDeath(tap: false);
+        Host.Command("wait 3");
+        Assert.Equal(1, GameManager.NumberOfDied);
+        Assert.Equal(1, HZInterstitialAd.ShownCount);
+        // The ad hid at once; a round of no points starts again.
+        Assert.True(MainGameManager.IsGamePlayed);
+        RunUntilDeath(tap: false);
+        Host.Command("wait 3");
+        Assert.Equal(1, HZInterstitialAd.ShownCount);
+        GameManager.NumberOfDied = 5;
+        RunUntilDeath(tap: false);
+        Host.Command("wait 3");
+        Assert.Equal(2, HZInterstitialAd.ShownCount);
+        Assert.Empty(Engine.Exceptions);
+
+        GameManager.NoAdsActive = true;
+        UserDataHelper.SaveData();
+        Play(tutorialSeen: true);
+        Assert.Null(HZBannerAd.ShownTag);
+        GameManager.NumberOfDied = 5;
+        RunUntilDeath(tap: false);
+        Host.Command("wait 3");
+        Assert.Equal(0, HZInterstitialAd.ShownCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ARoundsBestIsReportedAndALostConnectionIsNoticedWithinThreeSecondsThenTheBannerComesBack()
+    {
+        Play(tutorialSeen: true);
+        PlayUntilTheEndPopup();
+        List<long> board = new List<long>();
+        Social.LoadScores(LeaderboardId, scores => board.AddRange(scores.Select(s => s.value)));
+        Assert.True(GameManager.HighScore > 5);
+        Assert.Equal(new long[] { GameManager.HighScore }, board);
+
+        // The popup's ranking button opens the service's popup over the banner, which comes back on close.
+        Host.Command("wait 20");
+        Assert.Equal(MainGameManager.EndGameBannerTag, HZBannerAd.ShownTag);
+        Assert.True(Host.Click("GameCenterButton"));
+        Assert.Contains("[UserName] Player", Host.Show());
+        Assert.Null(HZBannerAd.ShownTag);
+        Assert.True(Host.Click("GameServiceLeaderboardButton"));
+        Assert.True(Host.Click("CloseButton"));
+        Assert.Equal(MainGameManager.EndGameBannerTag, HZBannerAd.ShownTag);
+        Social.Active = new Local();
+        Assert.True(Host.Click("GameCenterButton"));
+        Host.Command("wait 1.2");
+        Assert.Contains("[Message] The game service is not available.", Host.Show());
+
+        Assert.True(GameManager.InternetConnection);
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Host.Command("wait 3.1");
+        Assert.False(GameManager.InternetConnection);
+        Assert.Null(HZBannerAd.ShownTag);
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Host.Command("wait 3.1");
+        Assert.True(GameManager.InternetConnection);
+        Assert.Equal(MainGameManager.EndGameBannerTag, HZBannerAd.ShownTag);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AShopUnlockAndADeathOnAnObstacleAreRecorded()
+    {
+        Launch();
+        Host.Command("wait 8");
+        GameManager.TotalCoin = 500;
+        Assert.True(Host.Click("ShopButton"));
+        Host.Command("wait 1");
+        Assert.True(Host.Click("Player2"));
+        Assert.Contains(Analytics.Events, e => e.Key == "Shop Unlock Character"
+            && e.Value.Count == 1 && PlayerType.SuperPig.Equals(e.Value["Player Type"]));
+        Assert.True(Host.Click("BackButton"));
+        Host.Command("wait 0.5");
+
+        GameManager.NumberOfFTUEShowTimes = 3;
+        Assert.True(Host.Click("Play"));
+        Host.Command("wait 3");
+        RunUntilDeath(tap: false);
+        // The obstacle group the player ran into: the one nearest to it.
+        float x = MainGameManager.Instance.playerManager.transform.position.x;
+        string group = MainGameManager.Instance.transform.Cast<Transform>().Where(g => g.gameObject.activeSelf)
+            .OrderBy(g => Mathf.Abs(g.position.x - x)).First().name;
+        Host.Command("wait 3");
+        KeyValuePair<string, IDictionary<string, object>> death = Analytics.Events.Single(e => e.Key == "Player Died On Obstacle");
+        Assert.Equal(group, death.Value["Obstacle Name"]);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -66,6 +66,12 @@ namespace Facebook.Unity
             }
         }
 
+        /// <summary>Engine.Reset: a fresh graph, logged out and not initialised.</summary>
+        internal static void ResetStatics()
+        {
+            Graph.Reset();
+        }
+
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             // Granted permissions add up while the same login lasts.

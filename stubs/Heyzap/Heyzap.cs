@@ -1,7 +1,8 @@
 // Stand-in for the Heyzap ads SDK (namespace Heyzap): fetching makes an ad tag available (when the
-// device is online), showing one runs the display listener through "show" (then
-// "incentivized_result_complete" for rewarded ads) and "hide" at once; no ad is drawn: shows are
-// counted and printed, and the banner's tag is kept (and printed) while it is on screen. Not the real SDK.
+// device is online and, for rewarded ads, HZIncentivizedAd.HasAds is on), showing one runs the
+// display listener through "show" (then "incentivized_result_complete" for rewarded ads) and "hide"
+// at once; no ad is drawn: shows are counted and printed, and the banner's tag is kept (and printed)
+// while it is on screen. Not the real SDK.
 namespace Heyzap
 {
     using System.Collections.Generic;
@@ -91,6 +92,28 @@ namespace Heyzap
         internal System.Action<string, string> Listener;
 
         /// <summary>
+        /// Whether the networks have ads of this kind to give; without, fetches fail and fetched
+        /// ads are gone.
+        /// </summary>
+        internal bool HasAds
+        {
+            get
+            {
+                return _hasAds;
+            }
+            set
+            {
+                _hasAds = value;
+                if (!value)
+                {
+                    _available.Clear();
+                }
+            }
+        }
+
+        private bool _hasAds = true;
+
+        /// <summary>
         /// How many ads of this kind were shown.
         /// </summary>
         internal int Shown;
@@ -103,7 +126,7 @@ namespace Heyzap
         internal void Fetch(string tag)
         {
             _asked.Add(tag);
-            if (Application.internetReachability == NetworkReachability.NotReachable)
+            if (Application.internetReachability == NetworkReachability.NotReachable || !_hasAds)
             {
                 Tell("fetch_failed", tag);
                 return;
@@ -232,6 +255,22 @@ namespace Heyzap
         public delegate void AdDisplayListener(string state, string tag);
 
         private static HZAdKind _kind = new HZAdKind("a rewarded");
+
+        /// <summary>
+        /// Whether a rewarded ad can be had (on unless a test's own call turns it off: the
+        /// networks then have none to give).
+        /// </summary>
+        public static bool HasAds
+        {
+            get
+            {
+                return _kind.HasAds;
+            }
+            set
+            {
+                _kind.HasAds = value;
+            }
+        }
 
         /// <summary>A fresh start: nothing fetched, no listener.</summary>
         internal static void ResetStatics()

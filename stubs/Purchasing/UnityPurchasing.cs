@@ -224,10 +224,12 @@ namespace UnityEngine.Purchasing
             {
                 if (!NextPurchasePaid)
                 {
+                    Debug.Log("Purchasing: " + product.definition.id + " was not paid.");
                     _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     return;
                 }
                 NextPurchasePaid = false;
+                Debug.Log("Purchasing: " + product.definition.id + " was paid.");
                 _listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
         }

@@ -124,9 +124,10 @@ namespace UnityEngine
             return _loop || Elapsed() < _duration;
         }
 
+        /// <summary>This system (also while its hierarchy is being deactivated) and, with children, the active ones under it.</summary>
         private ParticleSystem[] Systems(bool withChildren)
         {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
+            return withChildren ? new[] { this }.Concat(GetComponentsInChildren<ParticleSystem>().Where(s => s != this)).ToArray() : new[] { this };
         }
     }
 }
