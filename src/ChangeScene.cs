@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -14,11 +15,26 @@ public class ChangeScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the characters and the camera for the revival, once the new characters exist.
+    /// Places the characters and the camera for the revival, once the new characters exist. A
+    /// heart flying to the player revives him when it lands; without one (the lucky wheel
+    /// tutorial's reward) he is revived once he is back on the pet.
     /// </summary>
     public void RevivalGame()
     {
         MainGameManager.Instance.OnPrepareRevival();
+        if (!EndGamePopup.Instance.luckyWheelControllerScript.heartObject.activeSelf)
+        {
+            StartCoroutine(ReviveOnThePet());
+        }
+    }
+
+    private IEnumerator ReviveOnThePet()
+    {
+        while (!MainGameManager.Instance.playerManager.IsFollowPet)
+        {
+            yield return null;
+        }
+        Revive();
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public class EndOfRoundTests : EngineTest
 {
     private static EndGamePopup Popup { get { return EndGamePopup.Instance; } }
 
-    /// <summary>From the menu: Play, as a returning player (tutorial seen) with the saved best given; runs until the round has started.</summary>
+    /// <summary>From the menu: Play, as a returning player (tutorial seen) with the saved best given; the round's draws are seeded; runs until it has started.</summary>
     private void Play(int best = 0, int newBests = 0)
     {
         Host.Start(SaveFolder);
@@ -23,6 +23,8 @@ public class EndOfRoundTests : EngineTest
         GameManager.HighScore = best;
         GameManager.NumberOfNewBest = newBests;
         Assert.Equal("", Host.Command("click Play"));
+        Assert.True(MainGameTests.RunUntil(() => CharacterManager.Instance != null, 5f, false));
+        Random.InitState(1);
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Instance != null && MainGameManager.IsGamePlayed, 10f, false));
     }
 

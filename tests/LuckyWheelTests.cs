@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Heyzap;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -27,8 +28,8 @@ public class LuckyWheelTests : EngineTest
         get { return (LuckyWheelController.LWItem[])typeof(LuckyWheelController).GetField("lwItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Wheel); }
     }
 
-    /// <summary>From the menu: Play with the spins given, score more than 5 (or the coins asked), then no more taps until the double-coins offer or the popup shows.</summary>
-    private void PlayAndDie(int spins, int seed = 1, int coins = 0)
+    /// <summary>From the menu: Play with the spins given, score more than 5, then no more taps until the double-coins offer or the popup shows.</summary>
+    private void PlayAndDie(int spins, int seed = 1)
     {
         Host.Start(SaveFolder);
         Host.Command("wait 8");
@@ -39,7 +40,7 @@ public class LuckyWheelTests : EngineTest
         Assert.True(MainGameTests.RunUntil(() => CharacterManager.Instance != null, 5f, false));
         Random.InitState(seed);
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Instance.petManager != null && MainGameManager.IsGamePlayed, 5f, false));
-        Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > 5 && MainGameManager.Coin >= coins, 60f, true));
+        Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > 5, 60f, true));
         Assert.True(MainGameTests.RunUntil(() => EndGamePopup.Instance.gameObject.activeSelf || MainGameManager.Instance.DoubleCoinsPanel.activeSelf, 20f, false));
     }
 
@@ -139,8 +140,12 @@ public class LuckyWheelTests : EngineTest
         PlayerManager player = MainGameManager.Instance.playerManager;
         Assert.False(player.IsPlayerDied);
         Assert.False(MainGameDisplay.IsAllowPlayerJumpControl);
-        Animator countdown = Object.FindObjectOfType<CoundownNotification>().GetComponent<Animator>();
-        Assert.True(MainGameTests.RunUntil(() => countdown.GetCurrentAnimatorStateInfo(0).IsName("Revival"), 5f, false));
+        Func<bool> counting = () =>
+        {
+            CoundownNotification countdown = Object.FindObjectOfType<CoundownNotification>();
+            return countdown != null && countdown.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Revival");
+        };
+        Assert.True(MainGameTests.RunUntil(counting, 5f, false));
         Assert.True(MainGameTests.RunUntil(() => MainGameDisplay.IsAllowPlayerJumpControl, 5f, false));
         Assert.Equal(MainGameManager.Instance.petManager.transform.position.x, player.transform.position.x, 2);
         Assert.Equal(score, MainGameManager.Score);
@@ -210,6 +215,49 @@ public class LuckyWheelTests : EngineTest
             before = after.ToArray();
             Host.Command("wait 3");
         }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheDoubleCoinsVideoPaysTheRoundsCoinsAgainAndSkippingGoesOnToThePopup()
+    {
+        // Without taps the player dies at the spring of a coin row, after its three coins on the
+        // ground; with the row before, the round has 6.
+        PlayAndDie(spins: 3);
+        int coins = MainGameManager.Coin;
+        Assert.Equal(6, coins);
+        GameObject offer = MainGameManager.Instance.DoubleCoinsPanel;
+        Assert.True(offer.activeSelf);
+        Assert.False(EndGamePopup.Instance.gameObject.activeSelf);
+        Assert.Equal("6", offer.GetComponent<DoubleCoinsHandler>().doubleCoinText.text);
+
+        // The video pays the round's coins again; the counter counts up to the new total, then
+        // the popup opens.
+        int total = GameManager.TotalCoin;
+        Text counter = MainGameDisplay.Instance.coinUIDisplay.CoinDisplay;
+        Assert.Equal("", Host.Command("click WatchAdButton"));
+        Assert.Equal(total + coins, GameManager.TotalCoin);
+        List<string> shown = new List<string>();
+        Assert.True(MainGameTests.RunUntil(() =>
+        {
+            shown.Add(counter.text);
+            return EndGamePopup.Instance.gameObject.activeSelf;
+        }, 5f, false));
+        Assert.Equal(Enumerable.Range(total, coins + 1).Select(c => c.ToString()), shown.Distinct());
+        Assert.False(offer.activeSelf);
+
+        // The next round: skipping the offer goes straight on to the popup.
+        Assert.True(MainGameTests.RunUntil(() => EndGamePopup.Instance.replayButton.IsInteractable(), 20f, false));
+        Assert.Equal("", Host.Command("click ReplayButton"));
+        Assert.True(MainGameTests.RunUntil(() => MainGameManager.IsGamePlayed, 10f, false));
+        Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > 5 && MainGameManager.Coin > 0, 60f, true));
+        Assert.True(MainGameTests.RunUntil(() => offer.activeSelf, 20f, false));
+        total = GameManager.TotalCoin;
+        Assert.Equal("", Host.Command("click SkipButton"));
+        Assert.Equal("", Host.Command("click SkipButton"));
+        Assert.False(offer.activeSelf);
+        Assert.True(EndGamePopup.Instance.gameObject.activeSelf);
+        Assert.Equal(total, GameManager.TotalCoin);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -66,6 +66,13 @@ public class ServicesTests : EngineTest
         Assert.True(EndPopupShown());
     }
 
+    /// <summary>Waits until the button shows and takes presses.</summary>
+    private static void WaitForButton(string name)
+    {
+        for (int i = 0; i < 160 && !Host.Show().Contains("button: " + name + "\n"); i++) Host.Command("wait 0.25");
+        Assert.Contains("button: " + name + "\n", Host.Show());
+    }
+
     [Fact]
     public void LaunchSignsInTakesTheRemoteBestAndTheRankingButtonOpensTheService()
     {
@@ -169,7 +176,7 @@ public class ServicesTests : EngineTest
     }
 
     [Fact]
-    public void ARoundsBestIsReportedAndALostConnectionIsNoticedWithinThreeSecondsThenTheBannerComesBack()
+    public void ARoundsBestIsReportedAndTheEndRankingButtonOpensTheService()
     {
         Play(tutorialSeen: true);
         PlayUntilTheEndPopup();
@@ -178,8 +185,8 @@ public class ServicesTests : EngineTest
         Assert.True(GameManager.HighScore > 5);
         Assert.Equal(new long[] { GameManager.HighScore }, board);
 
-        // The popup's ranking button opens the service's popup over the banner, which comes back on close.
-        Host.Command("wait 20");
+        // The service's popup shows over the banner, which comes back on close.
+        WaitForButton("GameCenterButton");
         Assert.Equal(MainGameManager.EndGameBannerTag, HZBannerAd.ShownTag);
         Assert.True(Host.Click("GameCenterButton"));
         Assert.Contains("[UserName] Player", Host.Show());
@@ -191,18 +198,49 @@ public class ServicesTests : EngineTest
         Assert.True(Host.Click("GameCenterButton"));
         Host.Command("wait 1.2");
         Assert.Contains("[Message] The game service is not available.", Host.Show());
+        Assert.Empty(Engine.Exceptions);
+    }
 
+    [Fact]
+    public void ALostConnectionIsNoticedWithinThreeSecondsAndOpensTheWheelsPopupThenItsReturnBringsTheBannerBack()
+    {
+        // A round below the best, with no spins left: the wheel offers a video for spins.
+        Launch();
+        Host.Command("wait 8");
+        GameManager.HighScore = 1000;
+        GameManager.NumberOfSpin = 0;
+        UserDataHelper.SaveData();
+        Play(tutorialSeen: true);
+        PlayUntilTheEndPopup();
+        WaitForButton("LuckyWheelAdsButton");
+        Host.Command("wait 1");
         Assert.True(GameManager.InternetConnection);
+        Assert.Equal(MainGameManager.EndGameBannerTag, HZBannerAd.ShownTag);
 
         Application.internetReachability = NetworkReachability.NotReachable;
         Host.Command("wait 3.1");
         Assert.False(GameManager.InternetConnection);
         Assert.Null(HZBannerAd.ShownTag);
+        Assert.True(Host.Click("LuckyWheelAdsButton"));
+        Host.Command("wait 1");
+        Assert.Contains("[Message] No internet connection.", Host.Show());
+        Assert.True(Host.Click("InternetCloseButton"));
+        Host.Command("wait 1.5");
+        Assert.DoesNotContain("[Message]", Host.Show());
 
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Host.Command("wait 3.1");
         Assert.True(GameManager.InternetConnection);
         Assert.Equal(MainGameManager.EndGameBannerTag, HZBannerAd.ShownTag);
+
+        // Online, the video gives spins; a spin is recorded (analytics).
+        Assert.True(Host.Click("LuckyWheelAdsButton"));
+        LuckyWheelController wheel = EndGamePopup.Instance.luckyWheelControllerScript;
+        for (int i = 0; i < 40 && (!wheel.AllowUserInput || wheel.adsButton.activeSelf); i++) Host.Command("wait 0.25");
+        Assert.True(Host.Click("LuckyWheel"));
+        Assert.True(wheel.IsRotating);
+        Host.Command("wait 1");
+        Assert.Contains(Analytics.Events, e => e.Key == "Lucky Wheel Rotated" && e.Value.Count == 0);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -26,7 +26,7 @@ public class TutorialTests : EngineTest
     /// A returning player (the tap-to-jump tutorial seen) with the saved state set, plays a round of
     /// more than 5 points and falls: the end popup opens.
     /// </summary>
-    private void PlayToEndPopup(Action saved)
+    private void PlayToEndPopup(Action saved, int seed = 1)
     {
         Host.Start(SaveFolder);
         Host.Command("wait 8");
@@ -34,7 +34,7 @@ public class TutorialTests : EngineTest
         saved();
         Assert.Equal("", Host.Command("click Play"));
         Assert.True(RunUntil(() => CharacterManager.Instance != null, 5f));
-        Random.InitState(1);
+        Random.InitState(seed);
         Assert.True(RunUntil(() => Game != null && Game.petManager != null && MainGameManager.IsGamePlayed, 10f));
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > 5, 60f, true));
         Assert.True(RunUntil(() => EndGamePopup.Instance.gameObject.activeSelf, 30f));
@@ -49,6 +49,15 @@ public class TutorialTests : EngineTest
             Engine.Frame(Host.FrameTime);
         }
         return true;
+    }
+
+    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
+    private void LoadSaved()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = SaveFolder;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        UserDataHelper.LoadData();
     }
 
     private static FTUETutorial ShownFTUE()
@@ -94,10 +103,7 @@ public class TutorialTests : EngineTest
         Assert.Empty(Engine.Exceptions);
 
         // The count was saved.
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
+        LoadSaved();
         Assert.Equal(3, GameManager.NumberOfFTUEShowTimes);
     }
 
@@ -134,15 +140,15 @@ public class TutorialTests : EngineTest
     [Fact]
     public void AfterTheSecondRevivalThePigLeadsToTheLeaderboardAndConnectingGivesTheFreeSpins()
     {
-        // A player with one revival (the wheel tutorial seen, the best out of reach) dies again; a
-        // heart on the wheel revives for the second time.
+        // A player with one revival (the wheel tutorial seen, the best out of reach) dies again and
+        // spins until a heart revives for the second time.
         PlayToEndPopup(() =>
         {
             GameManager.NumberOfRevival = 1;
             GameManager.TutorialLuckyWheelShowed = true;
             GameManager.HighScore = 100;
             GameManager.NumberOfSpin = 10;
-        });
+        }, 3);
         LuckyWheelController wheel = EndGamePopup.Instance.luckyWheelControllerScript;
         Assert.False(TutorialManager.Instance.TutorialFacebookPlaying);
         for (int spin = 0; spin < 10 && !MainGameManager.IsGamePlayed; spin++)
@@ -167,12 +173,51 @@ public class TutorialTests : EngineTest
         Assert.Equal("", Host.Command("click LeaderboardButton"));
         Host.Command("wait 1");
         Assert.Equal("", Host.Command("click LoginButton"));
-        Assert.Contains("10 \nfree spins", Object.FindObjectOfType<DialogueBox>().dialogueText.text.Replace("\n", "\\n"));
+        Assert.Equal("Woohoo! \nYou've been awarded 10 \nfree spins!", Object.FindObjectOfType<DialogueBox>().dialogueText.text);
         Assert.True(RunUntil(() => !TutorialManager.Instance.TutorialFacebookPlaying, 10f));
         Assert.Null(Object.FindObjectOfType<PigTutorialController>());
         Assert.Equal(spins + 10, GameManager.NumberOfSpin);
         Assert.True(GameManager.FacebookTutorialIncreasedNumberOfSpin);
         Assert.True(EndGamePopup.Instance.buttonPanel.activeSelf);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AtTheThirdDeathThePigLeadsToTheWheelWhoseHeartRevivesAndTenSpinsAreAdded()
+    {
+        PlayToEndPopup(() =>
+        {
+            GameManager.NumberOfDied = 2;
+            GameManager.NumberOfSpin = 0;
+        });
+        Assert.True(TutorialManager.Instance.TutorialLuckyWheelPlaying);
+        Assert.Equal(5, GameManager.NumberOfSpin);
+
+        // The pig appears by the wheel and talks; then the hand points at the wheel.
+        Assert.True(RunUntil(() => Object.FindObjectOfType<HandTutorialController>() != null, 10f));
+        Transform wheel = TutorialManager.Instance.luckyWheelTransform;
+        Assert.Equal(wheel.position, Object.FindObjectOfType<HandTutorialController>().transform.position);
+        Assert.True(Object.FindObjectOfType<PigTutorialController>().transform.position.x > wheel.position.x);
+        Assert.Equal("Tap the Lucky \nWheel to spin", Object.FindObjectOfType<DialogueBox>().dialogueText.text);
+        Assert.True(TutorialManager.Instance.blackOverlayPanel.activeSelf);
+
+        // The tap spins (one spin spent); the wheel stops on a heart, the pig says so and leaves.
+        Assert.True(RunUntil(() => EndGamePopup.Instance.luckyWheelControllerScript.AllowUserInput, 10f));
+        Assert.Equal("", Host.Command("click LuckyWheel"));
+        Assert.Equal(4, GameManager.NumberOfSpin);
+        Assert.True(RunUntil(() => Object.FindObjectOfType<DialogueBox>().dialogueText.text.StartsWith("You've received a life"), 20f));
+        Assert.True(RunUntil(() => !TutorialManager.Instance.TutorialLuckyWheelPlaying, 10f));
+        Assert.Null(Object.FindObjectOfType<PigTutorialController>());
+        Assert.Null(Object.FindObjectOfType<HandTutorialController>());
+
+        // The reward: 10 spins, then the revival.
+        Assert.True(RunUntil(() => GameManager.NumberOfSpin == 14, 10f));
+        Assert.True(RunUntil(() => MainGameManager.IsGamePlayed, 20f));
+        Assert.Equal(1, GameManager.NumberOfRevival);
+        Assert.Empty(Engine.Exceptions);
+
+        LoadSaved();
+        Assert.True(GameManager.TutorialLuckyWheelShowed);
+        Assert.Equal(14, GameManager.NumberOfSpin);
     }
 }
