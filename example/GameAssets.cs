@@ -106,7 +106,7 @@ public static class GameAssets
         c.AddState("DiedOnRingFire", 0.3f);
         c.AddState("HitByLightning", 0.5f);
         c.AddState("ExplodeOnRingFire", 1f).AddBehaviour(ScriptableObject.CreateInstance<PlayerExplodeOnRingFireStateMachine>());
-        c.AddState("Revival", 1f).AddEvent(0.4f, "OnRevivalJumping");
+        c.AddState("Revival", 1f).AddEvent(0.9f, "OnRevivalJumping");
 
         c.AddTransition("Run", "Jump", "Jumped", true);
         c.AddTransition("Jump", "Fall", "Height", 0);

@@ -241,7 +241,8 @@ public static class LuckyWheelPart
     /// <summary>
     /// The heart won on the wheel, outside the popup (the popup closes while it flies): it rises from
     /// its slot and zooms in (the revival is prepared), blinks, then flies onto the player (the
-    /// player is revived).
+    /// player is revived) as he lands back on the pet (the player's revival jump starts 0.9 s into
+    /// his Revival state and takes 0.5 s).
     /// </summary>
     private static GameObject Heart(Transform canvas, LuckyWheelController controller, EndGameTransition transition, LuckyWheelController.LWItem[] items, Camera uiCamera, Vector3 stand)
     {
@@ -262,7 +263,7 @@ public static class LuckyWheelPart
         AnimatorController c = SceneKit.Animator(go);
         c.AddState("ZoomIn", 0.8f).AddEvent(0.8f, "OnHeartZoomedIn");
         c.AddState("Zoomed", 1f, true);
-        c.AddState("Blink", 1f).AddEvent(1f, "OnHeartStartedZoomingOut");
+        c.AddState("Blink", 0.4f).AddEvent(0.4f, "OnHeartStartedZoomingOut");
         c.AddState("FlyOut", 1f).AddEvent(1f, "OnHeartAnimPlayed");
         c.AddExitTransition("ZoomIn", "Zoomed");
         c.AddTransition(null, "Blink", "Blink");

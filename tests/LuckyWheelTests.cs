@@ -29,7 +29,7 @@ public class LuckyWheelTests : EngineTest
     }
 
     /// <summary>From the menu: Play with the spins given, score more than 5, then no more taps until the double-coins offer or the popup shows.</summary>
-    private void PlayAndDie(int spins, int seed = 1)
+    private void PlayAndDie(int spins)
     {
         Host.Start(SaveFolder);
         Host.Command("wait 8");
@@ -38,7 +38,7 @@ public class LuckyWheelTests : EngineTest
         GameManager.NumberOfSpin = spins;
         Assert.Equal("", Host.Command("click Play"));
         Assert.True(MainGameTests.RunUntil(() => CharacterManager.Instance != null, 5f, false));
-        Random.InitState(seed);
+        Random.InitState(1);
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Instance.petManager != null && MainGameManager.IsGamePlayed, 5f, false));
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > 5, 60f, true));
         Assert.True(MainGameTests.RunUntil(() => EndGamePopup.Instance.gameObject.activeSelf || MainGameManager.Instance.DoubleCoinsPanel.activeSelf, 20f, false));
