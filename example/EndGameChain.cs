@@ -59,7 +59,7 @@ public static class EndGameChain
             m.iconSprite[i] = SceneKit.SpriteRenderer("AchievementIconLevel" + (i + 1), looks.transform, 64, 64);
             m.iconScale[i] = Vector3.one * (1f + 0.1f * i);
             m.iconImages[i] = SceneKit.Image("LevelIcon" + (i + 1), popup);
-            Fader(m.iconImages[i].gameObject);
+            SceneKit.Fader(m.iconImages[i].gameObject);
         }
 
         GameObject congratulator = m.congratulator;
@@ -131,16 +131,6 @@ public static class EndGameChain
         c.AddExitTransition("Appear", "Waiting");
         c.AddExitTransition("Collided", "Waiting");
         c.AddExitTransition("Congratulate", "Waiting");
-    }
-
-    private static CurveFader Fader(GameObject go)
-    {
-        CurveFader fader = go.AddComponent<CurveFader>();
-        fader.targetTexts = new Text[0];
-        fader.targetImages = new[] { go.GetComponent<Image>() };
-        fader.targetSpriteRederers = new SpriteRenderer[0];
-        fader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-        return fader;
     }
 
     /// <summary>A ShowStaticPopup prefab: a canvas fading in over a black background, a line and yes/no buttons.</summary>

@@ -54,7 +54,7 @@ public static class LuckyWheelPart
 
         GameObject tips = SceneKit.Image("AdsTips", panel, new Vector2(0f, -260f)).gameObject;
         controller.adsTipsObject = tips;
-        controller.adsTipsFader = Fader(tips);
+        controller.adsTipsFader = SceneKit.Fader(tips);
         controller.adsTipsScaler = tips.AddComponent<CurveScaler>();
         controller.adsTipsScaler.scaleActionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         controller.adsTipsScaler.totalTime = 0.3f;
@@ -199,7 +199,7 @@ public static class LuckyWheelPart
     {
         Image background = SceneKit.Image("LuckyWheelPopupsBackground", panel);
         background.color = new Color(0f, 0f, 0f, 200f / 255f);
-        CurveFader fader = Fader(background.gameObject);
+        CurveFader fader = SceneKit.Fader(background.gameObject);
         // The wheel's idle swing stops under a popup and starts again when it has gone.
         SceneKit.Wire(fader.OnFadeInFinished, controller.StopSwingLuckyWheel);
         SceneKit.Wire(fader.OnFadeOutFinished, controller.StartSwingLuckyWheel);
@@ -301,15 +301,5 @@ public static class LuckyWheelPart
         CurveRotater rotater = go.AddComponent<CurveRotater>();
         rotater.rotatingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         return rotater;
-    }
-
-    private static CurveFader Fader(GameObject go)
-    {
-        CurveFader fader = go.AddComponent<CurveFader>();
-        fader.targetTexts = new Text[0];
-        fader.targetImages = new[] { go.GetComponent<Image>() };
-        fader.targetSpriteRederers = new SpriteRenderer[0];
-        fader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-        return fader;
     }
 }

@@ -34,15 +34,15 @@ public static class MainGameEndPopup
         transition.endGamePopup = popup;
         transition.eventSystemScipt = eventSystem;
         transition.scoreScaler = Scaler(popup.scoreDisplay.gameObject);
-        transition.scoreFader = Fader(popup.scoreDisplay.gameObject);
+        transition.scoreFader = SceneKit.Fader(popup.scoreDisplay.gameObject);
         transition.bestScoreScaler = Scaler(popup.bestScoreDisplay.gameObject);
-        transition.bestScroreFader = Fader(popup.bestScoreDisplay.gameObject);
+        transition.bestScroreFader = SceneKit.Fader(popup.bestScoreDisplay.gameObject);
         transition.bestScoreImageScaler = Scaler(bestScoreImage.gameObject);
-        transition.bestScoreImageFader = Fader(bestScoreImage.gameObject);
+        transition.bestScoreImageFader = SceneKit.Fader(bestScoreImage.gameObject);
 
         // The lucky wheel (its workings come with the wheel): hidden until the score has shown.
         GameObject wheelPanel = SceneKit.Ui("LuckyWheelPanel", root.transform);
-        transition.luckyWheelFader = Fader(wheelPanel);
+        transition.luckyWheelFader = SceneKit.Fader(wheelPanel);
         LuckyWheelController wheel = wheelPanel.AddComponent<LuckyWheelController>();
         wheel.LuckyWheelPanel = wheelPanel;
         transition.luckyWheelPanel = wheelPanel;
@@ -98,21 +98,9 @@ public static class MainGameEndPopup
     private static Button EndButton(string name, Transform parent, UnityEngine.Events.UnityAction call)
     {
         Button button = SceneKit.Button(name, parent, call);
-        Fader(button.gameObject);
+        SceneKit.Fader(button.gameObject);
         Scaler(button.gameObject);
         return button;
-    }
-
-    private static CurveFader Fader(GameObject go)
-    {
-        CurveFader fader = go.AddComponent<CurveFader>();
-        Text text = go.GetComponent<Text>();
-        Image image = go.GetComponent<Image>();
-        fader.targetTexts = text != null ? new[] { text } : new Text[0];
-        fader.targetImages = image != null ? new[] { image } : new Image[0];
-        fader.targetSpriteRederers = new SpriteRenderer[0];
-        fader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-        return fader;
     }
 
     private static CurveScaler Scaler(GameObject go)
@@ -164,7 +152,7 @@ public static class MainGameEndPopup
         fading.fadingBackground = manager.fadingBackground.GetComponent<Image>();
         manager.transitionScript = fading;
         GameObject uiPodium = SceneKit.Image("UiPodium", parent).gameObject;
-        Fader(uiPodium);
+        SceneKit.Fader(uiPodium);
         manager.uiPodium = uiPodium;
         manager.achievementParticles = Particles("AchievementParticles", manager.transform);
         manager.uiParticles = Particles("UiParticles", parent);

@@ -62,6 +62,19 @@ public static class SceneKit
         return button;
     }
 
+    /// <summary>A linear CurveFader on the object's own Text or Image.</summary>
+    public static CurveFader Fader(GameObject go)
+    {
+        CurveFader fader = go.AddComponent<CurveFader>();
+        Text text = go.GetComponent<Text>();
+        Image image = go.GetComponent<Image>();
+        fader.targetTexts = text != null ? new[] { text } : new Text[0];
+        fader.targetImages = image != null ? new[] { image } : new Image[0];
+        fader.targetSpriteRederers = new SpriteRenderer[0];
+        fader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        return fader;
+    }
+
     /// <summary>An inspector-wired listener.</summary>
     public static void Wire(UnityEventBase ev, UnityAction call)
     {

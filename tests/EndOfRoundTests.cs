@@ -182,10 +182,7 @@ public class EndOfRoundTests : EngineTest
         Host.Command("wait 2");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
+        LoadSaved();
         Assert.Equal(score, GameManager.HighScore);
         Assert.Equal(2, GameManager.NumberOfNewBest);
     }

@@ -54,15 +54,6 @@ public class FacebookTests : EngineTest
         }).ToArray();
     }
 
-    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
-    private void LoadSaved()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
-    }
-
     [Fact]
     public void TheLoginButtonLogsInWithThePermissionsAndLogoutFallsBackToTheGuestRow()
     {

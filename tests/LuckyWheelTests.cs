@@ -73,15 +73,6 @@ public class LuckyWheelTests : EngineTest
         return ItemUnderArrow();
     }
 
-    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
-    private void LoadSaved()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
-    }
-
     [Fact]
     public void ASpinCostsOneAndPaysTheSpinsOrCoinsOfTheSlotItStopsOn()
     {

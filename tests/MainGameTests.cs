@@ -70,15 +70,6 @@ public class MainGameTests : EngineTest
         return false;
     }
 
-    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
-    private void LoadSaved()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
-    }
-
     /// <summary>The group nearest the player (where points just came from).</summary>
     private static string NearestGroup()
     {

@@ -18,6 +18,15 @@ public abstract class EngineTest : IDisposable
         Application.persistentDataPath = SaveFolder;
     }
 
+    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
+    protected void LoadSaved()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = SaveFolder;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        UserDataHelper.LoadData();
+    }
+
     public void Dispose()
     {
         Engine.Reset();

@@ -51,15 +51,6 @@ public class TutorialTests : EngineTest
         return true;
     }
 
-    /// <summary>Reads the save folder in a fresh engine, as the next launch does.</summary>
-    private void LoadSaved()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = SaveFolder;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        UserDataHelper.LoadData();
-    }
-
     private static FTUETutorial ShownFTUE()
     {
         return Object.FindObjectOfType<FTUETutorial>();
