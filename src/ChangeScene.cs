@@ -7,10 +7,16 @@ using UnityEngine;
 public class ChangeScene : MonoBehaviour
 {
     /// <summary>
-    /// Starts a new round once the old one has been cleared.
+    /// Starts a new round on the next frame, once the old characters destroyed this frame are gone.
     /// </summary>
     public void RestartGame()
     {
+        StartCoroutine(StartNextFrame());
+    }
+
+    private IEnumerator StartNextFrame()
+    {
+        yield return null;
         MainGameManager.Instance.GamePrepareStart();
     }
 

@@ -234,9 +234,8 @@ public class MySoundManager : MonoBehaviour
     public bool MusicOn { get; set; }
 
     /// <summary>
-    /// The first instance persists across scenes and any later copy destroys itself. The lines
-    /// after the check still run on a copy that is being destroyed, and reset the shared MusicOn to
-    /// true.
+    /// The first instance persists across scenes and any later copy destroys itself, leaving the
+    /// shared MusicOn as the player set it.
     /// </summary>
     private void Awake()
     {
@@ -248,6 +247,7 @@ public class MySoundManager : MonoBehaviour
         else if (this != _instance)
         {
             Destroy(gameObject);
+            return;
         }
         _isMute = false;
         Instance.MusicOn = true;

@@ -68,6 +68,19 @@ public class MainMenuTests : EngineTest
         Assert.True(MySoundManager.Instance.MusicOn);
         Assert.False(music.mute);
         Assert.Contains("button: Sound Button", Host.Show());
+
+        // The choice lasts through a round and Home; one click brings the sound back.
+        Assert.True(Host.Click("Sound Button"));
+        Assert.True(Host.Click("Play"));
+        Host.Command("wait 5");
+        Assert.True(Host.Click("PauseButton"));
+        Assert.Contains("button: Sound Off Button", Host.Show());
+        Assert.True(Host.Click("HomeButton"));
+        Host.Command("wait 4");
+        Assert.Contains("button: Sound Off Button", Host.Show());
+        Assert.True(Host.Click("Sound Off Button"));
+        Assert.True(MySoundManager.Instance.MusicOn);
+        Assert.All(MySoundManager.Instance.GetComponentsInChildren<AudioSource>(), s => Assert.False(s.mute));
         Assert.Empty(Engine.Exceptions);
     }
 

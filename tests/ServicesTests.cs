@@ -162,6 +162,8 @@ public class ServicesTests : EngineTest
         RunUntilDeath(tap: false);
         Host.Command("wait 3");
         Assert.Equal(2, HZInterstitialAd.ShownCount);
+        // A death after a replay: the ad hid and play goes on with no tap.
+        Assert.True(MainGameManager.IsGamePlayed);
         Assert.Empty(Engine.Exceptions);
 
         GameManager.NoAdsActive = true;

@@ -19,6 +19,7 @@ namespace UnityEngine
         internal object m_Waiting;
         internal float m_WaitUntil;
         internal bool m_Done;
+        internal int m_StepFrame;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -244,6 +245,7 @@ namespace UnityEngine
             object w = c.m_Waiting;
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
+            if (c.m_StepFrame == Time.frameCount) return false; // resumes on a later frame, as in Unity
             if (w == null || w is WaitForFixedUpdate) return true;
             if (w is WaitForSeconds) return Time.time >= c.m_WaitUntil;
             if (w is Coroutine inner) return inner.m_Done;
@@ -253,6 +255,7 @@ namespace UnityEngine
 
         private static void Step(Coroutine c)
         {
+            c.m_StepFrame = Time.frameCount;
             while (!c.m_Done)
             {
                 IEnumerator top = c.m_Stack.Peek();
