@@ -141,7 +141,7 @@ public static class EndGameChain
         ShowStaticPopup popup = root.AddComponent<ShowStaticPopup>();
         popup.popupType = type;
         popup.canvasGrp = root.AddComponent<CanvasGroup>();
-        popup.blackBackground = SceneKit.Image("BlackBackground", root.transform).GetComponent<RectTransform>();
+        popup.blackBackground = SceneKit.FullScreen(SceneKit.Image("BlackBackground", root.transform)).GetComponent<RectTransform>();
         popup.contentPopup = SceneKit.Ui("Content", root.transform).GetComponent<RectTransform>();
         SceneKit.Text("Message", popup.contentPopup, message);
         UnityEngine.Events.UnityAction yes = type == ShowStaticPopup.PopupType.RatingPopup

@@ -91,7 +91,7 @@ public static class FacebookPart
         root.AddComponent<Canvas>();
         ShareScreenshotPopup popup = root.AddComponent<ShareScreenshotPopup>();
         popup.canvasGrp = root.AddComponent<CanvasGroup>();
-        popup.blackBackground = SceneKit.Image("BlackBackground", root.transform).GetComponent<RectTransform>();
+        popup.blackBackground = SceneKit.FullScreen(SceneKit.Image("BlackBackground", root.transform)).GetComponent<RectTransform>();
         popup.blackBackground.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.6f);
         popup.contentPopup = SceneKit.Ui("ContentPopup", root.transform).GetComponent<RectTransform>();
         Transform content = popup.contentPopup;

@@ -1,6 +1,6 @@
 // The start: a console host that does the engine's part for the game's scripts. It registers the two
 // scenes' builders, loads MainMenu and runs typed commands (tap, click NAME, wait SECONDS, show,
-// internet on|off, quit).
+// internet on|off, background, foreground, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,18 +50,50 @@ public static class Host
         return true;
     }
 
-    /// <summary>Clicks the active Button or Toggle whose GameObject has the name.</summary>
+    /// <summary>
+    /// Clicks the active Button or Toggle whose GameObject has the name, if a tap at its place
+    /// reaches it; an exception in its handler is logged and the game goes on, as in Unity.
+    /// </summary>
     public static bool Click(string name)
     {
         if (EventSystem.current == null) return false;
-        Selectable target = UnityEngine.Object.FindObjectsOfType<Selectable>()
-            .Where(s => s.name == name && s.isActiveAndEnabled).OrderByDescending(s => s.IsInteractable()).FirstOrDefault();
-        if (target == null || !target.IsInteractable()) return false;
-        if (target is Button button) button.OnPointerClick(new PointerEventData(EventSystem.current));
-        else if (target is Toggle toggle) toggle.OnPointerClick(new PointerEventData(EventSystem.current));
-        else return false;
+        Selectable target = Find(name);
+        if (target == null || !target.IsInteractable() || CoveredBy(target) != null) return false;
+        try
+        {
+            if (target is Button button) button.OnPointerClick(new PointerEventData(EventSystem.current));
+            else if (target is Toggle toggle) toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+            else return false;
+        }
+        catch (Exception e) { Debug.LogException(e); }
         Engine.Frame(FrameTime);
         return true;
+    }
+
+    private static Selectable Find(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Selectable>()
+            .Where(s => s.name == name && s.isActiveAndEnabled).OrderByDescending(s => s.IsInteractable()).FirstOrDefault();
+    }
+
+    /// <summary>What a tap at the button's place reaches instead of it, or null when it reaches the button.</summary>
+    public static string CoveredBy(Selectable target)
+    {
+        Graphic hit;
+        if (UiRaycast.Reached(target, out hit) == target) return null;
+        return hit != null ? hit.name : "nothing";
+    }
+
+    /// <summary>The app leaves the screen (focus lost, paused) or comes back, told to every object as the engine does.</summary>
+    public static void SendToBackground(bool background)
+    {
+        // Leaving: OnApplicationFocus(false), then OnApplicationPause(true); coming back: Pause(false), then Focus(true).
+        string first = background ? "OnApplicationFocus" : "OnApplicationPause";
+        string second = background ? "OnApplicationPause" : "OnApplicationFocus";
+        GameObject[] objects = UnityEngine.Object.FindObjectsOfType<GameObject>();
+        foreach (GameObject go in objects) go.SendMessage(first, false, SendMessageOptions.DontRequireReceiver);
+        foreach (GameObject go in objects) go.SendMessage(second, true, SendMessageOptions.DontRequireReceiver);
+        Engine.Frame(FrameTime);
     }
 
     /// <summary>What the renderer would show: the scene, every active Text and the player's numbers.</summary>
@@ -72,7 +104,7 @@ public static class Host
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  [" + text.name + "] " + text.text.Replace("\n", " "));
         foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-            if (b.name != "TapArea") sb.AppendLine("  button: " + b.name + (b.IsInteractable() ? "" : " (disabled)"));
+            if (b.name != "TapArea") sb.AppendLine("  button: " + b.name + (!b.IsInteractable() ? " (disabled)" : CoveredBy(b) != null ? " (covered)" : ""));
         int score = MainGameManager.Instance != null ? MainGameManager.Score : 0;
         sb.AppendLine(string.Format("score: {0}  best: {1}  coins: {2}  spins: {3}",
             score, GameManager.HighScore, GameManager.TotalCoin, GameManager.NumberOfSpin));
@@ -91,7 +123,9 @@ public static class Host
             case "tap":
                 return Tap() ? "" : "nothing to tap\n";
             case "click":
-                return Click(arg) ? "" : "no active button '" + arg + "'\n";
+                if (Click(arg)) return "";
+                Selectable target = Find(arg);
+                return target != null && target.IsInteractable() ? "click refused: a tap on '" + arg + "' reaches " + CoveredBy(target) + "\n" : "no active button '" + arg + "'\n";
             case "wait":
                 float seconds;
                 if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
@@ -103,10 +137,15 @@ public static class Host
             case "internet":
                 Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 return "";
+            case "background":
+            case "foreground":
+                SendToBackground(parts[0] == "background");
+                return "";
             case "quit":
+                SendToBackground(true);
                 return null;
             default:
-                return "unknown command: " + parts[0] + " (tap, click NAME, wait SECONDS, show, internet on|off, quit)\n";
+                return "unknown command: " + parts[0] + " (tap, click NAME, wait SECONDS, show, internet on|off, background, foreground, quit)\n";
         }
     }
 }

@@ -197,7 +197,7 @@ public static class LuckyWheelPart
     /// </summary>
     private static void Popups(Transform panel, LuckyWheelController controller)
     {
-        Image background = SceneKit.Image("LuckyWheelPopupsBackground", panel);
+        Image background = SceneKit.FullScreen(SceneKit.Image("LuckyWheelPopupsBackground", panel));
         background.color = new Color(0f, 0f, 0f, 200f / 255f);
         CurveFader fader = SceneKit.Fader(background.gameObject);
         // The wheel's idle swing stops under a popup and starts again when it has gone.

@@ -16,9 +16,9 @@ public static class MainGameEndPopup
         EndGamePopup popup = root.AddComponent<EndGamePopup>();
 
         GameObject background = SceneKit.Ui("EndGameBackground", root.transform);
-        SceneKit.Image("EndGameBackgroundImage", background.transform);
+        SceneKit.FullScreen(SceneKit.Image("EndGameBackgroundImage", background.transform));
         popup.endGameBackgroundCanvas = background.transform;
-        popup.ignoreAnyTouchsPanel = SceneKit.Image("IgnoreAnyTouchsPanel", root.transform).gameObject;
+        popup.ignoreAnyTouchsPanel = SceneKit.FullScreen(SceneKit.Image("IgnoreAnyTouchsPanel", root.transform)).gameObject;
         // The double-coins offer shows before the popup opens, so its container is outside it.
         popup.doubleCoinsContainer = SceneKit.Ui("DoubleCoinsContainer", canvas);
 

@@ -69,6 +69,8 @@ public static class MainGameScene
         ScoreEffects();
         Notifications(canvas);
         EndGameChain.Build(popup, canvas);
+        // The touch-blocking panel is drawn over the whole end popup.
+        popup.ignoreAnyTouchsPanel.transform.SetAsLastSibling();
     }
 
     /// <summary>

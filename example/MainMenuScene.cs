@@ -265,10 +265,12 @@ public static class MainMenuScene
         ShopManager shop = SceneKit.Go<ShopManager>("ShopManager");
         shop.characterPrefsSO = GameAssets.CharacterPrefs();
         Camera shopCamera = SceneKit.Go<Camera>("ShopCamera", shop.transform);
+        shopCamera.depth = 1f;
         GameAssets.Set(shop, "shopCamera", shopCamera);
         GameObject popup = SceneKit.Ui("ShopPopup", shop.transform);
         popup.AddComponent<Canvas>().worldCamera = shopCamera;
         popup.AddComponent<CanvasGroup>();
+        SceneKit.FullScreen(SceneKit.Image("ShopBackground", popup.transform));
         ShopControllerPopup shopController = popup.AddComponent<ShopControllerPopup>();
         GameAssets.Set(shopController, "totalCoinDisplay", SceneKit.Text("TotalCoin", popup.transform));
         shopController.parentScrollView = ScrollView("ParentScrollView", popup.transform);
@@ -289,7 +291,9 @@ public static class MainMenuScene
         GameCenterPopup popup = SceneKit.Go<GameCenterPopup>("ServiceUnavailablePopup");
         GameObject canvas = SceneKit.Ui("PopupCanvas", popup.transform);
         canvas.AddComponent<CanvasGroup>();
-        GameAssets.Set(popup, "popupCanvas", canvas.AddComponent<Canvas>());
+        Canvas popupCanvas = canvas.AddComponent<Canvas>();
+        popupCanvas.sortingOrder = 1;
+        GameAssets.Set(popup, "popupCanvas", popupCanvas);
         SceneKit.Text("Message", canvas.transform, "The game service is not available.");
         GameAssets.Set(popup, "closeButton", SceneKit.Button("CloseButton", canvas.transform, popup.OnClosePopup));
         GameAssets.Set(popup, "gameCenterHeader", SceneKit.Image("GameCenterHeader", canvas.transform).gameObject);
@@ -301,7 +305,9 @@ public static class MainMenuScene
     private static GameObject GPGSPopupPrefab()
     {
         GPGSPopupController popup = SceneKit.Go<GPGSPopupController>("GPGSPopup");
-        GameAssets.Set(popup, "_ownerCanvas", popup.gameObject.AddComponent<Canvas>());
+        Canvas canvas = popup.gameObject.AddComponent<Canvas>();
+        canvas.sortingOrder = 1;
+        GameAssets.Set(popup, "_ownerCanvas", canvas);
         GameAssets.Set(popup, "_userNameDisplay", SceneKit.Text("UserName", popup.transform));
         SceneKit.Button("GameServiceLeaderboardButton", popup.transform, popup.OnShowLeaderboardUI);
         SceneKit.Button("GameServiceAchievementButton", popup.transform, popup.OnShowAchievementUI);
@@ -314,7 +320,7 @@ public static class MainMenuScene
     {
         GameObject root = SceneKit.Go("InternetConnectionPopup");
         root.AddComponent<Canvas>();
-        Image background = SceneKit.Image("PopupsBackground", root.transform);
+        Image background = SceneKit.FullScreen(SceneKit.Image("PopupsBackground", root.transform));
         background.color = new Color(0f, 0f, 0f, 200f / 255f);
         CurveFader backgroundFader = background.gameObject.AddComponent<CurveFader>();
         backgroundFader.targetImages = new[] { background };

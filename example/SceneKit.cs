@@ -62,6 +62,18 @@ public static class SceneKit
         return button;
     }
 
+    /// <summary>
+    /// Stretches the graphic over its parent (anchors 0 to 1), as a full-screen panel or a popup's
+    /// background is: a tap anywhere on the screen that reaches it stops there.
+    /// </summary>
+    public static T FullScreen<T>(T graphic) where T : Graphic
+    {
+        RectTransform rt = graphic.GetComponent<RectTransform>();
+        rt.anchorMin = Vector2.zero;
+        rt.anchorMax = Vector2.one;
+        return graphic;
+    }
+
     /// <summary>A linear CurveFader on the object's own Text or Image.</summary>
     public static CurveFader Fader(GameObject go)
     {

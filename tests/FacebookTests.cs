@@ -63,6 +63,15 @@ public class FacebookTests : EngineTest
         Assert.Equal(new[] { "? Guest " + GameManager.HighScore, "-", "-", "-", "-" }, Rows());
         int spins = GameManager.NumberOfSpin;
 
+        // Without a network the login fails: the button stays and no spins are paid.
+        Host.Command("internet off");
+        Assert.Equal("", Host.Command("click LoginButton"));
+        Host.Command("wait 1");
+        Assert.False(FB.IsLoggedIn);
+        Assert.True(Fb.loginFacebookButton.activeSelf);
+        Assert.Equal(spins, GameManager.NumberOfSpin);
+
+        Host.Command("internet on");
         Assert.Equal("", Host.Command("click LoginButton"));
         Assert.True(FB.IsLoggedIn);
         Assert.Equal(new[] { "user_friends", "email", "publish_actions" }, AccessToken.CurrentAccessToken.Permissions);

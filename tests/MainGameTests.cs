@@ -126,9 +126,9 @@ public class MainGameTests : EngineTest
         Assert.Equal(MainGameManager.Score.ToString(), EndGamePopup.Instance.bestScoreDisplay.text);
         Assert.Empty(Engine.Exceptions);
 
-        // The app goes to the background: the best is saved.
+        // Quitting sends the app to the background first: the best is saved.
         int best = GameManager.HighScore;
-        foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) go.SendMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
+        Assert.Null(Host.Command("quit"));
         LoadSaved();
         Assert.Equal(best, GameManager.HighScore);
     }
@@ -190,6 +190,12 @@ public class MainGameTests : EngineTest
         Assert.Equal(1f, Time.timeScale);
         Host.Command("wait 0.5");
         Assert.True(Game.petManager.transform.position.x > pet.x + 1f);
+
+        // Leaving the app and coming back pauses the round behind the same popup.
+        Host.Command("background");
+        Host.Command("foreground");
+        Assert.Contains("button: ResumeButton", Host.Show());
+        Assert.True(MainGameManager.GamePause);
         Assert.Empty(Engine.Exceptions);
     }
 

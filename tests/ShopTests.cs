@@ -46,11 +46,15 @@ public class ShopTests : EngineTest
         Assert.True(ShopManager.IsOpenShop);
         Assert.Contains("[TotalCoin] 120", Host.Show());
         Assert.Equal(0f, Time.timeScale);
+        // The shop covers the menu: its play button takes no tap from under it.
+        Assert.StartsWith("click refused", Host.Command("click Play"));
 
         CloseShop();
         Assert.False(ShopManager.IsOpenShop);
         Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain("[TotalCoin]", Host.Show());
+        Host.Command("wait 2");
+        Assert.Equal(GameManager.SceneMainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
     }
 

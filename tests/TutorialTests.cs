@@ -153,6 +153,10 @@ public class TutorialTests : EngineTest
         Assert.True(MainGameTests.RunUntil(() => !MainGameManager.IsGamePlayed, 60f, false));
         Assert.True(RunUntil(() => EndGamePopup.Instance.gameObject.activeSelf, 30f));
         Assert.True(TutorialManager.Instance.TutorialFacebookPlaying);
+        // The pig talks first: the leaderboard button shows but takes no tap until the hand points at it.
+        Assert.True(RunUntil(() => Host.Show().Contains("button: LeaderboardButton"), 20f));
+        Assert.Null(Object.FindObjectOfType<HandTutorialController>());
+        Assert.StartsWith("click refused", Host.Command("click LeaderboardButton"));
         Assert.True(RunUntil(() => Object.FindObjectOfType<HandTutorialController>() != null && EndGamePopup.Instance.buttonPanel.activeInHierarchy, 20f));
         PigTutorialController pig = Object.FindObjectOfType<PigTutorialController>();
         Transform leaderboard = TutorialManager.Instance.leaderboardBtnTransform;
@@ -192,8 +196,10 @@ public class TutorialTests : EngineTest
         Assert.Equal("Tap the Lucky \nWheel to spin", Object.FindObjectOfType<DialogueBox>().dialogueText.text);
         Assert.True(TutorialManager.Instance.blackOverlayPanel.activeSelf);
 
-        // The tap spins (one spin spent); the wheel stops on a heart, the pig says so and leaves.
-        Assert.True(RunUntil(() => EndGamePopup.Instance.luckyWheelControllerScript.AllowUserInput, 10f));
+        // Taps are held back a moment; then the tap spins (one spin spent); the wheel stops on a
+        // heart, the pig says so and leaves.
+        Assert.StartsWith("click refused", Host.Command("click LuckyWheel"));
+        Assert.True(RunUntil(() => EndGamePopup.Instance.luckyWheelControllerScript.AllowUserInput && !EndGamePopup.Instance.ignoreAnyTouchsPanel.activeSelf, 10f));
         Assert.Equal("", Host.Command("click LuckyWheel"));
         Assert.Equal(4, GameManager.NumberOfSpin);
         Assert.True(RunUntil(() => Object.FindObjectOfType<DialogueBox>().dialogueText.text.StartsWith("You've received a life"), 20f));

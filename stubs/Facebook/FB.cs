@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): FB keeps a local user and a small in-memory graph
-// (the user's profile, scores, pictures and uploaded photos); not the real SDK. Calls answer at once.
+// (the user's profile, scores, pictures and uploaded photos); not the real SDK. Calls answer at once;
+// without a network (Application.internetReachability) login and Graph calls fail with an error.
 namespace Facebook.Unity
 {
     using System.Collections.Generic;
@@ -74,6 +75,14 @@ namespace Facebook.Unity
 
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                if (callback != null)
+                {
+                    callback(new LoginResult(Graph.Error(Graph.NoNetworkMessage).ResultDictionary, Graph.NoNetworkMessage, AccessToken.CurrentAccessToken));
+                }
+                return;
+            }
             // Granted permissions add up while the same login lasts.
             List<string> granted = new List<string>();
             if (AccessToken.CurrentAccessToken != null)
@@ -144,8 +153,14 @@ namespace Facebook.Unity
                 IsInitialized = false;
             }
 
+            internal const string NoNetworkMessage = "The Internet connection appears to be offline.";
+
             internal static GraphResult Request(string query, HttpMethod method, IDictionary<string, string> formData, WWWForm form)
             {
+                if (Application.internetReachability == NetworkReachability.NotReachable)
+                {
+                    return Error(NoNetworkMessage);
+                }
                 if (!IsLoggedIn)
                 {
                     return Error("An active access token must be used to query information.");
@@ -266,7 +281,7 @@ namespace Facebook.Unity
                 return list;
             }
 
-            private static GraphResult Error(string message)
+            internal static GraphResult Error(string message)
             {
                 Dictionary<string, object> error = new Dictionary<string, object>();
                 error["message"] = message;

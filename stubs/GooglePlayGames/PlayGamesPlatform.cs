@@ -56,6 +56,7 @@ namespace GooglePlayGames
             int old;
             _steps.TryGetValue(achievementID, out old);
             _steps[achievementID] = old + steps;
+            Debug.Log("PlayGames: achievement " + achievementID + " incremented by " + steps + " to " + _steps[achievementID] + " steps.");
             Done(callback, true);
         }
 

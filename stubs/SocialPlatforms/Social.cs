@@ -200,6 +200,7 @@ namespace UnityEngine.SocialPlatforms
             {
                 scores[_localUser.id] = score;
             }
+            Debug.Log("Social: score " + score + " reported to the leaderboard " + board + ".");
             Done(callback, true);
         }
 
@@ -233,6 +234,7 @@ namespace UnityEngine.SocialPlatforms
             {
                 _achievements[achievementID] = progress;
             }
+            Debug.Log("Social: achievement " + achievementID + " reported at " + progress + "%.");
             Done(callback, true);
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI graphics: Canvas, CanvasGroup and ICanvasRaycastFilter (namespace UnityEngine),
 // Graphic, Image and Text (UnityEngine.UI). They hold their values; nothing is drawn. Not Unity's code.
+// The host's click asks the filters and the graphics' places, as Unity's UI raycast does.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -8,6 +9,7 @@ namespace UnityEngine
     {
         public Camera worldCamera { get; set; }
         public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
         public float referencePixelsPerUnit { get; set; } = 100f;
         // Set by a CanvasScaler in Unity; there is none here, so it stays as the scene sets it.
         public float scaleFactor { get; set; } = 1f;
@@ -19,11 +21,17 @@ namespace UnityEngine
         }
     }
 
-    public sealed class CanvasGroup : Behaviour
+    public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
+
+        // The graphics under a group that blocks no raycasts are not hit.
+        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+        {
+            return blocksRaycasts;
+        }
     }
 
     public interface ICanvasRaycastFilter
