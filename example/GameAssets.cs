@@ -128,7 +128,8 @@ public static class GameAssets
         c.AddExitTransition("DiedOnRingFire", "ExplodeOnRingFire");
         c.AddExitTransition("HitByLightning", "StartFalling");
 
-        c.AddTransition(null, "Revival", "Revival", true);
+        // Revival stays true until the jump it plays has landed, so the state must not restart on it.
+        c.AddTransition(null, "Revival", "Revival", true).canTransitionToSelf = false;
         c.AddTransition("Revival", "Run", "Revival", false);
     }
 

@@ -155,6 +155,9 @@ public static class MainGameEndPopup
         SceneKit.Fader(uiPodium);
         manager.uiPodium = uiPodium;
         manager.achievementParticles = Particles("AchievementParticles", manager.transform);
+        // The glitter stands higher behind the bigger cups: one position for each level.
+        ParticlesPaddingPosition padding = manager.achievementParticles.backgroundParticle.gameObject.AddComponent<ParticlesPaddingPosition>();
+        padding.paddingPosition = new[] { new Vector3(0f, 0.2f, 0f), new Vector3(0f, 0.4f, 0f), new Vector3(0f, 0.6f, 0f), new Vector3(0f, 0.8f, 0f), new Vector3(0f, 1f, 0f) };
         manager.uiParticles = Particles("UiParticles", parent);
     }
 

@@ -18,6 +18,7 @@ public static class MainGameScene
         camera.tag = TagManagement.MainCamera;
         camera.orthographicSize = 5f;
         camera.gameObject.AddComponent<MainCameraController>();
+        camera.gameObject.AddComponent<CameraSetup>();
         Camera uiCamera = SceneKit.Go<Camera>("UICamera", null, new Vector3(0f, -100f, -10f));
         uiCamera.cullingMask = UiMask;
         Camera backgroundCamera = SceneKit.Go<Camera>("BackgroundCamera", null, new Vector3(0f, -200f, -10f));
@@ -72,8 +73,8 @@ public static class MainGameScene
     }
 
     /// <summary>
-    /// The in-game display: the full-screen tap area that makes the player jump, the score and
-    /// coins, the pause button and the pause popup with resume, home and sound buttons.
+    /// The in-game display: the full-screen tap area that makes the player jump, the header, the
+    /// score and coins, the pause button and the pause popup with resume, home and sound buttons.
     /// </summary>
     private static void Display(Transform canvas)
     {
@@ -81,6 +82,12 @@ public static class MainGameScene
         MainGameDisplay display = root.AddComponent<MainGameDisplay>();
         SceneKit.Button("TapArea", root.transform, display.TouchControlPlayer).GetComponent<Image>().color = Color.clear;
 
+        // The header behind the score: its background sprite and panel follow the round's backdrop.
+        MainGameHeaderController header = SceneKit.Ui<MainGameHeaderController>("Header", root.transform, new Vector2(0f, 480f));
+        GameAssets.Set(header, "scoreBackground", SceneKit.Image("ScoreBackground", header.transform));
+        GameAssets.Set(header, "theatreHeaderPanel", SceneKit.Image("TheatreHeaderPanel", header.transform).gameObject);
+        GameAssets.Set(header, "countryHeaderPanel", SceneKit.Image("CountryHeaderPanel", header.transform).gameObject);
+        GameAssets.Set(header, "scoreSprites", new[] { SceneKit.Sprite("TheatreScoreBackground", 200, 80), SceneKit.Sprite("CountryScoreBackground", 200, 80) });
         Text score = SceneKit.Text("Score", root.transform, "0", new Vector2(0f, 480f));
         display.scoreMainGameEffect = score.gameObject.AddComponent<ScoreMainGameEffect>();
         GameObject coins = SceneKit.Ui("Coins", root.transform, new Vector2(220f, 500f));

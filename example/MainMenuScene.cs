@@ -14,6 +14,7 @@ public static class MainMenuScene
         Camera mainCamera = SceneKit.Go<Camera>("Main Camera", null, new Vector3(0f, 0f, -10f));
         mainCamera.tag = TagManagement.MainCamera;
         mainCamera.orthographicSize = 3.84f;
+        mainCamera.gameObject.AddComponent<CameraSetup>();
         Camera uiCamera = SceneKit.Go<Camera>("UICamera", null, new Vector3(0f, 0f, -10f));
         uiCamera.tag = TagManagement.UICameraTag;
         uiCamera.orthographicSize = 3.84f;
@@ -244,15 +245,15 @@ public static class MainMenuScene
         noAdsIndicator.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
         GameAssets.Set(purchase, "noAdsBlackOverlayIndicatorPrefab", SceneKit.Prefab(noAdsIndicator));
 
-        // The black overlay: a full-screen image whose fader the menu and the game fade through.
+        // The black overlay: a sprite that each scene's CameraSetup fits over its camera's view
+        // (OverlayScreen), and whose fader the menu and the game fade through.
         FadingManager fading = SceneKit.Go<FadingManager>("FadingManager");
-        GameObject overlay = SceneKit.Ui("BlackOverlay", fading.transform);
-        overlay.AddComponent<Canvas>();
-        Image overlayImage = overlay.AddComponent<Image>();
-        overlayImage.color = Color.black;
-        CurveFader overlayFader = overlay.AddComponent<CurveFader>();
-        overlayFader.targetImages = new[] { overlayImage };
-        overlayFader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        SpriteRenderer overlaySprite = SceneKit.SpriteRenderer("BlackOverlay", fading.transform);
+        overlaySprite.color = Color.black;
+        GameObject overlay = overlaySprite.gameObject;
+        overlay.AddComponent<OverlayScreen>().spriteRenderer = overlaySprite;
+        CurveFader overlayFader = SceneKit.Fader(overlay);
+        overlayFader.targetSpriteRederers = new[] { overlaySprite };
         fading.blackOverlay = overlay;
         fading.curveFader = overlayFader;
         managers.overlayFader = overlayFader;

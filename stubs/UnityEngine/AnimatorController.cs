@@ -64,7 +64,7 @@ namespace UnityEngine
             return states.Find(s => Animator.StringToHash(s.name) == hash || Animator.StringToHash("Base Layer." + s.name) == hash);
         }
 
-        /// <summary>Any-state transitions first (never back into the current state), then the state's own, in the order added.</summary>
+        /// <summary>Any-state transitions first (back into the current state only where canTransitionToSelf), then the state's own, in the order added.</summary>
         internal AnimatorTransition FindTransition(AnimatorState current, bool exitTime, Func<AnimatorCondition, bool> holds)
         {
             foreach (bool anyState in new[] { true, false })
@@ -72,7 +72,7 @@ namespace UnityEngine
                 foreach (AnimatorTransition t in transitions)
                 {
                     if (t.hasExitTime != exitTime || (t.from == null) != anyState) continue;
-                    if (anyState ? t.to == current : t.from != current) continue;
+                    if (anyState ? t.to == current && !t.canTransitionToSelf : t.from != current) continue;
                     if (t.conditions.TrueForAll(c => holds(c))) return t;
                 }
             }
@@ -123,6 +123,8 @@ namespace UnityEngine
         public AnimatorState from;
         public AnimatorState to;
         public bool hasExitTime;
+        /// <summary>As Unity's AnimatorStateTransition: an any-state transition may re-enter the state it is in unless the scene turns this off.</summary>
+        public bool canTransitionToSelf = true;
         public readonly List<AnimatorCondition> conditions = new List<AnimatorCondition>();
 
         public AnimatorTransition AddCondition(AnimatorConditionMode mode, string parameter, float threshold = 0f)
