@@ -93,7 +93,6 @@ public static class Host
         GameObject[] objects = UnityEngine.Object.FindObjectsOfType<GameObject>();
         foreach (GameObject go in objects) go.SendMessage(first, false, SendMessageOptions.DontRequireReceiver);
         foreach (GameObject go in objects) go.SendMessage(second, true, SendMessageOptions.DontRequireReceiver);
-        Engine.Frame(FrameTime);
     }
 
     /// <summary>What the renderer would show: the scene, every active Text and the player's numbers.</summary>

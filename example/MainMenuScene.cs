@@ -240,7 +240,7 @@ public static class MainMenuScene
         GameAssets.Set(gameCenter, "gpgsPopupControllerPrefab", GPGSPopupPrefab());
 
         PurchaseManager purchase = SceneKit.Go<PurchaseManager>("PurchaseManager");
-        purchase.internetConnectionPopupPrefab = InternetConnectionPopupPrefab();
+        purchase.internetConnectionPopupPrefab = InternetWarningPopupPrefab();
         GameObject noAdsIndicator = SceneKit.Image("NoAdsBlackOverlayIndicator", null).gameObject;
         noAdsIndicator.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
         GameAssets.Set(purchase, "noAdsBlackOverlayIndicatorPrefab", SceneKit.Prefab(noAdsIndicator));
@@ -316,30 +316,23 @@ public static class MainMenuScene
         return SceneKit.Prefab(popup.gameObject);
     }
 
-    /// <summary>PurchaseManager's popup when there is no connection: it drops in, and on close drops out and fades its background.</summary>
-    private static GameObject InternetConnectionPopupPrefab()
+    /// <summary>
+    /// PurchaseManager's popup when there is no connection: a canvas over the menu that places
+    /// itself at the UI camera, fades in over a full-screen background, takes its close once
+    /// opaque, then fades out and returns to the pool.
+    /// </summary>
+    private static GameObject InternetWarningPopupPrefab()
     {
-        GameObject root = SceneKit.Go("InternetConnectionPopup");
-        root.AddComponent<Canvas>();
-        Image background = SceneKit.FullScreen(SceneKit.Image("PopupsBackground", root.transform));
-        background.color = new Color(0f, 0f, 0f, 200f / 255f);
-        CurveFader backgroundFader = background.gameObject.AddComponent<CurveFader>();
-        backgroundFader.targetImages = new[] { background };
-        backgroundFader.fadingCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-        GameObject panel = SceneKit.Ui("Popup", root.transform);
-        InternetConnetionPopup popup = panel.AddComponent<InternetConnetionPopup>();
-        popup.popupsBackground = background.gameObject;
-        SceneKit.Text("Message", panel.transform, "No internet connection.");
-        popup.closeButton = SceneKit.Button("CloseButton", panel.transform, popup.OnClose).gameObject;
-        popup.closeButtonHighlightedSprite = SceneKit.Sprite("CloseButtonHighlighted", 64, 64);
-        AnimatorController animation = SceneKit.Animator(panel);
-        animation.AddState("Appear", 0.5f).AddEvent(0.5f, "OnAppeared");
-        animation.AddState("Shown", 1f, true);
-        animation.AddState("Disappear", 0.5f).AddEvent(0.5f, "OnDisappeared");
-        animation.AddExitTransition("Appear", "Shown");
-        animation.AddTransition(null, "Disappear", "Disappear");
-        SceneKit.Wire(backgroundFader.OnFadeOutFinished, popup.OnInternetConnectionBackgroundFadeOutFinished);
-        return SceneKit.Prefab(root);
+        InternetWarningPopup popup = SceneKit.Go<InternetWarningPopup>("InternetWarningPopup");
+        GameObject canvas = SceneKit.Ui("PopupCanvas", popup.transform);
+        canvas.AddComponent<CanvasGroup>();
+        Canvas popupCanvas = canvas.AddComponent<Canvas>();
+        popupCanvas.sortingOrder = 1;
+        GameAssets.Set(popup, "popupCanvas", popupCanvas);
+        SceneKit.FullScreen(SceneKit.Image("PopupsBackground", canvas.transform)).color = new Color(0f, 0f, 0f, 200f / 255f);
+        SceneKit.Text("Message", canvas.transform, "No internet connection.");
+        SceneKit.Button("CloseButton", canvas.transform, popup.OnClosePopup);
+        return SceneKit.Prefab(popup.gameObject);
     }
 
     /// <summary>A scroll view with its content.</summary>

@@ -113,12 +113,21 @@ public class ServicesTests : EngineTest
         Launch();
         Host.Command("wait 8");
 
+        // Offline: the popup covers the menu, takes its close once faded in, and is reused.
         Application.internetReachability = NetworkReachability.NotReachable;
         Assert.True(Host.Click("NoAdsButton"));
+        InternetWarningPopup warning = Object.FindObjectOfType<InternetWarningPopup>();
         Assert.Contains("[Message] No internet connection.", Host.Show());
+        Assert.StartsWith("click refused", Host.Command("click Play"));
+        Host.Command("wait 1");
         Assert.True(Host.Click("CloseButton"));
         Host.Command("wait 1.5");
         Assert.DoesNotContain("[Message]", Host.Show());
+        Assert.True(Host.Click("NoAdsButton"));
+        Assert.Same(warning, Object.FindObjectOfType<InternetWarningPopup>());
+        Host.Command("wait 1");
+        Assert.True(Host.Click("CloseButton"));
+        Host.Command("wait 1.5");
 
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Assert.True(Host.Click("NoAdsButton"));
