@@ -290,16 +290,23 @@ public static class MainMenuScene
     private static GameObject ServiceUnavailablePopupPrefab()
     {
         GameCenterPopup popup = SceneKit.Go<GameCenterPopup>("ServiceUnavailablePopup");
+        Transform canvas = PopupCanvas(popup);
+        SceneKit.Text("Message", canvas, "The game service is not available.");
+        GameAssets.Set(popup, "closeButton", SceneKit.Button("CloseButton", canvas, popup.OnClosePopup));
+        GameAssets.Set(popup, "gameCenterHeader", SceneKit.Image("GameCenterHeader", canvas).gameObject);
+        GameAssets.Set(popup, "googlePlayServiceHeader", SceneKit.Image("GooglePlayServiceHeader", canvas).gameObject);
+        return SceneKit.Prefab(popup.gameObject);
+    }
+
+    /// <summary>A popup's own canvas, drawn over the scene's (sorting order 1), with its fading group; the popup's popupCanvas.</summary>
+    private static Transform PopupCanvas(MonoBehaviour popup)
+    {
         GameObject canvas = SceneKit.Ui("PopupCanvas", popup.transform);
         canvas.AddComponent<CanvasGroup>();
         Canvas popupCanvas = canvas.AddComponent<Canvas>();
         popupCanvas.sortingOrder = 1;
         GameAssets.Set(popup, "popupCanvas", popupCanvas);
-        SceneKit.Text("Message", canvas.transform, "The game service is not available.");
-        GameAssets.Set(popup, "closeButton", SceneKit.Button("CloseButton", canvas.transform, popup.OnClosePopup));
-        GameAssets.Set(popup, "gameCenterHeader", SceneKit.Image("GameCenterHeader", canvas.transform).gameObject);
-        GameAssets.Set(popup, "googlePlayServiceHeader", SceneKit.Image("GooglePlayServiceHeader", canvas.transform).gameObject);
-        return SceneKit.Prefab(popup.gameObject);
+        return canvas.transform;
     }
 
     /// <summary>GameCenterManager's leaderboard and achievements popup.</summary>
@@ -324,14 +331,10 @@ public static class MainMenuScene
     private static GameObject InternetWarningPopupPrefab()
     {
         InternetWarningPopup popup = SceneKit.Go<InternetWarningPopup>("InternetWarningPopup");
-        GameObject canvas = SceneKit.Ui("PopupCanvas", popup.transform);
-        canvas.AddComponent<CanvasGroup>();
-        Canvas popupCanvas = canvas.AddComponent<Canvas>();
-        popupCanvas.sortingOrder = 1;
-        GameAssets.Set(popup, "popupCanvas", popupCanvas);
-        SceneKit.FullScreen(SceneKit.Image("PopupsBackground", canvas.transform)).color = new Color(0f, 0f, 0f, 200f / 255f);
-        SceneKit.Text("Message", canvas.transform, "No internet connection.");
-        SceneKit.Button("CloseButton", canvas.transform, popup.OnClosePopup);
+        Transform canvas = PopupCanvas(popup);
+        SceneKit.FullScreen(SceneKit.Image("PopupsBackground", canvas)).color = new Color(0f, 0f, 0f, 200f / 255f);
+        SceneKit.Text("Message", canvas, "No internet connection.");
+        SceneKit.Button("CloseButton", canvas, popup.OnClosePopup);
         return SceneKit.Prefab(popup.gameObject);
     }
 
