@@ -10,7 +10,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public int cullingMask = -1;
-        /// <summary>Cameras draw in order of depth; the UI of a deeper one is in front.</summary>
+        /// <summary>Cameras draw in order of depth: the canvases of a higher one are in front.</summary>
         public float depth;
 
         public static Camera main
