@@ -115,6 +115,13 @@ public class Connect : MonoBehaviour
 	private int _totalUserEntry = 5;
 
 	/// <summary>
+	/// Failed profile requests in a row since the menus last asked for it. A failed request is
+	/// asked again a few seconds later, at most _meQueryRetries times.
+	/// </summary>
+	private int _meQueryFailures;
+	private const int _meQueryRetries = 3;
+
+	/// <summary>
 	/// My current userID.
 	/// </summary>
 	private string _currentUserID = string.Empty;
@@ -261,6 +268,7 @@ public class Connect : MonoBehaviour
 				UserDataHelper.SaveData();
 			}
 			// Reload User Information
+			_meQueryFailures = 0;
 			OnLoggedIn();
 		}
 		else
@@ -292,8 +300,9 @@ public class Connect : MonoBehaviour
 		if (!FB.IsInitialized)
 		{
 			// Init is asynchronous. SetInit refreshes the menus once it completes, and the login
-			// call below may run before that.
-			FB.Init(SetInit, OnHideUnity);
+			// goes on from there.
+			FB.Init(() => { SetInit(); LoginFB(); }, OnHideUnity);
+			return;
 		}
 		
 		// Not able to take screenshot because login yet
@@ -504,9 +513,8 @@ public class Connect : MonoBehaviour
 	{
 		transformOwner = null;
 		_totalUserEntry = GameManager.Instance.localUserRecordDatas.Count;
-		// A stored offline leaderboard is taken as a sign of a past login, and the logout button
-		// is shown on that basis.
-		bool isConnected = _totalUserEntry > 0;
+		// The buttons follow the login state, whether or not a stored leaderboard exists.
+		bool isConnected = FB.IsLoggedIn;
 		loginFacebookButton.SetActive(!isConnected);
 		logoutFacebookButton.SetActive(isConnected);
 		// Update the latest leaderboard data store on devices
@@ -642,8 +650,11 @@ public class Connect : MonoBehaviour
 	{
 		if (result.Error != null)
 		{
-			// Let's just try again
-			FB.API(_meQueryString, HttpMethod.GET, APICallback);
+			// Let's just try again, a little later and a few times at most
+			if (++_meQueryFailures <= _meQueryRetries)
+			{
+				Invoke("OnLoggedIn", 2f);
+			}
 			return;
 		}
 		GameManager.ProfileID = result.ResultDictionary["id"] as string;
@@ -752,6 +763,10 @@ public class Connect : MonoBehaviour
 	/// <param name="result">Result.</param>
 	private void QueryMyScoresCallback(IResult result)
 	{
+		if (result.Error != null)
+		{
+			return;
+		}
 		List<object> scoreData = result.ResultDictionary["data"] as List<object>;
 		// Exactly one entry is taken as the player's own score. Zero or several entries reset the
 		// remote best to 0.
@@ -765,8 +780,8 @@ public class Connect : MonoBehaviour
 		{
 			_remoteHighScore = 0;
 		}
-		// Always submits afterwards, which merges the remote and local bests and then reloads the
-		// leaderboard.
+		// Always submits after an answer, which merges the remote and local bests and then reloads
+		// the leaderboard.
 		OnSubmitScore();
 	}
 	
@@ -881,8 +896,8 @@ public class Connect : MonoBehaviour
 				recordData.score = int.Parse(score);
 				userRecordDatas[i] = recordData;
 				
-				// if the friend passed your personal high score #targetScore
-				if (rank < _myRankId)
+				// if the friend passed your personal high score #targetScore (a row before mine)
+				if (!_myAppearing)
 				{
 					scoreTargets.Add(userRecordDatas[i].score);
 					GameManager.Instance.localScoreTargets.Add(userRecordDatas[i].score);
@@ -946,7 +961,11 @@ public class Connect : MonoBehaviour
 	private void UpdateAvatar(string userId, Texture2D userPic)
 	{
 		LeaderboardUserEntry leaderboardUserEntry = null;
-		if (_leaderboardUserEntries.TryGetValue(userId, out leaderboardUserEntry))
+		if (userPic == null)
+		{
+			_leaderboardUserEntries.Remove(userId);
+		}
+		else if (_leaderboardUserEntries.TryGetValue(userId, out leaderboardUserEntry))
 		{
 			Sprite avatar = Sprite.Create(userPic, new Rect(0, 0, userPic.width, userPic.height), new Vector2(0.5f, 0.5f));
 			leaderboardUserEntry.avatar.sprite = avatar;

@@ -187,6 +187,58 @@ public class FacebookTests : EngineTest
         Assert.Same(Fb.backgroundEntrys[0], own.background.sprite);
         Assert.Same(own.transform, Fb.transformOwner);
         Assert.Equal(best, GameManager.Instance.localUserRecordDatas[0].score);
+        // Logged out, the login button shows beside the kept rows.
+        Assert.True(Fb.loginFacebookButton.activeSelf);
+        Assert.False(Fb.logoutFacebookButton.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void OfflineAtTheRoundsStartTheProfileIsAskedAgainAFewSecondsLater()
+    {
+        // Logged in on an earlier launch, with a best of 500 kept on Facebook; the round starts
+        // offline and waits at the first-jump tutorial.
+        Host.Start(SaveFolder);
+        FB.LogInWithReadPermissions(new List<string> { "user_friends", "email", "publish_actions" });
+        FB.Graph.AddUser(FB.Graph.MyId, FB.Graph.MyName, 500);
+        Host.Command("wait 8");
+        Host.Command("internet off");
+        Assert.Equal("", Host.Command("click Play"));
+        Host.Command("wait 3");
+        Assert.Equal(0, GameManager.HighScore);
+
+        Host.Command("internet on");
+        Host.Command("wait 3");
+        Assert.Equal(FB.Graph.MyName, GameManager.Username);
+        Assert.Equal(500, GameManager.HighScore);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FriendsWhoPassThePlayerAllBecomeItsScoreTargets()
+    {
+        Play();
+        ScoreThenDie(5);
+        int best = GameManager.HighScore;
+        FB.Graph.AddUser("2", "Ann", best + 100);
+        OpenLeaderboard();
+        Assert.Equal("", Host.Command("click LoginButton"));
+        Assert.Equal("02 You " + best, Rows()[1]);
+        Assert.Equal(new[] { best + 100 }, Fb.scoreTargets);
+        Assert.True(MainGameTests.RunUntil(() => Popup.facebookPanel.activeSelf && Popup.replayButton.IsInteractable(), 10f, false));
+        Host.Command("wait 1");
+        Assert.Equal("", Host.Command("click CloseButton"));
+        Host.Command("wait 1");
+
+        // Three more friends pass the player before the next round ends: from second to fifth.
+        FB.Graph.AddUser("3", "Bob", best + 200);
+        FB.Graph.AddUser("4", "Cid", best + 300);
+        FB.Graph.AddUser("5", "Dan", best + 400);
+        Assert.Equal("", Host.Command("click ReplayButton"));
+        Assert.True(MainGameTests.RunUntil(() => !Popup.gameObject.activeSelf && MainGameManager.IsGamePlayed, 10f, false));
+        ScoreThenDie(5);
+        Assert.Equal("05 You " + GameManager.HighScore, Rows()[4]);
+        Assert.Equal(new[] { best + 400, best + 300, best + 200, best + 100 }, Fb.scoreTargets);
         Assert.Empty(Engine.Exceptions);
     }
 
