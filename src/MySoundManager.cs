@@ -343,8 +343,8 @@ public class MySoundManager : MonoBehaviour
     /// <summary>
     /// Plays a clip chosen for the current player or pet skin. A skin with no clips falls back to
     /// entry 0's list. The skin index must stay below the array length of 6. choiceAudio, when
-    /// given, must be valid for whichever list ends up being used. Unlike OnPlaySFX, this does not
-    /// apply _isMute to the new source.
+    /// given, must be valid for whichever list ends up being used. As in OnPlaySFX, the new source
+    /// takes the current mute flag.
     /// </summary>
     AudioSource OnPlayCharacterSkinSFX(bool isPlayerSFX, CharacterSoundEffect soundEffect, float delay = 0f, int choiceAudio = -1)
     {
@@ -409,6 +409,7 @@ public class MySoundManager : MonoBehaviour
             newSource.priority = effectSource.priority;
             newSource.volume = effectSource.volume;
             newSource.pitch = effectSource.pitch;
+            newSource.mute = _isMute;
 
             if (delay > 0f)
             {
@@ -812,7 +813,7 @@ public class MySoundManager : MonoBehaviour
 
     public void PlaySFXSpinLuckyWheel(float pitch = 1)
     {
-        AudioSource newSource = OnPlaySFX(luckywheelRotateAudio);
+        AudioSource newSource = OnPlaySFX(luckywheelRotateAudio, 0f, -1, true, pitch);
         if (newSource)
             newSource.tag = TagManagement.SFXSpinLuckyWheel;
         _luckywheelSFX = newSource;

@@ -116,6 +116,22 @@ public class LuckyWheelTests : EngineTest
     }
 
     [Fact]
+    public void ReplayStopsTheWheelsLastSpinSound()
+    {
+        PlayAndDie(spins: 3);
+        OpenWheel();
+        // The tick of the last slot the arrow passed still sounds when Replay comes on; Replay stops it.
+        Spin(2);
+        AudioSource last = MySoundManager.Instance.GetComponentsInChildren<AudioSource>().Last(s => s.CompareTag(TagManagement.SFXSpinLuckyWheel));
+        Assert.True(last.isPlaying);
+        Assert.True(MainGameTests.RunUntil(() => EndGamePopup.Instance.replayButton.IsInteractable(), 20f, false));
+        Assert.True(last.isPlaying);
+        Assert.Equal("", Host.Command("click ReplayButton"));
+        Assert.False(last.isPlaying);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void AHeartRevivesThePlayerOnThePetAndTheRoundGoesOnWithItsScore()
     {
         PlayAndDie(spins: 3);
