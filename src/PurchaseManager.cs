@@ -192,7 +192,10 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
         // A product purchase attempt did not succeed. Check PurchaseFailureReason for more information.  
 
         HideNoAdsIndicator(false);
-        MainMenuUIManager.Instance.EnableUserInput();
+        if(MainMenuUIManager.Instance != null)
+        {
+            MainMenuUIManager.Instance.EnableUserInput();
+        }
     }
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
@@ -222,7 +225,10 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
         }
 
         HideNoAdsIndicator(purchaseDone);
-        MainMenuUIManager.Instance.EnableUserInput();
+        if(MainMenuUIManager.Instance != null)
+        {
+            MainMenuUIManager.Instance.EnableUserInput();
+        }
 
         // Return a flag indicating whether this product has completely been received, or if the application needs 
         // to be reminded of this purchase at next app launch. Use PurchaseProcessingResult.Pending when still 

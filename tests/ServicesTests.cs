@@ -149,6 +149,23 @@ public class ServicesTests : EngineTest
     }
 
     [Fact]
+    public void APurchaseTheStoreAnswersDuringARoundIsTaken()
+    {
+        Play(tutorialSeen: true);
+        // A deferred purchase the store declines, then one it delivers, both while the round plays.
+        IStoreController store = (IStoreController)typeof(PurchaseManager).GetField("_storeController", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Product noAds = store.products.WithID("NoAdsProduct");
+        store.InitiatePurchase(noAds);
+        Assert.False(GameManager.NoAdsActive);
+        UnityPurchasing.NextPurchasePaid = true;
+        store.InitiatePurchase(noAds);
+        Assert.True(GameManager.NoAdsActive);
+        Host.Command("wait 1");
+        Assert.True(MainGameManager.IsGamePlayed);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void TheBannerWaitsForTheTutorialsTheInterstitialComesOnEveryFifthDeathAndNoAdsStopsBoth()
     {
         Play(tutorialSeen: false);
