@@ -146,7 +146,7 @@ public class FacebookPopupController : MonoBehaviour
 		float heightScrollContentVsVisible = _contentEntrys.rect.height - _viewport.rect.height;
 
 		//IF heightScrollContent <= heightScrollVisible NOT HAVE SCROLL
-		if (heightScrollContentVsVisible == 0) { return; }
+		if (heightScrollContentVsVisible <= 0) { return; }
 		// h is how far the owner entry sits from the content top; a is the current scroll offset
 		// in content units.
 		float h = _contentEntrys.rect.height - vLocalScrollViewPos.y;

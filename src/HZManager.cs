@@ -105,6 +105,7 @@ public class HZManager : MonoBehaviour {
 		else
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 		if( this.autoFecth )
 			HeyzapAds.Start(HeyZapPublisherId, HeyzapAds.FLAG_NO_OPTIONS);

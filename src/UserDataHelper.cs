@@ -47,9 +47,10 @@ public class UserDataHelper
         myDataHolder.recordUserEntries = GameManager.Instance.localUserRecordDatas.ToArray();
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(xmlPath);
-        bf.Serialize(file, myDataHolder);
-        file.Close();
+        using (FileStream file = File.Create(xmlPath))
+        {
+            bf.Serialize(file, myDataHolder);
+        }
     }
 
     public static void LoadData()
@@ -63,9 +64,10 @@ public class UserDataHelper
             UserData myDataHolder = null;
 
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(xmlpath, FileMode.Open);
-            myDataHolder = (UserData)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(xmlpath, FileMode.Open))
+            {
+                myDataHolder = (UserData)bf.Deserialize(file);
+            }
 
             GameManager.HighScore = myDataHolder.highScore;
             GameManager.NumberOfSpin = myDataHolder.numberOfSpin;
@@ -207,9 +209,10 @@ public class UserDataHelper
         myData.playerTypeListUnlocks = testUnlocks.Clone() as bool[];
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(xmlPath);
-        bf.Serialize(file, myData);
-        file.Close();
+        using (FileStream file = File.Create(xmlPath))
+        {
+            bf.Serialize(file, myData);
+        }
     }
 
     private static Texture2D LoadFromFile(string path)
