@@ -58,12 +58,13 @@ public class AchievementTransition : MonoBehaviour {
 
     /// <summary>
     /// The coroutines were started by their method name, so they must be stopped by that same
-    /// string.
+    /// string. A stopped fade no longer counts as running, so the next one can start.
     /// </summary>
     private void OnDisable()
     {
         this.StopCoroutine(FadeInTask.Method.Name);
         this.StopCoroutine(FadeOutTask.Method.Name);
+        _isFading = false;
     }
 
     public void StartFadeIn(float startedValue, float endValue)

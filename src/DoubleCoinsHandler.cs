@@ -79,7 +79,7 @@ public class DoubleCoinsHandler : MonoBehaviour
         {
             if (_skipElapsedTime < _skipDuration)
             {
-                _skipElapsedTime += Time.deltaTime;
+                _skipElapsedTime += Time.unscaledDeltaTime;
             }
             else
             {

@@ -628,12 +628,6 @@ public class EndGameTransition : MonoBehaviour
             {
                 if (!leaderBoardPanel.activeSelf && !luckyWheelController.IsRotating && luckyWheelController.CanFadeInUIButton)
                 {
-                    // Marks the rank change as seen so it stops triggering the badge; a pending
-                    // spin claim keeps it showing.
-                    if (MainGameManager.Instance.fbConnect.HasChangeRank())
-                    {
-                        _isLeaderBoardOpened = true;
-                    }
                     notificationLeaderBoardObject.SetActive(true);
                 }
                 else

@@ -42,9 +42,9 @@ public class FadingManager : MonoBehaviour
         // The overlay must be active before fading in, or the fade is invisible.
         blackOverlay.SetActive(true);
         curveFader.StartFading(0f, 255f, 0.5f, true);
-        // FindGameObjectWithTag returns null when no object has the tag, and GetComponent would
-        // then throw.
-        var menu = GameObject.FindGameObjectWithTag(TagManagement.MenuManager).GetComponent<MainMenuUIManager>();
+        // FindGameObjectWithTag returns null when no object has the tag; then no listener is added.
+        var menuObject = GameObject.FindGameObjectWithTag(TagManagement.MenuManager);
+        var menu = menuObject != null ? menuObject.GetComponent<MainMenuUIManager>() : null;
         if (menu != null)
         {
             // Listeners are added on every call and never removed here, so repeated calls stack

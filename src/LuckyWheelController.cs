@@ -1387,7 +1387,7 @@ public class LuckyWheelController : MonoBehaviour {
 			break;
 		}
 
-		_itemFrequencies[0] += lossFrequency;
+		_itemFrequencies[0] -= lossFrequency;
 		// Both heart slots always carry the same weight.
 		_itemFrequencies[4] = _itemFrequencies[0];
 
@@ -1398,7 +1398,7 @@ public class LuckyWheelController : MonoBehaviour {
 				continue;
 			}	
 
-			_itemFrequencies[i] -= decreaseVal;	
+			_itemFrequencies[i] += decreaseVal;	
 		}
 	}
 	#endregion

@@ -142,7 +142,10 @@ public class MainMenuUIManager : MonoBehaviour
 
     void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     void Start()

@@ -77,11 +77,12 @@ public class PanelFadingHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades out from the current alpha, so closing during a fade-in fades out from where it got
-    /// to. Deactivating ends with OnDisable.
+    /// Fades out from the current alpha, so closing during a fade-in ends it and fades out from
+    /// where it got to. Deactivating ends with OnDisable.
     /// </summary>
     private IEnumerator OnClosePanel()
     {
+        _finished = true;
         _alpha = _buttonCanvasGroup.alpha;
         ignoreTouchDuringFading.SetActive(true);
         float speed = 1 / durationFading;

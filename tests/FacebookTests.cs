@@ -169,6 +169,42 @@ public class FacebookTests : EngineTest
     }
 
     [Fact]
+    public void ARankClimbShowsTheBadgeUntilTheLeaderboardOpensWhichClosesEvenWhileFadingIn()
+    {
+        Play();
+        CharacterManager.Instance.bonusSpinIncreaseRank = 0;
+        ScoreThenDie(5);
+        int best = GameManager.HighScore;
+        FB.Graph.AddUser("2", "Bob", best + 1);
+        OpenLeaderboard();
+        Assert.Equal("", Host.Command("click LoginButton"));
+        Assert.True(MainGameTests.RunUntil(() => Popup.facebookPanel.activeSelf && Popup.replayButton.IsInteractable(), 10f, false));
+        Host.Command("wait 1");
+        Assert.Equal("", Host.Command("click CloseButton"));
+        Host.Command("wait 1");
+
+        // The next round passes Bob, with no spins to claim: the badge stays until the leaderboard opens.
+        Assert.Equal("", Host.Command("click ReplayButton"));
+        Assert.True(MainGameTests.RunUntil(() => !Popup.gameObject.activeSelf && MainGameManager.IsGamePlayed, 10f, false));
+        ScoreThenDie(best + 1);
+        Assert.Equal(0, GameManager.ClaimSpinOnLeaderboard);
+        GameObject badge = Popup.endGameTransition.notificationLeaderBoardObject;
+        Assert.True(MainGameTests.RunUntil(() => badge.activeSelf, 5f, false));
+        Host.Command("wait 1");
+        Assert.True(badge.activeSelf);
+        Assert.Equal("", Host.Command("click LeaderboardButton"));
+        Assert.False(badge.activeSelf);
+
+        // Closed while it still fades in, the panel fades out and closes; the badge stays off.
+        Host.Command("wait 0.1");
+        Assert.Equal("", Host.Command("click CloseButton"));
+        Host.Command("wait 1");
+        Assert.False(Popup.facebookPanel.activeSelf);
+        Assert.False(badge.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void OfflineTheLocalLeaderboardShowsWithThePlayersRowAtItsBest()
     {
         Play();

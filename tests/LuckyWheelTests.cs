@@ -145,11 +145,11 @@ public class LuckyWheelTests : EngineTest
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > score + 3, 60f, true));
         Assert.False(player.IsPlayerDied);
 
-        // After a heart the next wheel starts with lower heart odds.
+        // After a heart the next wheel starts with higher heart odds.
         Assert.True(MainGameTests.RunUntil(() => EndGamePopup.Instance.gameObject.activeSelf || MainGameManager.Instance.DoubleCoinsPanel.activeSelf, 20f, false));
         OpenWheel();
-        Assert.Equal(Items[0].BaseFrequency - 0.025f, Weights[0], 4);
-        Assert.Equal(Items[4].BaseFrequency - 0.025f, Weights[4], 4);
+        Assert.Equal(Items[0].BaseFrequency + 0.025f, Weights[0], 4);
+        Assert.Equal(Items[4].BaseFrequency + 0.025f, Weights[4], 4);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -187,7 +187,7 @@ public class LuckyWheelTests : EngineTest
     }
 
     [Fact]
-    public void EachDrawRaisesTheHeartWeightsAndTakesTheDifferenceFromTheOthers()
+    public void EachDrawLowersTheHeartWeightsAndGivesTheDifferenceToTheOthers()
     {
         PlayAndDie(spins: 3);
         OpenWheel();
@@ -199,7 +199,7 @@ public class LuckyWheelTests : EngineTest
             float[] after = Weights;
             for (int i = 0; i < after.Length; i++)
             {
-                float change = i == 0 || i == 4 ? 0.025f : -0.05f / 6f;
+                float change = i == 0 || i == 4 ? -0.025f : 0.05f / 6f;
                 Assert.Equal(before[i] + change, after[i], 5);
             }
             Assert.Equal(1f, after.Sum(), 5);
@@ -237,17 +237,25 @@ public class LuckyWheelTests : EngineTest
         Assert.Equal(Enumerable.Range(total, coins + 1).Select(c => c.ToString()), shown.Distinct());
         Assert.False(offer.activeSelf);
 
-        // The next round: skipping the offer goes straight on to the popup.
+        // The next round, paused, with no video to be had: the press holds skipping back for five
+        // seconds; then skipping goes on to the popup and the game resumes.
         Assert.True(MainGameTests.RunUntil(() => EndGamePopup.Instance.replayButton.IsInteractable(), 20f, false));
         Assert.Equal("", Host.Command("click ReplayButton"));
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.IsGamePlayed, 10f, false));
         Assert.True(MainGameTests.RunUntil(() => MainGameManager.Score > 5 && MainGameManager.Coin > 0, 60f, true));
         Assert.True(MainGameTests.RunUntil(() => offer.activeSelf, 20f, false));
         total = GameManager.TotalCoin;
+        MainGameManager.Instance.PauseGame();
+        HZIncentivizedAd.HasAds = false;
+        Assert.Equal("", Host.Command("click WatchAdButton"));
         Assert.Equal("", Host.Command("click SkipButton"));
+        Assert.Equal("", Host.Command("click SkipButton"));
+        Assert.True(offer.activeSelf);
+        Host.Command("wait 5.5");
         Assert.Equal("", Host.Command("click SkipButton"));
         Assert.False(offer.activeSelf);
         Assert.True(EndGamePopup.Instance.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(total, GameManager.TotalCoin);
         Assert.Empty(Engine.Exceptions);
     }
