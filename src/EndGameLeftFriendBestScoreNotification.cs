@@ -30,6 +30,7 @@ public class EndGameLeftFriendBestScoreNotification : EndGameNotificationControl
         userScore.text = score.ToStringLookup();
         notifyText.text = stringBuilder.ToString();
         Canvas gameCanvas = NotificationManager.Instance.UICanvas;
+        popupCanvas.worldCamera = gameCanvas.worldCamera;
 
         // Screen centre converted to world space with z set to 0, the same as the other end-game
         // popups.

@@ -359,13 +359,11 @@ public class EndGamePopup : MonoBehaviour
     /// </summary>
     public void OnShowFacebookLeaderboard()
     {
-        // The scene type is switched before the spin check, so it changes even when the call
-        // returns early.
-        GameManager.Instance.sceneType = GameManager.SceneType.LeaderBoard;
         if (luckyWheelControllerScript.IsRotating)
         {
             return;
         }
+        GameManager.Instance.sceneType = GameManager.SceneType.LeaderBoard;
         endGameTransition.IsLeaderBoardOpened = true;
 
         MySoundManager.Instance.PlaySFXShowFriendLeaderboard();
@@ -648,9 +646,7 @@ public class EndGamePopup : MonoBehaviour
                 _canShowNotificationFlags[1] = false;
                 int targetIndex = _facebookConnect.scoreTargets.Count - 1;
                 int targetScore = _facebookConnect.scoreTargets[targetIndex];
-                // Uses a strict less-than while the check used less-or-equal, so a tied score sets
-                // the flag but shows nothing.
-                if (MainGameManager.Score < targetScore)
+                if (MainGameManager.Score <= targetScore)
                 {
                     LeaderboardRecordData record = _facebookConnect.userRecordDatas[targetIndex];
                     if (record != null)

@@ -73,6 +73,7 @@ public class MainGameNotificationController : MonoBehaviour
         // hidden position.
         transform.SetParent(_parrentTransform);
         transform.position = _outOfScreenPos;
+        _moveOutAction = null;
         MoveAction moveInAction = MoveAction.MoveTo(_notificationPosition, _moveDuration, Ease.SineInOut, ActionDir.Forward);
         CallFuncAction showNotificationAction = CallFuncAction.Create(ShowNotification);
         _moveInAction = SequenceAction.Create(

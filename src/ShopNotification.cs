@@ -56,7 +56,7 @@ public class ShopNotification : MonoBehaviour {
 			if (_isShopReady != _currentShopStatus)
 			{
 				_isShopReady = _currentShopStatus;
-				notification.SetActive(_currentShopStatus);
+				notification.SetActive(_currentShopStatus && _isParrentActive);
 			}
 		}
 	}

@@ -696,6 +696,7 @@ public class TutorialManager : MonoBehaviour {
 		}
 
 		if (_tutorialType != TutorialType.None) {
+			_isMainGameTutorial = false;
 			PlayTutorial ();
 		}
 	}
