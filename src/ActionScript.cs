@@ -7,6 +7,7 @@ using UnityEngine;
 public class ActionScript : MonoBehaviour
 {
     protected BaseAction _action;
+    private bool _isStarted;
 
     #region Interface
 
@@ -16,6 +17,7 @@ public class ActionScript : MonoBehaviour
     private void Start()
     {
         // This plays an action assigned before Start, such as the one a subclass builds in Awake.
+        _isStarted = true;
         PlayAction();
     }
 
@@ -32,9 +34,9 @@ public class ActionScript : MonoBehaviour
 
         _action = action;
 
-        // On an inactive object the action is only stored. Start plays it later, but Start runs
-        // only once.
-        if (gameObject.activeSelf) {
+        // On an inactive object that has not started yet, the action is only stored and Start
+        // plays it later; once started, it is played at once and runs when the object is active.
+        if (gameObject.activeSelf || _isStarted) {
             PlayAction();
         }
 

@@ -76,14 +76,13 @@ public class ControllerNonPhysic2D : MonoBehaviour
 
             if (hit)
             {
-                // Shortens the move so the body stops at the skin gap from the surface; the first
-                // hit ends the scan.
+                // Shortens the move so the body stops at the skin gap from the surface; the later
+                // rays are shortened too, so the nearest hit of all the rays decides.
                 velocity.y = ((hit.distance - _skinWidth) * directionY);
                 rayLength = hit.distance;
 
                 collisionInfo.below = directionY == -1;
                 collisionInfo.above = directionY == 1;
-                break;
             }
         }
     }

@@ -219,8 +219,9 @@ public class CurveMover : MonoBehaviour {
     {
         _isDropping = true;
 
-        _elapsedTime = 0f;
-        _totalTime = dropTime;
+        // Its own times, so a move running at the same time keeps its elapsed and total time.
+        float elapsedTime = 0f;
+        float totalTime = dropTime;
 
         Vector3 newPos;
         Vector3 thisPos;
@@ -229,10 +230,10 @@ public class CurveMover : MonoBehaviour {
         // 0 puts the object at y 0. For example, start y 4 and curve 0.25 give y 1.
         float dropDistance = transform.position.y;
 
-        while (_elapsedTime < _totalTime)
+        while (elapsedTime < totalTime)
         {
-            _elapsedTime += Time.deltaTime;
-            _normalTime = _elapsedTime/_totalTime;
+            elapsedTime += Time.deltaTime;
+            _normalTime = elapsedTime/totalTime;
 
             newPos = new Vector3();
 

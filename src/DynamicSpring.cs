@@ -18,6 +18,7 @@ public class DynamicSpring : MonoBehaviour
     /// </summary>
     public void OnStartJump()
     {
+        _animator.enabled = true;
         _animator.SetTrigger(AnimatorParameterHelper.ObstacleJumping);
         MySoundManager.Instance.PlaySFXSpringNormal();
     }

@@ -15,13 +15,13 @@ public class FireworkPSEntry : MonoBehaviour
 
 	public void OnForceStopPS()
 	{
-		// Stop and recycle only while the effect is still playing; a finished one is handled in
-		// Update.
+		// Stop only while the effect is still playing; a finished one is recycled too, since its
+		// Update may not have run yet and the controller waits for it to leave.
 		if (_psEntry.IsAlive())
 		{
 			_psEntry.Stop(true);
-			gameObject.Recycle();
 		}
+		gameObject.Recycle();
 	}
 
 	private void Update ()

@@ -1056,11 +1056,11 @@ public class MainGameManager : MonoBehaviour
 		string tagObstacle 	= string.Empty;
 		// Walks up from the collided transform to the ancestor whose parent is this manager, which
 		// is the spawned group, and returns that group's name. It returns an empty string when
-		// nothing was recorded.
+		// nothing was recorded or no such ancestor is found.
 		while(_obstaclePlayerDied != null) {
 			Transform parentObs 	= _obstaclePlayerDied.parent;
 			_obstaclePlayerDied	= parentObs;
-			if(_obstaclePlayerDied.parent == transform){
+			if(_obstaclePlayerDied != null && _obstaclePlayerDied.parent == transform){
 				tagObstacle = _obstaclePlayerDied.name;
 				break;
 			}

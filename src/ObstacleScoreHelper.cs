@@ -18,10 +18,10 @@ public class ObstacleScoreHelper : MonoBehaviour
 
     void Awake()
     {
-        // Must sit under an ObstacleParent's child; the parent is looked up from the
-        // grandparent-level transform's parent.
+        // Sits under an ObstacleParent or under one of its children; the parent is looked up from
+        // this transform's parent upward.
         Transform parentOfPanrent = base.transform.parent;
-        _obstacleParent = parentOfPanrent.GetComponent<ObstacleParent>();
+        _obstacleParent = parentOfPanrent.GetComponentInParent<ObstacleParent>();
     }
 
     // Use this for initialization

@@ -161,9 +161,9 @@ public class RayLightingControl : MonoBehaviour
         {
             // The angles is calculated as anti-clockwise
             // So, the max is minAngle and min angle is maxAngle.
-            float rotate = transform.localRotation.eulerAngles.z;
-            // eulerAngles.z is always in 0 to 360, so bounds near 0 on the left side may never be
-            // reached and the ray keeps turning one way.
+            float rotate = startAngle + Mathf.Repeat(transform.localRotation.eulerAngles.z - startAngle + 180f, 360f) - 180f;
+            // eulerAngles.z is always in 0 to 360, so it is read as the angle nearest startAngle;
+            // bounds below 0 on the left side or past 360 on the right side are then reached.
             if (rotate >= maxAngle && _direction > 0.0f)
             {
                 _direction = -1f;

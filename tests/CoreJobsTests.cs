@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -78,5 +80,131 @@ public class CoreJobsTests : EngineTest
         Assert.Equal(1f, note.transform.localScale.x, 2);
         Engine.Run(0.6f);
         Assert.False(note.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnActionGivenToAStartedObjectWhileItIsHiddenPlaysWhenItIsShown()
+    {
+        GameObject box = new GameObject("Box");
+        box.Play(MoveAction.MoveTo(new Vector3(1f, 0f, 0f), 0.5f));
+        Engine.Run(1f);
+        Assert.Equal(1f, box.transform.position.x, 2);
+
+        box.SetActive(false);
+        box.Play(MoveAction.MoveTo(new Vector3(3f, 0f, 0f), 0.5f));
+        box.SetActive(true);
+        Engine.Run(1f);
+        Assert.Equal(3f, box.transform.position.x, 2);
+    }
+
+    [Fact]
+    public void AFallingBodyStopsOnTheNearestSurfaceUnderAnyOfItsRays()
+    {
+        ControllerNonPhysic2D body = null;
+        Engine.Build(() =>
+        {
+            // Under the body's left half a floor at y 0, under its right edge a step up to y 1.
+            foreach (Vector3 at in new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.6f, 0.5f, 0f) })
+            {
+                GameObject ground = SceneKit.Go("Ground", null, at);
+                ground.layer = GameAssets.GroundLayer;
+                ground.AddComponent<BoxCollider2D>().size = Vector2.one;
+            }
+            GameObject go = SceneKit.Go("Body", null, new Vector3(0f, 2f, 0f));
+            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+            box.offset = new Vector2(0f, 0.5f);
+            box.size = new Vector2(0.5f, 1f);
+            body = go.AddComponent<ControllerNonPhysic2D>();
+            body.collisionMask = 1 << GameAssets.GroundLayer;
+        });
+        Engine.Frame(Host.FrameTime);
+
+        body.Move(new Vector3(0f, -2.5f, 0f));
+        Assert.Equal(1f, body.transform.position.y, 3);
+        Assert.True(body.collisionInfo.below);
+    }
+
+    [Fact]
+    public void ADropStartedDuringAMoveLeavesTheMoveItsOwnTime()
+    {
+        CurveMover mover = SceneKit.Go<CurveMover>("Mover", null, new Vector3(0f, 4f, 0f));
+        mover.useXCurveMoving = true;
+        mover.xAnimationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        mover.dropAnimationCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+        mover.dropTime = 0.25f;
+        mover.SetStartedPosition(Vector3.zero);
+        mover.SetEndPosition(new Vector3(4f, 0f, 0f));
+        mover.StartMoving();
+        Engine.Run(0.25f);
+        mover.StartDropping();
+
+        // Half the one-second move and all of the quarter-second drop have passed.
+        Engine.Run(0.25f);
+        Assert.InRange(mover.transform.position.x, 1.8f, 2.2f);
+        Assert.InRange(mover.transform.position.y, 0f, 0.1f);
+        Engine.Run(0.5f);
+        Assert.Equal(4f, mover.transform.position.x, 1);
+    }
+
+    [Fact]
+    public async Task ShowingTheFireworksAgainTakesOffABurstThatStoppedWhileTheyWereHidden()
+    {
+        FireworkEffectController fireworks = SceneKit.Go<FireworkEffectController>("Fireworks");
+        ParticleSystem burst = SceneKit.Go<ParticleSystem>("Burst");
+        ParticleSystem.MainModule main = burst.main;
+        main.loop = false;
+        main.duration = 1f;
+        burst.gameObject.AddComponent<FireworkPSEntry>();
+        fireworks.gameObject.SetActive(false);
+        burst.transform.SetParent(fireworks.transform);
+
+        // The controller waits for every burst to leave it; a wait that does not end is ended here.
+        Task show = Task.Run(() => fireworks.gameObject.SetActive(true));
+        bool shown = await Task.WhenAny(show, Task.Delay(5000)) == show;
+        if (!shown) fireworks.enabled = false;
+        Assert.True(shown);
+        Assert.Equal(0, fireworks.transform.childCount);
+        Assert.False(burst.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LightRaysSwingBetweenTheirBoundsOnBothSidesOfZeroDegrees()
+    {
+        Random.InitState(3);
+        List<RayLightingControl> rays = new List<RayLightingControl>();
+        Engine.Build(() =>
+        {
+            LightingEffectHelper lights = SceneKit.Go<LightingEffectHelper>("Lights");
+            lights.lightingRayColors = new List<Color>();
+            foreach (bool left in new[] { true, false })
+            {
+                RayLightingControl ray = SceneKit.Ui<RayLightingControl>("Ray", lights.transform);
+                ray.lightingEffectHelper = lights;
+                ray.lightingOwners = new UnityEngine.UI.Image[0];
+                ray.lightingLeftSide = left;
+                ray.startAngle = 10f;
+                ray.amplitudeAngle = 40f;
+                ray.speedRotation = 100f;
+                rays.Add(ray);
+            }
+        });
+
+        // The left ray swings from -10 to 30 degrees, the right one mirrored, from -30 to 10.
+        float[] lowest = { 0f, 0f }, highest = { 0f, 0f };
+        for (int frame = 0; frame < 300; frame++)
+        {
+            Engine.Frame(Host.FrameTime);
+            for (int i = 0; i < 2; i++)
+            {
+                float z = rays[i].transform.localRotation.eulerAngles.z;
+                z = z > 180f ? z - 360f : z;
+                lowest[i] = Mathf.Min(lowest[i], z);
+                highest[i] = Mathf.Max(highest[i], z);
+            }
+        }
+        Assert.InRange(lowest[0], -12f, -9f);
+        Assert.InRange(highest[0], 29f, 32f);
+        Assert.InRange(lowest[1], -32f, -29f);
+        Assert.InRange(highest[1], 9f, 12f);
     }
 }

@@ -250,4 +250,17 @@ public class MainGameTests : EngineTest
         Assert.Equal(Game.petManager.transform.position.x, light.transform.position.x, 1);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void ALandingOnTheMovingSpringPlaysItsJump()
+    {
+        Play(tutorialSeen: true, seed: 3, levelTime: 3f);
+        DynamicSpringJumper top = null;
+        Func<bool> landed = () => (top = Object.FindObjectsOfType<DynamicSpringJumper>().FirstOrDefault(j => j.IsCollisionWithPlayer)) != null;
+        Assert.True(RunUntil(landed, 60f, true, g => g.name.StartsWith("GroupDynamicSpring")));
+        Assert.False(Game.playerManager.IsPlayerDied);
+        Animator spring = top.dynamicSpringScript.GetComponent<Animator>();
+        Assert.True(RunUntil(() => spring.GetCurrentAnimatorStateInfo(0).IsName("Jump"), 0.5f, false));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -275,11 +275,14 @@ public class ServicesTests : EngineTest
         RunUntilDeath(tap: false);
         // The obstacle group the player ran into: the one nearest to it.
         float x = MainGameManager.Instance.playerManager.transform.position.x;
-        string group = MainGameManager.Instance.transform.Cast<Transform>().Where(g => g.gameObject.activeSelf)
-            .OrderBy(g => Mathf.Abs(g.position.x - x)).First().name;
+        Transform group = MainGameManager.Instance.transform.Cast<Transform>().Where(g => g.gameObject.activeSelf)
+            .OrderBy(g => Mathf.Abs(g.position.x - x)).First();
         Host.Command("wait 3");
         KeyValuePair<string, IDictionary<string, object>> death = Analytics.Events.Single(e => e.Key == "Player Died On Obstacle");
-        Assert.Equal(group, death.Value["Obstacle Name"]);
+        Assert.Equal(group.name, death.Value["Obstacle Name"]);
+        // The short round's replay has recycled the group: a record no longer under the manager names none.
+        MainGameManager.ObstaclePlayerDied = group;
+        Assert.Equal("", MainGameManager.Instance.GetPlayerDiedOnObstacle());
         Assert.Empty(Engine.Exceptions);
     }
 }
