@@ -70,7 +70,7 @@ public class BackgroundAirStatic : MonoBehaviour
 
 	public void LateUpdate()
 	{
-        if (!_isLayout && _ownerCamera == null)
+        if (!_isLayout || _ownerCamera == null)
             return;
 
         // Only the x position follows the camera, so the layer stays level while tracking

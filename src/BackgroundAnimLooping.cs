@@ -176,8 +176,8 @@ public class BackgroundAnimLooping : MonoBehaviour
 
 				tmpAnimator.SetTrigger(AnimatorParameterHelper.ViewerView);
 
-				// Slots whose animation has no Animator leave a null entry, and PlayAnimation and
-				// Recycle would then fail on it.
+				// Slots whose animation has no Animator keep a null or destroyed entry, which
+				// PlayAnimation and Recycle skip.
 				_animators[i] = tmpAnimator;
 			}
 
@@ -198,7 +198,8 @@ public class BackgroundAnimLooping : MonoBehaviour
         firstChild.SetPositionX(lastChild.position.x + animationGap +
             (_maxAnimationWidth * _scaleX));
 
-		_animators[_firstChildId].SetTrigger(AnimatorParameterHelper.ViewerView);
+		if (_animators[_firstChildId] != null)
+			_animators[_firstChildId].SetTrigger(AnimatorParameterHelper.ViewerView);
         return true;
     }
 
@@ -241,7 +242,8 @@ public class BackgroundAnimLooping : MonoBehaviour
 		{
 			for(int i = 0; i < _animators.Length; i++)
 			{
-				_animators [i].SetTrigger(triggerId);
+				if (_animators [i] != null)
+					_animators [i].SetTrigger(triggerId);
 			}
 		}
 	}

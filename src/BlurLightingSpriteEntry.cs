@@ -123,11 +123,12 @@ public class BlurLightingSpriteEntry : MonoBehaviour
             if (_alpha <= 0f)
             {
                 _counter += Time.deltaTime;
-                // The counter is not reset here, so it still holds the earlier overshoot at the
-                // next switch.
+                // Reset at the switch, as on the fade-in side, so the next show period starts
+                // from zero.
                 if (_counter > _timeDelayHide)
                 {
                     _isFadeIn = !_isFadeIn;
+                    _counter -= _counter;
                     RandomColor();
                 }
             }

@@ -44,11 +44,10 @@ public class GroupObstacleHelper : MonoBehaviour
                     maxX = dynamicObstacle.length;
                 }
             }
-            // This compares a world position with local ones, so it only agrees with the rest when
-            // the group's parent sits at the origin.
-            if (minX > transform.position.x)
+            // As for maxX, the width always reaches the group's own origin, local x = 0.
+            if (minX > 0)
             {
-                minX = transform.position.x;
+                minX = 0;
             }
             groupObstacleWidth = maxX - minX;
         }

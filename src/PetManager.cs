@@ -188,9 +188,9 @@ public class PetManager : MonoBehaviour {
         _movedBack = false;
         _isBark = false;
 
-        // Passing a fresh iterator here does not stop the running PetMoveBack; the moved-back flag
-        // reset is what allows a new one.
-        base.StopCoroutine(PetMoveBack());
+        // Stops a running PetMoveBack (started by name for this); the moved-back flag reset is
+        // what allows a new one.
+        base.StopCoroutine("PetMoveBack");
         _currentDistance = 0;
         _isLinkedToCamera = true;
     }
@@ -336,7 +336,7 @@ public class PetManager : MonoBehaviour {
         if (_movedBack) { return; }
 
         _movedBack = true;
-        base.StartCoroutine(PetMoveBack());
+        base.StartCoroutine("PetMoveBack");
     }
 
     IEnumerator PetMoveBack()

@@ -58,10 +58,10 @@ public class ScrollAction : BaseAction
             return true;
         }
 
-        // The speed is applied using Time.deltaTime rather than the deltaTime argument.
-        _position.x += _speed.x * Time.deltaTime;
-        _position.y += _speed.y * Time.deltaTime;
-        _position.z += _speed.z * Time.deltaTime;
+        // The speed is applied using the caller's deltaTime.
+        _position.x += _speed.x * deltaTime;
+        _position.y += _speed.y * deltaTime;
+        _position.z += _speed.z * deltaTime;
 
         // The position is accumulated in a field instead of being read back each frame, so any
         // other change to the target's position is overwritten.
