@@ -44,6 +44,22 @@ public class FacebookTests : EngineTest
         Host.Command("wait 1");
     }
 
+    /// <summary>Waits for the panel after login and the popup's buttons, then closes the panel.</summary>
+    private static void CloseLeaderboardOnceLoggedIn()
+    {
+        Assert.True(MainGameTests.RunUntil(() => Popup.facebookPanel.activeSelf && Popup.replayButton.IsInteractable(), 10f, false));
+        Host.Command("wait 1");
+        Assert.Equal("", Host.Command("click CloseButton"));
+        Host.Command("wait 1");
+    }
+
+    /// <summary>Replays from the end popup; runs until the next round has started.</summary>
+    private static void Replay()
+    {
+        Assert.Equal("", Host.Command("click ReplayButton"));
+        Assert.True(MainGameTests.RunUntil(() => !Popup.gameObject.activeSelf && MainGameManager.IsGamePlayed, 10f, false));
+    }
+
     /// <summary>The panel's rows: "rank name score", or "-" for an empty row.</summary>
     private static string[] Rows()
     {
@@ -143,14 +159,10 @@ public class FacebookTests : EngineTest
         // Last of four: no rank climbed yet.
         Assert.Equal("04 You " + best, Rows()[3]);
         Assert.Equal(0, GameManager.ClaimSpinOnLeaderboard);
-        Assert.True(MainGameTests.RunUntil(() => Popup.facebookPanel.activeSelf && Popup.replayButton.IsInteractable(), 10f, false));
-        Host.Command("wait 1");
-        Assert.Equal("", Host.Command("click CloseButton"));
-        Host.Command("wait 1");
+        CloseLeaderboardOnceLoggedIn();
 
         // The next round passes both Bob and Cid: two ranks climbed.
-        Assert.Equal("", Host.Command("click ReplayButton"));
-        Assert.True(MainGameTests.RunUntil(() => !Popup.gameObject.activeSelf && MainGameManager.IsGamePlayed, 10f, false));
+        Replay();
         ScoreThenDie(best + 2);
         Assert.Equal("02 You " + GameManager.HighScore, Rows()[1]);
         Assert.Equal(2 * 3, GameManager.ClaimSpinOnLeaderboard);
@@ -178,14 +190,10 @@ public class FacebookTests : EngineTest
         FB.Graph.AddUser("2", "Bob", best + 1);
         OpenLeaderboard();
         Assert.Equal("", Host.Command("click LoginButton"));
-        Assert.True(MainGameTests.RunUntil(() => Popup.facebookPanel.activeSelf && Popup.replayButton.IsInteractable(), 10f, false));
-        Host.Command("wait 1");
-        Assert.Equal("", Host.Command("click CloseButton"));
-        Host.Command("wait 1");
+        CloseLeaderboardOnceLoggedIn();
 
         // The next round passes Bob, with no spins to claim: the badge stays until the leaderboard opens.
-        Assert.Equal("", Host.Command("click ReplayButton"));
-        Assert.True(MainGameTests.RunUntil(() => !Popup.gameObject.activeSelf && MainGameManager.IsGamePlayed, 10f, false));
+        Replay();
         ScoreThenDie(best + 1);
         Assert.Equal(0, GameManager.ClaimSpinOnLeaderboard);
         GameObject badge = Popup.endGameTransition.notificationLeaderBoardObject;
@@ -261,17 +269,13 @@ public class FacebookTests : EngineTest
         Assert.Equal("", Host.Command("click LoginButton"));
         Assert.Equal("02 You " + best, Rows()[1]);
         Assert.Equal(new[] { best + 100 }, Fb.scoreTargets);
-        Assert.True(MainGameTests.RunUntil(() => Popup.facebookPanel.activeSelf && Popup.replayButton.IsInteractable(), 10f, false));
-        Host.Command("wait 1");
-        Assert.Equal("", Host.Command("click CloseButton"));
-        Host.Command("wait 1");
+        CloseLeaderboardOnceLoggedIn();
 
         // Three more friends pass the player before the next round ends: from second to fifth.
         FB.Graph.AddUser("3", "Bob", best + 200);
         FB.Graph.AddUser("4", "Cid", best + 300);
         FB.Graph.AddUser("5", "Dan", best + 400);
-        Assert.Equal("", Host.Command("click ReplayButton"));
-        Assert.True(MainGameTests.RunUntil(() => !Popup.gameObject.activeSelf && MainGameManager.IsGamePlayed, 10f, false));
+        Replay();
         ScoreThenDie(5);
         Assert.Equal("05 You " + GameManager.HighScore, Rows()[4]);
         Assert.Equal(new[] { best + 400, best + 300, best + 200, best + 100 }, Fb.scoreTargets);
