@@ -54,16 +54,16 @@ public class ControllerNonPhysic2D : MonoBehaviour
             VerticalCollisions(ref velocity);
         }
 
-        Vector3 _finalVelocity = velocity;
-        _finalVelocity.x = 0;
-        transform.Translate(_finalVelocity);
+        Vector3 finalVelocity = velocity;
+        finalVelocity.x = 0;
+        transform.Translate(finalVelocity);
     }
 
     void VerticalCollisions(ref Vector3 velocity)
     {
         float directionY = velocity.y >= 0 ? 1f : -1f;
-        float rayLength_Dir = (directionY >= 0) ? velocity.y : -velocity.y;
-        float rayLength = rayLength_Dir + _skinWidth;
+        float moveDistance = (directionY >= 0) ? velocity.y : -velocity.y;
+        float rayLength = moveDistance + _skinWidth;
 
         Vector2 rayOrigin = (directionY == -1) ? _raycastOrigins.bottomLeft : _raycastOrigins.topLeft;
         // Rays are cast from where the body would be after its horizontal move.

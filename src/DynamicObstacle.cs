@@ -135,37 +135,38 @@ public class DynamicObstacle : MonoBehaviour
         float spriteSizeX = ropeSprite.bounds.size.x;
         // The rope count is rounded up, so the rail is never shorter than length. For example,
         // length 6 with 0.8-wide sprites gives 8 ropes and a 6.4-unit rail.
-        int tempCount = Mathf.CeilToInt(length / spriteSizeX);
-        _amplitude = tempCount * spriteSizeX;
-        Vector3 tempPos = Vector3.zero;
-        Quaternion tempQuaternion = Quaternion.identity;
+        int ropeCount = Mathf.CeilToInt(length / spriteSizeX);
+        _amplitude = ropeCount * spriteSizeX;
+        Vector3 piecePosition = Vector3.zero;
+        Quaternion pieceRotation = Quaternion.identity;
         wheel.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder + 1;
-        GameObject anchor = Instantiate(anchorPrefabs) as GameObject;
+        GameObject anchor = Instantiate(anchorPrefabs);
         anchor.transform.SetParent(transform);
-        anchor.transform.localPosition = tempPos;
-        anchor.transform.localRotation = tempQuaternion;
+        anchor.transform.localPosition = piecePosition;
+        anchor.transform.localRotation = pieceRotation;
         anchor.transform.localScale = Vector3.one;
         anchor.layer = gameObject.layer;
         anchor.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder;
-        for (int i = 0; i < tempCount; i++)
+        for (int i = 0; i < ropeCount; i++)
         {
             // Each rope is placed at the centre of its slot by advancing half a width before and
-            // half a width after. This leaves tempPos at the far end, ready for the second anchor.
-            tempPos.x += ropeSprite.bounds.extents.x;
-            GameObject rope = Instantiate(ropePrefabs) as GameObject;
+            // half a width after. This leaves piecePosition at the far end, ready for the second
+            // anchor.
+            piecePosition.x += ropeSprite.bounds.extents.x;
+            GameObject rope = Instantiate(ropePrefabs);
             rope.transform.SetParent(transform);
-            rope.transform.localPosition = tempPos;
-            rope.transform.localRotation = tempQuaternion;
+            rope.transform.localPosition = piecePosition;
+            rope.transform.localRotation = pieceRotation;
             rope.transform.localScale = Vector3.one;
             rope.layer = gameObject.layer;
-            tempPos.x += ropeSprite.bounds.extents.x;
+            piecePosition.x += ropeSprite.bounds.extents.x;
             rope.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder -1;
         }
 
-        GameObject anchor2 = Instantiate(anchorPrefabs) as GameObject;
+        GameObject anchor2 = Instantiate(anchorPrefabs);
         anchor2.transform.SetParent(transform);
-        anchor2.transform.localPosition = tempPos;
-        anchor2.transform.localRotation = tempQuaternion;
+        anchor2.transform.localPosition = piecePosition;
+        anchor2.transform.localRotation = pieceRotation;
         anchor2.transform.localScale = Vector3.one;
         anchor2.layer = gameObject.layer;
         anchor2.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder;

@@ -56,7 +56,7 @@ public class DynamicSpringJumper : MonoBehaviour
     }
 
     /// <summary>
-    /// Has no caller in code, so it is presumably hooked up from an animation event.
+    /// Called by PlayerManager when the player lands on the spring; starts the spring's jump.
     /// </summary>
     public void OnStartJumpEvent()
     {

@@ -42,8 +42,7 @@ public class LevelObstacles : MonoBehaviour
 					// Weights are matched by index, so obstacleWeights needs at least as many
 					// entries as obstacles.
 					_levelDecisionTable.AddChoice(i, obstacleWeights[i]);
-					GroupObstacleHelper go = obstacles[i].GetSafeComponent<GroupObstacleHelper>();
-					groupNormalObstacles.Add(go);
+					groupNormalObstacles.Add(obstacles[i].GetSafeComponent<GroupObstacleHelper>());
 				}
 			}
 		}
@@ -61,8 +60,7 @@ public class LevelObstacles : MonoBehaviour
 					// Bonus weights are indexed the same way as bonusObstacles, and the list must
 					// be at least as long.
 					_bonusDecisionTable.AddChoice(i, bonusObstacleWeights[i]);
-					GroupObstacleHelper go = bonusObstacles[i].GetSafeComponent<GroupObstacleHelper>();
-					groupBonusObstacles.Add(go);
+					groupBonusObstacles.Add(bonusObstacles[i].GetSafeComponent<GroupObstacleHelper>());
 				}
 			}
 		}

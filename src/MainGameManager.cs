@@ -262,8 +262,7 @@ public class MainGameManager : MonoBehaviour
         _lastObstaclePosition 		= Vector3.zero;
         
         // camera
-        GameObject obj 	= GameObject.FindWithTag(TagManagement.MainCamera);
-        mainGameCamera 	= obj;
+        mainGameCamera 	= GameObject.FindWithTag(TagManagement.MainCamera);
         _cameraMainGame = mainGameCamera.GetComponent<Camera>();
         _cameraController = mainGameCamera.GetComponent<MainCameraController>();
         _initCameraPosition = new Vector3(2.5f, 2f, -10f);
@@ -317,7 +316,7 @@ public class MainGameManager : MonoBehaviour
         {
             // The prefab is deactivated before cloning, so the popup copy starts hidden.
             coundownPauseGamePopupPrefab.SetActive(false);
-            _coundownPauseGamePopup = Instantiate(coundownPauseGamePopupPrefab) as GameObject;
+            _coundownPauseGamePopup = Instantiate(coundownPauseGamePopupPrefab);
             _coundownPauseGamePopup.transform.position = Vector3.zero;
         }
 
@@ -386,8 +385,8 @@ public class MainGameManager : MonoBehaviour
             	playerPrefab = ShopManager.PlayerToSpawn;
             }
 
-        	_pet 	= Instantiate(petPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-			_player = Instantiate(playerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        	_pet 	= Instantiate(petPrefab, Vector3.zero, Quaternion.identity);
+			_player = Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
 		}
 
         petManager 	= _pet.GetComponent<PetManager>();
@@ -1058,8 +1057,7 @@ public class MainGameManager : MonoBehaviour
 		// is the spawned group, and returns that group's name. It returns an empty string when
 		// nothing was recorded or no such ancestor is found.
 		while(_obstaclePlayerDied != null) {
-			Transform parentObs 	= _obstaclePlayerDied.parent;
-			_obstaclePlayerDied	= parentObs;
+			_obstaclePlayerDied	= _obstaclePlayerDied.parent;
 			if(_obstaclePlayerDied != null && _obstaclePlayerDied.parent == transform){
 				tagObstacle = _obstaclePlayerDied.name;
 				break;
@@ -1090,7 +1088,7 @@ public class MainGameManager : MonoBehaviour
 
     private void CreateStartGameCountdown() {
         if(_coundownNotificationScript == null) {
-            GameObject cdObj 		= Instantiate(coundownNotificationPrefab) as GameObject;
+            GameObject cdObj 		= Instantiate(coundownNotificationPrefab);
             cdObj.transform.SetParent(mainGameCamera.transform);
             cdObj.transform.localPosition 	= Vector3.forward;
             cdObj.transform.localRotation 	= Quaternion.identity;
@@ -1115,8 +1113,7 @@ public class MainGameManager : MonoBehaviour
 				var i = 0;
 				var len = poolObjects.Length;
 				while(i < len) {
-					GameObject obj = poolObjects[i].prefab.Spawn();
-					_initializeLevels.Add(obj);
+					_initializeLevels.Add(poolObjects[i].prefab.Spawn());
 					++i;
 				}
 				break;
@@ -1135,8 +1132,7 @@ public class MainGameManager : MonoBehaviour
     	yield return new WaitForEndOfFrame();
 
 	    while(_initializeLevels.Count > 0) {
-			int count = _initializeLevels.Count;
-			GameObject levelInit = _initializeLevels[count - 1];
+			GameObject levelInit = _initializeLevels[_initializeLevels.Count - 1];
 			_initializeLevels.Remove(levelInit);
 			levelInit.Recycle();
             yield return null;
@@ -1159,8 +1155,7 @@ public class MainGameManager : MonoBehaviour
 				var i = 0;
 				var len = poolObjects.Length;
 				while(i < len) {
-					GameObject obj = poolObjects[i].prefab.Spawn(transform, posInit);
-					_initializeObstacles.Add(obj);
+					_initializeObstacles.Add(poolObjects[i].prefab.Spawn(transform, posInit));
 					++i;
 				}
 				break;
@@ -1177,8 +1172,7 @@ public class MainGameManager : MonoBehaviour
 
 
 	    while(_initializeObstacles.Count > 0) {
-			int count = _initializeObstacles.Count;
-			GameObject obstacleInit = _initializeObstacles[count - 1];
+			GameObject obstacleInit = _initializeObstacles[_initializeObstacles.Count - 1];
 			_initializeObstacles.Remove(obstacleInit);
 			obstacleInit.Recycle();
             yield return null;

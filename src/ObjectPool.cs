@@ -92,36 +92,36 @@ public static class ObjectPoolExtensions
     /// </summary>
     public static GameObject Spawn(this GameObject prefab, Transform parent, Vector3 localPosition)
     {
-        GameObject obj = null;
+        GameObject instance = null;
         Stack<GameObject> stack;
         if (_recycled.TryGetValue(prefab, out stack))
         {
             // Instances destroyed since they were recycled, such as by a scene load, are dropped.
-            while (obj == null && stack.Count > 0)
+            while (instance == null && stack.Count > 0)
             {
-                obj = stack.Pop();
-                if (obj == null)
+                instance = stack.Pop();
+                if (instance == null)
                 {
-                    _prefabOf.Remove(obj);
+                    _prefabOf.Remove(instance);
                 }
             }
         }
 
-        if (obj == null)
+        if (instance == null)
         {
-            obj = Object.Instantiate(prefab, parent);
-            _prefabOf[obj] = prefab;
+            instance = Object.Instantiate(prefab, parent);
+            _prefabOf[instance] = prefab;
         }
 
         // A reused instance starts again from the prefab's rotation and scale.
-        Transform transform = obj.transform;
+        Transform transform = instance.transform;
         transform.SetParent(parent, false);
         transform.localPosition = localPosition;
         transform.localRotation = prefab.transform.localRotation;
         transform.localScale = prefab.transform.localScale;
 
-        obj.SetActive(true);
-        return obj;
+        instance.SetActive(true);
+        return instance;
     }
 
     /// <summary>

@@ -24,10 +24,10 @@ public class Obstacle : MonoBehaviour
 
     private bool _autoDestroy;
     /// <summary>
-    /// Holds the player object's instance id, not a list index; zero matches nothing until OnEnable
+    /// Holds the player object's instance id; zero matches nothing until OnEnable
     /// finds the player.
     /// </summary>
-    private int _playerIndex = 0;
+    private int _playerInstanceId = 0;
 
     void OnEnable()
     {
@@ -36,7 +36,7 @@ public class Obstacle : MonoBehaviour
             PlayerManager playerManager = MainGameManager.Instance.playerManager;
             if (playerManager)
             {
-                _playerIndex = playerManager.gameObject.GetInstanceID();
+                _playerInstanceId = playerManager.gameObject.GetInstanceID();
             }
         }
     }
@@ -96,7 +96,7 @@ public class Obstacle : MonoBehaviour
 
     public void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.GetInstanceID() == this._playerIndex)
+        if (collision.gameObject.GetInstanceID() == this._playerInstanceId)
         {
             PlayerManager playerManager = MainGameManager.Instance.playerManager;
             // Hits after death are ignored so a dead player cannot bounce.

@@ -20,8 +20,7 @@ public class ObstacleScoreHelper : MonoBehaviour
     {
         // Sits under an ObstacleParent or under one of its children; the parent is looked up from
         // this transform's parent upward.
-        Transform parentOfPanrent = base.transform.parent;
-        _obstacleParent = parentOfPanrent.GetComponentInParent<ObstacleParent>();
+        _obstacleParent = base.transform.parent.GetComponentInParent<ObstacleParent>();
     }
 
     // Use this for initialization

@@ -126,14 +126,12 @@ public class PetManager : MonoBehaviour {
             // Pet movement after player died
             if (base.transform.position.x - _diedPosition.x < _distanceMovingAfterDied)
             {
-                Vector3 movinVector3 = new Vector3(4, 0, 0);
-                this.transform.Translate(movinVector3 * Time.deltaTime);
+                this.transform.Translate(new Vector3(4, 0, 0) * Time.deltaTime);
             }
             else
             {
                 // Stop move after moved a range
-                float random = UnityEngine.Random.Range(0f, 1f);
-                this._animator.SetFloat(AnimatorParameterHelper.PetChoiceRandom, random);
+                this._animator.SetFloat(AnimatorParameterHelper.PetChoiceRandom, UnityEngine.Random.Range(0f, 1f));
                 this._animator.SetTrigger(AnimatorParameterHelper.PetPlayerDied);
                 this._animator.SetBool(AnimatorParameterHelper.PetStopMove, false);
 
@@ -235,13 +233,13 @@ public class PetManager : MonoBehaviour {
     /// <summary>
     /// Moving pet
     /// </summary>
-    /// <param name="speed"></param>
-    void Mover(float speed)
+    /// <param name="step"></param>
+    void Mover(float step)
     {
-        this.transform.Translate(speed * Vector3.right);
+        this.transform.Translate(step * Vector3.right);
         // Distance shrinks by the same step the pet moves, so it reaches zero when the gap is
         // closed.
-        _currentDistance -= speed;
+        _currentDistance -= step;
         SetPlayerPosition();
     }
 
@@ -258,11 +256,11 @@ public class PetManager : MonoBehaviour {
         {
             // While standing, the player's height eases down toward zero by a fraction of the
             // pet-player gap each frame.
-            float t = Mathf.Lerp(petPos.y, playerPos.y, 2 * Time.deltaTime);
+            float heightDrop = Mathf.Lerp(petPos.y, playerPos.y, 2 * Time.deltaTime);
 
             if (playerPos.y > 0)
             {
-                playerPos.y -= t;
+                playerPos.y -= heightDrop;
             }
             else
             {
