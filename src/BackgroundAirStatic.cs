@@ -77,11 +77,11 @@ public class BackgroundAirStatic : MonoBehaviour
         // sideways.
         if (_ownerCamera.enabled)
         {
-            Vector3 tmp = transform.position;
+            Vector3 position = transform.position;
 
-            tmp.x = _ownerCamera.transform.position.x;
+            position.x = _ownerCamera.transform.position.x;
 
-            transform.position = tmp;
+            transform.position = position;
         }
 	}
 }

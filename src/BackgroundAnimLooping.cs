@@ -154,7 +154,7 @@ public class BackgroundAnimLooping : MonoBehaviour
             tmpPos.x += animationGap + halfAnimationWidth;
             // create animation
 
-            GameObject newAnimation = Instantiate(emptyPrefab, tmpPos, identityRotation ) as GameObject;
+            GameObject newAnimation = Instantiate(emptyPrefab, tmpPos, identityRotation );
 			newAnimation.transform.parent = transform;
 			newAnimation.transform.localScale = Vector3.one;
 			newAnimation.layer = gameObject.layer;
@@ -162,7 +162,7 @@ public class BackgroundAnimLooping : MonoBehaviour
             // add animation to this location
             GameObject randomAnimation;
             
-            randomAnimation = GetRandomAnimator();
+            randomAnimation = GetRandomAnimation();
 
 			randomAnimation.transform.SetParent(newAnimation.transform);
 			randomAnimation.transform.localScale = Vector3.one;
@@ -203,7 +203,7 @@ public class BackgroundAnimLooping : MonoBehaviour
         return true;
     }
 
-    private GameObject GetRandomAnimator()
+    private GameObject GetRandomAnimation()
     { // We don't need to optimize this at the moment
         // Generate a random element from our list
         // Return it
@@ -231,9 +231,7 @@ public class BackgroundAnimLooping : MonoBehaviour
 
 
         // A new copy is made each time; the prefab in the array is never reparented.
-        GameObject _newAnimation = (GameObject)Instantiate(_animations[_lastIndex]);
-
-        return _newAnimation;
+        return Instantiate(_animations[_lastIndex]);
     }
 
 	public void PlayAnimation(int triggerId)

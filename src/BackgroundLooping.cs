@@ -133,10 +133,10 @@ public class BackgroundLooping : MonoBehaviour
         float minWidth = _sprites[0].GetWidth() * _scaleX;
         for (int i = 1; i < _sprites.Length; i++)
         {
-            float temp = _sprites[i].GetWidth() * _scaleX;
-            if (temp < minWidth)
+            float spriteWidth = _sprites[i].GetWidth() * _scaleX;
+            if (spriteWidth < minWidth)
             {
-                minWidth = temp;
+                minWidth = spriteWidth;
             }
         }
 
@@ -160,7 +160,7 @@ public class BackgroundLooping : MonoBehaviour
             float halfSpriteWidth = (newSprite.bounds.extents.x * _scaleX);
             tmpPos.x += spriteGap + halfSpriteWidth;
             /// Create new sprite, add as the child so that this class can controll randomly
-            GameObject nextSpriteObject = (GameObject)Instantiate(spritePrefab);
+            GameObject nextSpriteObject = Instantiate(spritePrefab);
             nextSpriteObject.transform.position = tmpPos;
             // The parent is set after the world position, so the position computed above is kept.
             nextSpriteObject.transform.parent = transform;

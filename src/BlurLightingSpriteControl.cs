@@ -113,9 +113,9 @@ public class BlurLightingSpriteControl : MonoBehaviour
         // Detaches each child before recycling so childCount drops and the loop ends.
         while (transform.childCount > 0)
         {
-            var _t = transform.GetChild(transform.childCount - 1);
-            _t.SetParent(null);
-            _t.gameObject.Recycle();
+            var child = transform.GetChild(transform.childCount - 1);
+            child.SetParent(null);
+            child.gameObject.Recycle();
         }
     }
 }

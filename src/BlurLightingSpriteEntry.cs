@@ -54,11 +54,11 @@ public class BlurLightingSpriteEntry : MonoBehaviour
         _mainCamera = MainGameManager.Instance.mainGameCamera.GetComponent<Camera>();
 
         int _count = _randomListColors.Length;
-        int _random = Random.Range(0, _count);
+        int _colorIndex = Random.Range(0, _count);
         // The target is the next colour in the list, wrapping to the first.
-        int _nextRandom = _random + 1 < _count ? _random + 1 : 0;
-        _currentColor = _randomListColors[_random];
-        _targetColor = _randomListColors[_nextRandom];
+        int _nextColorIndex = _colorIndex + 1 < _count ? _colorIndex + 1 : 0;
+        _currentColor = _randomListColors[_colorIndex];
+        _targetColor = _randomListColors[_nextColorIndex];
         _ownerRenderer = GetComponent<SpriteRenderer>();
 
         // Show time lies between 1 and maxTimeDelayShow; hide is a quarter of it, and fade speed
@@ -156,8 +156,8 @@ public class BlurLightingSpriteEntry : MonoBehaviour
     private void RandomColor()
     {
         int _count = _randomListColors.Length;
-        int _random = Random.Range(0, _count);
-        _targetColor = _randomListColors[_random];
+        int _colorIndex = Random.Range(0, _count);
+        _targetColor = _randomListColors[_colorIndex];
         // The new target starts transparent; Update sets its alpha before use.
         _targetColor.a = 0f;
     }

@@ -15,7 +15,7 @@ public class FadingImageHelper : MonoBehaviour
     /// <summary>
     /// +1 fades in, -1 fades out; direction flips after holding at a limit for Delay seconds.
     /// </summary>
-    private float _direct = 1;
+    private float _direction = 1;
     [SerializeField]
     private bool isUnscaleTime = true;
 
@@ -47,18 +47,18 @@ public class FadingImageHelper : MonoBehaviour
             var time = isUnscaleTime ? Time.unscaledDeltaTime : Time.deltaTime;
             // Alpha may overshoot 0 or 1 here; the clamp below pulls it back after the limit
             // check.
-            _alpha += _direct * _speed * time;
-            if (_alpha <= 0f || _alpha >= 1f)
+            _alpha += _direction * _speed * time;
+            if (_alpha <= MinAlpha || _alpha >= 1f)
             {
                 _delayCounter += time;
                 if (_delayCounter >= Delay)
                 {
                     // Resets the hold timer to zero for the next limit.
                     _delayCounter -= _delayCounter;
-                    _direct = _direct * -1f;
+                    _direction = _direction * -1f;
                 }
             }
-            _alpha = Mathf.Clamp(_alpha, 0f, 1f);
+            _alpha = Mathf.Clamp(_alpha, MinAlpha, 1f);
             SetAlpha(_alpha);
         }
     }

@@ -94,12 +94,12 @@ public class FlashLightController : MonoBehaviour
 	{
 		// Converts the background's bottom-left corner to world space to get the bounds for random
 		// placement.
-		Vector3 vector = new Vector3(this.backgroundRectransform.rect.x, this.backgroundRectransform.rect.y, 0f);
-		vector = base.transform.TransformPoint(vector);
-		this._minX = vector.x;
-		this._minY = vector.y;
-		this._maxX = vector.x + this.backgroundRectransform.rect.width;
-		this._maxY = vector.y + this.backgroundRectransform.rect.height;
+		Vector3 bottomLeft = new Vector3(this.backgroundRectransform.rect.x, this.backgroundRectransform.rect.y, 0f);
+		bottomLeft = base.transform.TransformPoint(bottomLeft);
+		this._minX = bottomLeft.x;
+		this._minY = bottomLeft.y;
+		this._maxX = bottomLeft.x + this.backgroundRectransform.rect.width;
+		this._maxY = bottomLeft.y + this.backgroundRectransform.rect.height;
 	}
 
 	void OnEnable()
@@ -155,13 +155,13 @@ public class FlashLightController : MonoBehaviour
 	{
 		// The upper bound is exclusive, so between 0 and Length-1 flashes are triggered, and the
 		// same light may be picked more than once.
-		int num = UnityEngine.Random.Range(0, this.flashLightObjects.Length);
-		for (int i = 0; i < num; i++)
+		int flashCount = UnityEngine.Random.Range(0, this.flashLightObjects.Length);
+		for (int i = 0; i < flashCount; i++)
 		{
-			int num2 = UnityEngine.Random.Range(0, this.flashLightObjects.Length);
+			int lightIndex = UnityEngine.Random.Range(0, this.flashLightObjects.Length);
 			_currentFlashLightScale = flashLightScale[UnityEngine.Random.Range(0, flashLightScale.Length)];
-			_flashLightRectTransforms[num2].localScale = _currentFlashLightScale;
-			this._flashLightAnimators[num2].SetTrigger(AnimatorParameterHelper.StartTransition);
+			_flashLightRectTransforms[lightIndex].localScale = _currentFlashLightScale;
+			this._flashLightAnimators[lightIndex].SetTrigger(AnimatorParameterHelper.StartTransition);
 		}
 	}
 }
