@@ -257,8 +257,7 @@ public class Connect : MonoBehaviour
 			// runs only once per saved profile.
 			if (!GameManager.FacebookTutorialIncreasedNumberOfSpin)
 			{
-				GameObject go = facebookPopupController.gameObject;
-				if (go.activeSelf)
+				if (facebookPopupController.gameObject.activeSelf)
 				{
 					EndGamePopup.Instance.endgameTrasition.OnFacebookConnected();
 				}
@@ -694,8 +693,8 @@ public class Connect : MonoBehaviour
 		{
 			// Assumes the SDK exposes the permissions as a List<string>. Any other collection type
 			// makes this cast null.
-			List<string> temp = AccessToken.CurrentAccessToken.Permissions as List<string>;
-			return temp.Contains(_publishActionPermission);
+			List<string> permissions = AccessToken.CurrentAccessToken.Permissions as List<string>;
+			return permissions.Contains(_publishActionPermission);
 		}
 		// Returns true when logged out, so callers treat "no login" as not needing the publish
 		// prompt.
@@ -773,8 +772,7 @@ public class Connect : MonoBehaviour
 		if (scoreData.Count == 1)
 		{
 			Dictionary<string, object> score = (Dictionary<string, object>) scoreData[0];
-			string raw_score = score[_queryUserScoreStr].ToString();
-			_remoteHighScore = int.Parse(raw_score);
+			_remoteHighScore = int.Parse(score[_queryUserScoreStr].ToString());
 		}
 		else
 		{
@@ -836,14 +834,14 @@ public class Connect : MonoBehaviour
 				_myRankId = rank;
 				
 				// Condition prepare local score target
-				int subS = GameManager.LastRankIndex - _myRankId;
+				int ranksClimbed = GameManager.LastRankIndex - _myRankId;
 				if(GameManager.LastRankIndex > _totalUserEntry)
 				{
-					subS = _totalUserEntry - _myRankId;
+					ranksClimbed = _totalUserEntry - _myRankId;
 				}
-				if (subS > 0)
+				if (ranksClimbed > 0)
 				{
-					GameManager.ClaimSpinOnLeaderboard += subS * CharacterManager.Instance.bonusSpinIncreaseRank;
+					GameManager.ClaimSpinOnLeaderboard += ranksClimbed * CharacterManager.Instance.bonusSpinIncreaseRank;
 				}
 								
 				// Update new Last rank
@@ -911,8 +909,7 @@ public class Connect : MonoBehaviour
 					string userAvatarAPI = sb.ToString();
 					FB.API(userAvatarAPI, HttpMethod.GET, delegate(IGraphResult userResult) 
 					{ 
-						Texture2D temp = userResult.Texture;
-						UpdateAvatar(userId, temp);
+						UpdateAvatar(userId, userResult.Texture);
 					});
 				}
 			}
@@ -1107,12 +1104,12 @@ public class Connect : MonoBehaviour
 	/// <param name="caption">Caption.</param>
 	public void OnShareScreenshotEvent(string caption)
 	{
-		WWWForm wWWForm = new WWWForm();
+		WWWForm form = new WWWForm();
 		// Sends the cached PNG. It is null if the capture has not finished or the cache was
 		// already cleared.
-		wWWForm.AddBinaryData("image", _screenshotArrays, "cyrelia-screenshot.png");
-		wWWForm.AddField("message", caption);
-		FB.API("me/photos", HttpMethod.POST, TakeScreenshotCallback, wWWForm);
+		form.AddBinaryData("image", _screenshotArrays, "cyrelia-screenshot.png");
+		form.AddField("message", caption);
+		FB.API("me/photos", HttpMethod.POST, TakeScreenshotCallback, form);
 	}
 	
 	/// <summary>

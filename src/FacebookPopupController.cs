@@ -36,11 +36,11 @@ public class FacebookPopupController : MonoBehaviour
 		_canvasGrp.alpha = 0f;
 		_isShowed = false;
 		
-		// Width and height come from the opposite screen axes, with a 100 unit margin, e.g. height
-		// 1080 and scale 0.5 gives 2 * 1080 * 0.5 + 100 = 1180.
-		float uiWidth = 2f * Screen.height * (1 - this.transform.localScale.y) + 100f;
-		float uiHeight = 2f * Screen.width * (1 - this.transform.localScale.x) + 100f;
-		leaderboardPanel.sizeDelta = new Vector2(uiHeight, uiWidth);
+		// Each side is twice the screen size on its own axis times one minus the scale on that axis,
+		// plus a 100 unit margin, e.g. height 1080 and scale 0.5 gives 2 * 1080 * 0.5 + 100 = 1180.
+		float uiHeight = 2f * Screen.height * (1 - this.transform.localScale.y) + 100f;
+		float uiWidth = 2f * Screen.width * (1 - this.transform.localScale.x) + 100f;
+		leaderboardPanel.sizeDelta = new Vector2(uiWidth, uiHeight);
 
 		// The object starts hidden; OnEnable resets the counters each time the popup is shown.
 		gameObject.SetActive (false);
@@ -147,20 +147,20 @@ public class FacebookPopupController : MonoBehaviour
 
 		//IF heightScrollContent <= heightScrollVisible NOT HAVE SCROLL
 		if (heightScrollContentVsVisible <= 0) { return; }
-		// h is how far the owner entry sits from the content top; a is the current scroll offset
-		// in content units.
-		float h = _contentEntrys.rect.height - vLocalScrollViewPos.y;
-		float a = scrollRect.normalizedPosition.y * heightScrollContentVsVisible; 
-		float b = a - _ownerRectTransform.rect.height + _viewport.rect.height;
-		float c = a + (_ownerRectTransform.rect.height + 50);
+		// ownerOffset is how far the owner entry sits from the content top; scrollOffset is the
+		// current scroll offset in content units.
+		float ownerOffset = _contentEntrys.rect.height - vLocalScrollViewPos.y;
+		float scrollOffset = scrollRect.normalizedPosition.y * heightScrollContentVsVisible; 
+		float upperLimit = scrollOffset - _ownerRectTransform.rect.height + _viewport.rect.height;
+		float lowerLimit = scrollOffset + (_ownerRectTransform.rect.height + 50);
 
 		// Lerp factor grows from 0 toward 1 at autoScrollSpeed per second, starting from the
 		// position stored in SetOwnerTransform.
 		_autoTimeCounter += autoScrollSpeed * Time.deltaTime;
 
-		if (h > b)
+		if (ownerOffset > upperLimit)
 		{
-			float dif = h - b;
+			float dif = ownerOffset - upperLimit;
 			if (dif < 0.001f)
 			{
 				// Once the entry is within 0.001 of the edge, the target is cleared and later
@@ -169,20 +169,18 @@ public class FacebookPopupController : MonoBehaviour
 			}
 
 			
-			float d = a + dif;
-			float newScrollY = d / heightScrollContentVsVisible;
+			float newScrollY = (scrollOffset + dif) / heightScrollContentVsVisible;
 			scrollRect.verticalNormalizedPosition = Mathf.Lerp(_currentScrollPosY, newScrollY, _autoTimeCounter);
 		}
-		else if (h < c)
+		else if (ownerOffset < lowerLimit)
 		{
-			float dif = h - c;
+			float dif = ownerOffset - lowerLimit;
 			if (dif > -0.001f)
 			{
 				_ownerTransform = null;
 			}
 
-			float d = a + dif;
-			float newScrollY = d / heightScrollContentVsVisible;
+			float newScrollY = (scrollOffset + dif) / heightScrollContentVsVisible;
 			scrollRect.verticalNormalizedPosition = Mathf.Lerp(_currentScrollPosY, newScrollY, _autoTimeCounter);
 		}
 		else

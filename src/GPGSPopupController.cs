@@ -17,8 +17,7 @@ public class GPGSPopupController : MonoBehaviour
         int buildIndex = _currentScene.buildIndex;
         // Build index 0 takes its camera from the main menu; any other scene uses the game UI
         // canvas camera.
-        Camera currentCam = (buildIndex == 0) ? MainMenuUIManager.Instance.uiCamera : MainGameManager.Instance.UICanvas.worldCamera;
-        _ownerCanvas.worldCamera = currentCam;
+        _ownerCanvas.worldCamera = (buildIndex == 0) ? MainMenuUIManager.Instance.uiCamera : MainGameManager.Instance.UICanvas.worldCamera;
         if (buildIndex != 0)
         {
             HZManager.Instance.HideBanner();

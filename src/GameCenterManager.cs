@@ -353,8 +353,7 @@ public class GameCenterManager : MonoBehaviour
     #region Functions support
     private void UpdateAchievementProgress(string key, double newProgress)
     {
-        bool isContainKey = _achievementPercents.ContainsKey(key);
-        if (isContainKey)
+        if (_achievementPercents.ContainsKey(key))
         {
             // Removing before adding replaces an existing entry without throwing on a duplicate
             // key.

@@ -38,8 +38,7 @@ public class GameCenterPopup : MonoBehaviour {
     private void OnEnable()
     {
         _currentScene = SceneManager.GetActiveScene() ;
-        int index = _currentScene.buildIndex ;
-        Camera camera = index == 0 ? MainMenuUIManager.Instance.uiCamera : MainGameManager.Instance.UICanvas.worldCamera ;
+        Camera camera = _currentScene.buildIndex == 0 ? MainMenuUIManager.Instance.uiCamera : MainGameManager.Instance.UICanvas.worldCamera ;
         Vector3 cameraPosition = camera.transform.position ;
         cameraPosition.z = 0f ;
         transform.position = cameraPosition ;

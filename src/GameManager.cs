@@ -55,10 +55,10 @@ public class GameManager : MonoBehaviour
 	private string _userDataPath = string.Empty;
 
 	[HideInInspector]
-	public bool[] ListPlayerTypeUnLocks = new bool[6];
+	public bool[] ListPlayerTypeUnLocks = new bool[(int)PlayerType.Count];
 
 	[HideInInspector]
-	public bool[] ListPetTypeUnLocks = new bool[6];
+	public bool[] ListPetTypeUnLocks = new bool[(int)PetType.Count];
 
 	private DateTime _lastDateTime = System.DateTime.Now;
 
@@ -669,7 +669,7 @@ public class GameManager : MonoBehaviour
 	{
 		// Stays false when the player's row already matches the high score, or has no row, so the
 		// list is only re-sorted after a change.
-		bool hasSwapped = false;
+		bool scoreChanged = false;
 
 		localScoreTargets.Clear();
 		// update local userdata
@@ -680,14 +680,14 @@ public class GameManager : MonoBehaviour
 			{
 				if (entry.score != Instance._highScore)
 				{
-					hasSwapped = true;
+					scoreChanged = true;
 					entry.score = Instance._highScore;
 				}
 				break;
 			}
 		}
 		
-		if (hasSwapped)
+		if (scoreChanged)
 		{
 			LocalUserdataInsertionSort();
 		}

@@ -124,17 +124,13 @@ public class HZManager : MonoBehaviour {
 
 		_incentivizedShowOptions = new HZIncentivizedShowOptions();
 
-		HZIncentivizedAd.AdDisplayListener incentivizedAdDisplayListener = OnIncentivizedVideoCallbacks;
-		HZIncentivizedAd.SetDisplayListener(incentivizedAdDisplayListener);
+		HZIncentivizedAd.SetDisplayListener(OnIncentivizedVideoCallbacks);
 
-		HZInterstitialAd.AdDisplayListener intersitialAdDisplayListener = OnInterstitialAdCallbacks;
-		HZInterstitialAd.SetDisplayListener(intersitialAdDisplayListener);
+		HZInterstitialAd.SetDisplayListener(OnInterstitialAdCallbacks);
 
-        HZBannerAd.AdDisplayListener bannerAdDisplayListener =  OnBannerCallbacks;             
-        HZBannerAd.SetDisplayListener(bannerAdDisplayListener);             
+        HZBannerAd.SetDisplayListener(OnBannerCallbacks);
 
-		HeyzapAds.NetworkCallbackListener networkCallback = OnNetworkCallback;
-		HeyzapAds.SetNetworkCallbackListener(networkCallback);
+		HeyzapAds.SetNetworkCallbackListener(OnNetworkCallback);
 	}
 
 	private void OnNetworkCallback(string network, string callback)

@@ -6,8 +6,7 @@ public class HeyZapDebugController : MonoBehaviour
     void Awake()
     {
         this._canvas = this.GetSafeComponent<Canvas>();
-        var camera = GameObject.FindGameObjectWithTag(TagManagement.UICameraTag).GetSafeComponent<Camera>();
-        this._canvas.worldCamera = camera;
+        this._canvas.worldCamera = GameObject.FindGameObjectWithTag(TagManagement.UICameraTag).GetSafeComponent<Camera>();
     }
 
     public void OpenMediationTestPanel()

@@ -50,7 +50,7 @@ public class MySoundManager : MonoBehaviour
         /// Six slots, indexed by the PlayerType value. Slot 0 is the fallback for skins without
         /// clips.
         /// </summary>
-        public RandomPlayerTypeClip[] playerSoundEffects = new RandomPlayerTypeClip[6];
+        public RandomPlayerTypeClip[] playerSoundEffects = new RandomPlayerTypeClip[(int)PlayerType.Count];
     }
     
     [System.Serializable]
@@ -59,7 +59,7 @@ public class MySoundManager : MonoBehaviour
         /// <summary>
         /// Six slots, indexed by the PetType value. Slot 0 is the fallback for pets without clips.
         /// </summary>
-        public RandomPetTypeClip[] petSoundEffects = new RandomPetTypeClip[6];
+        public RandomPetTypeClip[] petSoundEffects = new RandomPetTypeClip[(int)PetType.Count];
     }
 
     [System.Serializable]
@@ -312,9 +312,7 @@ public class MySoundManager : MonoBehaviour
             {
                 audioIndex = choiceAudio;
             }
-            AudioClip clip = soundEffect.audioClips[audioIndex];
-
-            newSource.clip = clip;
+            newSource.clip = soundEffect.audioClips[audioIndex];
             newSource.loop = effectSource.loop;
             newSource.priority = effectSource.priority;
             newSource.volume = effectSource.volume;
@@ -457,9 +455,7 @@ public class MySoundManager : MonoBehaviour
         if (newSource != null)
         {
             int randomAudio = UnityEngine.Random.Range(0, tapButtonAudio.audioClips.Count);
-            AudioClip clip = tapButtonAudio.audioClips[randomAudio];
-
-            newSource.clip = clip;
+            newSource.clip = tapButtonAudio.audioClips[randomAudio];
             newSource.loop = effectSource.loop;
             newSource.priority = effectSource.priority;
             newSource.volume = effectSource.volume;

@@ -14,7 +14,7 @@ public class UserDataHelper
     {
         StringBuilder sBuilder = new StringBuilder();
         sBuilder.AppendFormat("{0}/{1}", GameManager.DataPath, fileName);
-        string xmlPath = sBuilder.ToString();
+        string filePath = sBuilder.ToString();
 
         UserData myDataHolder = new UserData();
 
@@ -47,7 +47,7 @@ public class UserDataHelper
         myDataHolder.recordUserEntries = GameManager.Instance.localUserRecordDatas.ToArray();
 
         BinaryFormatter bf = new BinaryFormatter();
-        using (FileStream file = File.Create(xmlPath))
+        using (FileStream file = File.Create(filePath))
         {
             bf.Serialize(file, myDataHolder);
         }
@@ -57,14 +57,14 @@ public class UserDataHelper
     {
         StringBuilder sBuilder = new StringBuilder();
         sBuilder.AppendFormat("{0}/{1}", GameManager.DataPath, fileName);
-        string xmlpath = sBuilder.ToString();
+        string filePath = sBuilder.ToString();
 
-        if (File.Exists(xmlpath))
+        if (File.Exists(filePath))
         {
             UserData myDataHolder = null;
 
             BinaryFormatter bf = new BinaryFormatter();
-            using (FileStream file = File.Open(xmlpath, FileMode.Open))
+            using (FileStream file = File.Open(filePath, FileMode.Open))
             {
                 myDataHolder = (UserData)bf.Deserialize(file);
             }
@@ -106,8 +106,7 @@ public class UserDataHelper
                     //Load User avatar
                     StringBuilder pathAvatarSBuilder = new StringBuilder();
                     pathAvatarSBuilder.AppendFormat("{0}{1}{2}.png", GameManager.DataPath, GameManager.UserAvatarFileName, data.rank);
-                    string pathAvatar = pathAvatarSBuilder.ToString();
-                    texture2D = LoadFromFile(pathAvatar);
+                    texture2D = LoadFromFile(pathAvatarSBuilder.ToString());
                     if (texture2D != null)
                     {
                         data.useravatar = texture2D.ToSprite();
@@ -127,7 +126,7 @@ public class UserDataHelper
     {
         StringBuilder sBuilder = new StringBuilder();
         sBuilder.AppendFormat("{0}/{1}", GameManager.DataPath, fileName);
-        string xmlPath = sBuilder.ToString();
+        string filePath = sBuilder.ToString();
 
         int highScore = 0;
         int spin = initReset ? 5 : 0;
@@ -148,7 +147,7 @@ public class UserDataHelper
         int totalCoin = 0;
         bool noAdsActive = false;
 
-        bool[] testUnlocks = new bool[]{true, false, false, false, false, false};
+        bool[] defaultUnlocks = new bool[]{true, false, false, false, false, false};
 
 
         GameManager.HighScore = highScore;
@@ -175,8 +174,8 @@ public class UserDataHelper
         GameManager.TotalCoin = totalCoin;
         GameManager.NoAdsActive = noAdsActive;
         //Lucky Wheel and Leader board
-        GameManager.Instance.ListPetTypeUnLocks = testUnlocks.Clone() as bool[];
-        GameManager.Instance.ListPlayerTypeUnLocks = testUnlocks.Clone() as bool[];
+        GameManager.Instance.ListPetTypeUnLocks = defaultUnlocks.Clone() as bool[];
+        GameManager.Instance.ListPlayerTypeUnLocks = defaultUnlocks.Clone() as bool[];
         GameManager.Instance.localUserRecordDatas.Clear();
 
         // Save 
@@ -205,11 +204,11 @@ public class UserDataHelper
         myData.petType = (int)PetType.Default;
         myData.totalCoin = totalCoin;
         myData.noAdsActive = noAdsActive;
-        myData.petTypeListUnlocks = testUnlocks.Clone() as bool[];
-        myData.playerTypeListUnlocks = testUnlocks.Clone() as bool[];
+        myData.petTypeListUnlocks = defaultUnlocks.Clone() as bool[];
+        myData.playerTypeListUnlocks = defaultUnlocks.Clone() as bool[];
 
         BinaryFormatter bf = new BinaryFormatter();
-        using (FileStream file = File.Create(xmlPath))
+        using (FileStream file = File.Create(filePath))
         {
             bf.Serialize(file, myData);
         }
