@@ -35,10 +35,9 @@ public class MainMenuCharacterManager : MonoBehaviour
         if (_counter >= _currentFastRunTime)
         {
             ResetTimer();
-            var value = Random.value;
             // Fast run is chosen with probability runThreshold, e.g. 0.2 gives fast run about one
             // check in five.
-            if (value > runThreshold)
+            if (Random.value > runThreshold)
             {
                 SetRunMode(false);
             }

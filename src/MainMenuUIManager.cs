@@ -131,9 +131,9 @@ public class MainMenuUIManager : MonoBehaviour
     void OnLevelWasLoaded(int level)
     {
         GameManager.Instance.sceneType = GameManager.SceneType.MainMenu;
-        var d = MySoundManager.Instance.MusicOn;
-        soundButtonReference.SetActive(d);
-        soundOffButtonReference.SetActive(!d);
+        var musicOn = MySoundManager.Instance.MusicOn;
+        soundButtonReference.SetActive(musicOn);
+        soundOffButtonReference.SetActive(!musicOn);
         soundButtonFader.SetVisible(false);
         soundOffButtonFader.SetVisible(false);
         _noAdsState = GameManager.NoAdsActive;
@@ -295,9 +295,9 @@ public class MainMenuUIManager : MonoBehaviour
 
     public void StartGame()
     {
-        var animator = GameObject.FindGameObjectWithTag(TagManagement.MainMenuCharacters)
+        var characterManager = GameObject.FindGameObjectWithTag(TagManagement.MainMenuCharacters)
             .GetComponent<MainMenuCharacterManager>();
-        animator.StopAllCoroutines();
+        characterManager.StopAllCoroutines();
         GameManager.Instance.LoadScene(GameManager.SceneMainGame);
     }
 
@@ -427,7 +427,7 @@ public class MainMenuUIManager : MonoBehaviour
         noAdsButton.SetActive(false);
         // Swaps the purchase button for the gamecenter button immediately instead of waiting for
         // Update's no-ads check.
-        gamecenterButton.gameObject.SetActive(true);
+        gamecenterButton.SetActive(true);
         gamecenterButtonFader.SetVisible(true);
     }
 

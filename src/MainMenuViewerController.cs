@@ -17,8 +17,6 @@ public class MainMenuViewerController : MonoBehaviour
         // scale stays 1; only wider aspects stretch.
         var actualWidth = actualHeight * width / height;
         var ratio = actualWidth / 2048;
-        var setScale = ratio > 1 ? new Vector3(ratio, 1, 1) : Vector3.one;
-
-        transform.localScale = setScale;
+        transform.localScale = ratio > 1 ? new Vector3(ratio, 1, 1) : Vector3.one;
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 [RequireComponent(typeof(CanvasGroup))]
 public class PanelFadingHelper : MonoBehaviour
 {
-    private CanvasGroup _buttonCanvasGroup;
+    private CanvasGroup _canvasGroup;
     /// <summary>
     /// Seconds for a full fade between alpha 0 and 1; must be above 0, or speed is infinite and the
     /// fade ends in one frame.
@@ -20,10 +20,10 @@ public class PanelFadingHelper : MonoBehaviour
 
     public void Awake()
     {
-        _buttonCanvasGroup = GetComponent<CanvasGroup>();
+        _canvasGroup = GetComponent<CanvasGroup>();
         // A touch blocker stays active until the fade-in ends, so buttons cannot be pressed while
         // still invisible.
-        _buttonCanvasGroup.alpha = 0;
+        _canvasGroup.alpha = 0;
         _finished = false;
         _alpha = 0f;
         ignoreTouchDuringFading.SetActive(true);
@@ -32,7 +32,7 @@ public class PanelFadingHelper : MonoBehaviour
     public void OnEnable()
     {
         _alpha = 0f;
-        _buttonCanvasGroup.alpha = 0;
+        _canvasGroup.alpha = 0;
         _finished = false;
         ignoreTouchDuringFading.SetActive(true);
     }
@@ -64,7 +64,7 @@ public class PanelFadingHelper : MonoBehaviour
         _alpha += speed * Time.deltaTime;
         _alpha = Mathf.Clamp01(_alpha);
 
-        _buttonCanvasGroup.alpha = _alpha;
+        _canvasGroup.alpha = _alpha;
         if (_alpha >= 1)
         {
             _finished = true;
@@ -83,7 +83,7 @@ public class PanelFadingHelper : MonoBehaviour
     private IEnumerator OnClosePanel()
     {
         _finished = true;
-        _alpha = _buttonCanvasGroup.alpha;
+        _alpha = _canvasGroup.alpha;
         ignoreTouchDuringFading.SetActive(true);
         float speed = 1 / durationFading;
         while (_alpha > 0f)
@@ -91,7 +91,7 @@ public class PanelFadingHelper : MonoBehaviour
             _alpha -= speed * Time.deltaTime;
             _alpha = Mathf.Clamp01(_alpha);
 
-            _buttonCanvasGroup.alpha = _alpha;
+            _canvasGroup.alpha = _alpha;
             yield return null;
         }
 

@@ -26,7 +26,7 @@ public class PauseGamePopupControl : MonoBehaviour
     /// <summary>
     /// Plus one fades in, minus one fades out.
     /// </summary>
-    private float _direct = 1; // direction FadeInOut = (1 or -1) *
+    private float _direction = 1; // direction FadeInOut = (1 or -1) *
     private float _deltaTime;
 
     void Awake()
@@ -63,7 +63,7 @@ public class PauseGamePopupControl : MonoBehaviour
         {
             // At speed 5 and a 0.02 s step, alpha moves 0.1 per frame, so a full fade takes ten
             // frames.
-            _alpha += _direct * _speed * _deltaTime;
+            _alpha += _direction * _speed * _deltaTime;
 
             // Alpha keeps going past the limit during the hold; the clamp below keeps the shown
             // value in range.
@@ -74,7 +74,7 @@ public class PauseGamePopupControl : MonoBehaviour
                 {
                     // Resets the counter to zero.
                     _delayCounter -= _delayCounter;
-                    _direct *= -1;
+                    _direction *= -1;
                 }
             }
             _alpha = Mathf.Clamp(_alpha, MinAlpha, 1);

@@ -88,8 +88,7 @@ public class ShopControllerPopup : MonoBehaviour
         totalCoinDisplay.text = _totalCoin.ToStringLookup();
 
         _currentScene = SceneManager.GetActiveScene();
-        var sceneIndex = _currentScene.buildIndex;
-        playGameInShopButton.gameObject.SetActive(sceneIndex == 0);
+        playGameInShopButton.gameObject.SetActive(_currentScene.buildIndex == 0);
         gameObject.SetActive(true);
 
         MySoundManager.Instance.PlaySFXTapButton();

@@ -5,10 +5,10 @@ public static class UIController
 	/// <summary>
 	/// Copies anchors and local position; size and pivot stay as they were.
 	/// </summary>
-	public static void SetRectTransform(ref RectTransform from, RectTransform to)
+	public static void SetRectTransform(ref RectTransform target, RectTransform source)
 	{
-		from.anchorMin = to.anchorMin;
-		from.anchorMax	= to.anchorMax;
-		from.localPosition = to.localPosition;
+		target.anchorMin = source.anchorMin;
+		target.anchorMax	= source.anchorMax;
+		target.localPosition = source.localPosition;
 	}
 }
