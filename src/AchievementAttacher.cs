@@ -25,11 +25,11 @@ public class AchievementAttacher : MonoBehaviour {
     /// </summary>
     private void Start()
     {
-        Vector3 temp = targetTransform.position;
+        Vector3 iconPosition = targetTransform.position;
         // Puts the icon 10 units in front of the camera, the same depth the manager gives its own
         // objects.
-        temp.z = AchievementManager.Instance.referenceCamera.transform.position.z + 10f;
-        gameObject.transform.position = temp;
+        iconPosition.z = AchievementManager.Instance.referenceCamera.transform.position.z + 10f;
+        gameObject.transform.position = iconPosition;
     }
 
     public void ShowIcon()

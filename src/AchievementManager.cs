@@ -411,26 +411,26 @@ public class AchievementManager : MonoBehaviour {
     private void PadUiPosition()
     {
         Vector3 iniPosition = congratulator.transform.position;
-        Vector3 po = podium.transform.position;
-        Vector3 nbcup = newBestCup.transform.position;
+        Vector3 podiumPosition = podium.transform.position;
+        Vector3 cupPosition = newBestCup.transform.position;
         Vector3 camPosition = referenceCamera.transform.position;
 
-        nbcup.x += camPosition.x;
-        nbcup.y += camPosition.y;
-        nbcup.z = camPosition.z + 10f;
-        newBestCup.transform.position = nbcup;
+        cupPosition.x += camPosition.x;
+        cupPosition.y += camPosition.y;
+        cupPosition.z = camPosition.z + 10f;
+        newBestCup.transform.position = cupPosition;
         // Saved after the offset so ResetAnimStatus returns the cup to its camera-relative spot.
-        _newBestCupStartedPosition = nbcup;
+        _newBestCupStartedPosition = cupPosition;
 
         iniPosition.x += camPosition.x;
         iniPosition.y += camPosition.y;
         iniPosition.z = camPosition.z + 10f;
         congratulator.transform.position = iniPosition;
 
-        po.x += camPosition.x;
-        po.y += camPosition.y;
-        po.z = camPosition.z + 10f;
-        podium.transform.position = po;
+        podiumPosition.x += camPosition.x;
+        podiumPosition.y += camPosition.y;
+        podiumPosition.z = camPosition.z + 10f;
+        podium.transform.position = podiumPosition;
     }
 
     private void Start()
@@ -454,7 +454,7 @@ public class AchievementManager : MonoBehaviour {
 
         // At level 5 and above there is no next threshold, so the text shows 0.
         int requirePoints = 0;
-        if (_level < 5) {
+        if (_level < _maxLevel) {
             // The +1 is needed because GetLevel uses a strict greater-than. For example, with a
             // level 3 threshold of 100 and a score of 80, the player needs 21 more points to reach
             // 101.
@@ -548,8 +548,7 @@ public class AchievementManager : MonoBehaviour {
             return;
         }
 
-        int level = this.GetLevel(MainGameManager.Score);
-        _level = level;
+        _level = this.GetLevel(MainGameManager.Score);
 
         // The rest of the sequence is driven by callbacks. The fade-in finishing leads to
         // OnNewBestScoreCallback.

@@ -31,11 +31,9 @@ public class DoubleCoinsHandler : MonoBehaviour
 
     void OnEnable()
     {
-        HZManager.OnIncentivizedVideoCompleted Cb = OnIncentivizedVideoCompletedCallback;
-        HZManager.SetOnIncentivizedVideoCompletedEvent(Cb);
+        HZManager.SetOnIncentivizedVideoCompletedEvent(OnIncentivizedVideoCompletedCallback);
 
-        HZManager.OnHideIncentivizedVideoEventHandler Cb2 = OnHideIncentivizedVideoCallback;
-        HZManager.SetOnHideIncentivizedVideoEvent(Cb2);
+        HZManager.SetOnHideIncentivizedVideoEvent(OnHideIncentivizedVideoCallback);
         _lerpElapsedTime = 0;
         _skipElapsedTime = 0;
         _isLerping = false;

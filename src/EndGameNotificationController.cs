@@ -70,8 +70,7 @@ public class EndGameNotificationController : MonoBehaviour {
 
     protected void Play()
     {
-        float delayTime = NotificationManager.Instance.delayTimeShow;
-        DelayAction delayAction	= DelayAction.Create(delayTime);
+        DelayAction delayAction	= DelayAction.Create(NotificationManager.Instance.delayTimeShow);
         // The sequence scales in over durationFading, holds for delayTimeShow, then calls
         // OnShowNotification. With the defaults and AutoDestroy on, a popup lasts 0.25 + 1 + 0.25
         // = 1.5 s.

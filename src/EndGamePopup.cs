@@ -651,8 +651,8 @@ public class EndGamePopup : MonoBehaviour
                     LeaderboardRecordData record = _facebookConnect.userRecordDatas[targetIndex];
                     if (record != null)
                     {
-                        int maxDistance = targetScore - MainGameManager.Score + 1;
-                        NotificationManager.Instance.OnShowNotificationLeftFriendScore(record.useravatar, record.username, record.score, maxDistance);
+                        int distance = targetScore - MainGameManager.Score + 1;
+                        NotificationManager.Instance.OnShowNotificationLeftFriendScore(record.useravatar, record.username, record.score, distance);
                         return;
                     }
                 }
@@ -679,8 +679,7 @@ public class EndGamePopup : MonoBehaviour
     public bool AllNotificationDidFinishedShow()
     {
         // True only when no flag is pending and the last frame found no notification on screen.
-        bool allFinishedShow = !(_canShowNotificationFlags[0] || _canShowNotificationFlags[1] || _canShowNotificationFlags[2] || _isNotificationShowing);
-        return allFinishedShow;
+        return !(_canShowNotificationFlags[0] || _canShowNotificationFlags[1] || _canShowNotificationFlags[2] || _isNotificationShowing);
     }
 
     public void EndGamePopupFadingFinished()

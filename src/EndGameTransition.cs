@@ -620,7 +620,7 @@ public class EndGameTransition : MonoBehaviour
     /// </summary>
     private IEnumerator CheckFacebookConnecting()
     {
-        var waitTime = new WaitForSeconds(0.2f);
+        var waitTime = new WaitForSeconds(FacebookConnectDelayTime);
         while (true)
         {
             if (((MainGameManager.Instance.fbConnect.HasChangeRank() && 

@@ -12,8 +12,7 @@ public class FTUECheckpoint : MonoBehaviour
     {
         if (MainGameManager.Instance)
         {
-            var pManager = MainGameManager.Instance.playerManager;
-            _playerID = pManager.gameObject.GetInstanceID();
+            _playerID = MainGameManager.Instance.playerManager.gameObject.GetInstanceID();
         }
     }
 

@@ -169,8 +169,7 @@ public class LuckyWheelController : MonoBehaviour {
 	private int _manualItemId;
 
 	/// <summary>
-	/// Heart slot ids. They must match the indices 0 and 4 that are hard-coded in GetTargetItemID
-	/// and UpdateItemFrequencies.
+	/// Heart slot ids on the wheel.
 	/// </summary>
 	private const int _firstHeartItemId = 0;
 
@@ -311,11 +310,9 @@ public class LuckyWheelController : MonoBehaviour {
 		flyerController.SetTimeScale (Flyer.TimeScaleType.Scale);
 		coinUIDisplayScript.enabled = false;
 
-		HZManager.OnIncentivizedVideoCompleted incentivizedVideoCompletedCallback = new HZManager.OnIncentivizedVideoCompleted(this.OnIncentivizedVideoCompletedCallback);
-		HZManager.SetOnIncentivizedVideoCompletedEvent(incentivizedVideoCompletedCallback);
+		HZManager.SetOnIncentivizedVideoCompletedEvent(OnIncentivizedVideoCompletedCallback);
 
-		HZManager.OnHideIncentivizedVideoEventHandler hideIncentivizedVideoCallback = new HZManager.OnHideIncentivizedVideoEventHandler(OnHideIncentivizedVideoCallback);
-		HZManager.SetOnHideIncentivizedVideoEvent(hideIncentivizedVideoCallback);
+		HZManager.SetOnHideIncentivizedVideoEvent(OnHideIncentivizedVideoCallback);
 
 		_isCircleBlinking = false;
 		_canFadeInUiButton = true;
@@ -461,8 +458,7 @@ public class LuckyWheelController : MonoBehaviour {
 			float normalTime = elapsedTime/_totalRotTime;
 			float evaluateValue = rotationSpeedCurve.Evaluate(normalTime);
 
-			float _currentAngle = initalAngle + evaluateValue * totalRotAngle * direction;
-			targetRotation.z = _currentAngle;
+			targetRotation.z = initalAngle + evaluateValue * totalRotAngle * direction;
 			_wheelRectTransform.localRotation = Quaternion.Euler(targetRotation);
 			// Time advances after the yield, so the first frame always draws the starting angle.
 			yield return null;
@@ -537,7 +533,7 @@ public class LuckyWheelController : MonoBehaviour {
 				// for that heart.
 				_autoRevive = false;
 				_manual = true;
-				_manualItemId = 0;
+				_manualItemId = _firstHeartItemId;
 			}
 
 			OnRotating();
@@ -1019,7 +1015,7 @@ public class LuckyWheelController : MonoBehaviour {
 
 		// Tutorial
 		if (TutorialManager.Instance.TutorialLuckyWheelPlaying) {
-			itemID = 0;
+			itemID = _firstHeartItemId;
 		} 
 		// End Tutorial
 		else {
@@ -1041,7 +1037,7 @@ public class LuckyWheelController : MonoBehaviour {
 			}
 
 			// Any non-heart result ends the heart streak.
-			if(itemID != 0 && itemID != 4){
+			if(itemID != _firstHeartItemId && itemID != _secondHeartItemId){
 				HeartItemPickedCounter = 0;
 			}
 
@@ -1387,14 +1383,14 @@ public class LuckyWheelController : MonoBehaviour {
 			break;
 		}
 
-		_itemFrequencies[0] -= lossFrequency;
+		_itemFrequencies[_firstHeartItemId] -= lossFrequency;
 		// Both heart slots always carry the same weight.
-		_itemFrequencies[4] = _itemFrequencies[0];
+		_itemFrequencies[_secondHeartItemId] = _itemFrequencies[_firstHeartItemId];
 
 		float decreaseVal = (2 * lossFrequency) / 6f;	
 
 		for(int i = 0; i < _itemFrequencies.Length; i++){
-			if(i == 0 || i == 4){
+			if(i == _firstHeartItemId || i == _secondHeartItemId){
 				continue;
 			}	
 

@@ -45,7 +45,7 @@ public class LuckyWheelItemsReferences : MonoBehaviour
 	void Start ()
     {
         // Insantiate the gift item
-        adsGiftObject = Instantiate(adsGiftPrefabs) as GameObject;
+        adsGiftObject = Instantiate(adsGiftPrefabs);
         adsGiftObject.transform.SetParent(gameObject.transform);
         adsGiftObject.transform.localPosition = giftPosition;
 

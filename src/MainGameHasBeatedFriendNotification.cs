@@ -17,8 +17,7 @@ public class MainGameHasBeatedFriendNotification : MainGameNotificationControlle
 	/// </summary>
 	public void Create(Transform parent)
     {
-        Canvas gameCanvas = NotificationManager.Instance.UICanvas;
-        popupCanvas.worldCamera = gameCanvas.worldCamera;
+        popupCanvas.worldCamera = NotificationManager.Instance.UICanvas.worldCamera;
 
         userAvatar.sprite = null;
         userName.text = string.Empty;

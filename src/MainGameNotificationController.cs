@@ -97,8 +97,7 @@ public class MainGameNotificationController : MonoBehaviour
     void ShowNotification()
     {
         // Holds for delayTimeShow, slides back down over the same duration, then calls Stop.
-        float delayTime = NotificationManager.Instance.delayTimeShow;
-        DelayAction delayAction = DelayAction.Create(delayTime);
+        DelayAction delayAction = DelayAction.Create(NotificationManager.Instance.delayTimeShow);
         MoveAction moveOutAction = MoveAction.MoveTo(_outOfScreenPos, _moveDuration, Ease.SineInOut, ActionDir.Forward);
         CallFuncAction endAction = CallFuncAction.Create(MoveOutOfScreenFinished);
         _moveOutAction = SequenceAction.Create(

@@ -122,12 +122,10 @@ public class NotificationManager : MonoBehaviour
     {
         // Spawned 20 units to the left. Create only stores the parent and positions, so nothing
         // shows until ShowNotification plays it.
-        GameObject spawnObj                 = ObjectPoolExtensions.Spawn(maingamePassBestScorePrefab, 20f * Vector3.left);
-        _maingamePassBestScore              = spawnObj.GetComponent<MainGamePassBestScoreNotification>();
+        _maingamePassBestScore              = ObjectPoolExtensions.Spawn(maingamePassBestScorePrefab, 20f * Vector3.left).GetComponent<MainGamePassBestScoreNotification>();
         _maingamePassBestScore.Create(transform);
 
-        GameObject spawnObj2                = ObjectPoolExtensions.Spawn(maingameHasBeatFriendPrefab, 20f * Vector3.left);
-        _maingameHasBeatFriend              = spawnObj2.GetComponent<MainGameHasBeatedFriendNotification>();
+        _maingameHasBeatFriend              = ObjectPoolExtensions.Spawn(maingameHasBeatFriendPrefab, 20f * Vector3.left).GetComponent<MainGameHasBeatedFriendNotification>();
         _maingameHasBeatFriend.Create(transform);
     }
 }

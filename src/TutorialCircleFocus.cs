@@ -42,21 +42,20 @@ public class TutorialCircleFocus : MonoBehaviour
             // Touch size is scaled into screen pixels by the canvas scale factor.
             var bound = sizeTouch * UICanvas.scaleFactor;
 
-            Rect rect;
-            rect = new Rect();
+            Rect rect = new Rect();
             // Centres the tap rectangle on the target; e.g. 200x100 px at (500,300) spans x
             // 400-600, y 250-350.
             rect.Set(screenPosition.x - bound.x / 2f, screenPosition.y - bound.y / 2f, bound.x, bound.y);
             _tutIgnoreRaycast.touchSize = rect;
 
             var width = UICanvas.pixelRect.width;
-            var sizeX = screenPosition.x / width;
+            var circlePosX = screenPosition.x / width;
             // Both axes are divided by width, so position is in width-relative units for the
             // shader.
-            var sizeY = screenPosition.y / width;
+            var circlePosY = screenPosition.y / width;
 
             bound = bound / _scaleFactor;
-            Vector3 point = new Vector3(sizeX, sizeY, 0);
+            Vector3 point = new Vector3(circlePosX, circlePosY, 0);
             // Radius is the width-relative half-free bound after dividing by 1.45, shrunk to 90%.
             _ownMaterial.SetFloat("_Radius", (bound.x / width) * 0.9f);
             _ownMaterial.SetFloat("_RadiusTransparent", 0.75f);

@@ -42,7 +42,7 @@ public class TutorialManager : MonoBehaviour {
 	/// Delay in seconds before the touch-blocking panel is lifted, so a tap already in progress
 	/// cannot hit the highlighted button.
 	/// </summary>
-	private float _touchRate = 0.2f;
+	private float _enableTouchDelay = 0.2f;
 
 	private Vector3 _pigCurrentPosition = Vector3.zero;
 
@@ -306,10 +306,9 @@ public class TutorialManager : MonoBehaviour {
 			// _stateStep indexes the string arrays, so it must start at 0 for every run.
 			_stateStep = 0;
 			if (_pigTutorialController == null) {
-				Vector3 scale = Vector3.one;
-				GameObject pigTutorial = Instantiate (pigTutorialPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject pigTutorial = Instantiate (pigTutorialPrefab, Vector3.zero, Quaternion.identity);
 				pigTutorial.transform.SetParent (this.transform);
-				pigTutorial.transform.localScale = scale;
+				pigTutorial.transform.localScale = Vector3.one;
 
 				_pigTutorialController = pigTutorial.GetComponent<PigTutorialController> ();
 			}
@@ -342,7 +341,7 @@ public class TutorialManager : MonoBehaviour {
 			scale.x /= _pigTutorialController.transform.localScale.x;
 			scale.y /= _pigTutorialController.transform.localScale.y;
 
-			GameObject dialogueBoxInstance = Instantiate (dialogueBoxPrefab) as GameObject;
+			GameObject dialogueBoxInstance = Instantiate (dialogueBoxPrefab);
 			dialogueBoxInstance.transform.SetParent (_pigTutorialController.transform);
 			dialogueBoxInstance.transform.localPosition = 3.5f * Vector3.up;
 			dialogueBoxInstance.transform.localScale = scale;
@@ -371,9 +370,7 @@ public class TutorialManager : MonoBehaviour {
 
 	public void ShowBlackOverlay (bool show, Vector3 circlePosition = default(Vector3), Vector2 sizeTouch = default(Vector2), float scaleFactor = 1.0f)
 	{
-		TutorialCircleFocus alphaMask = blackOverlayPanel.GetComponent <TutorialCircleFocus>();
-
-		alphaMask.SetCircleFocus (show, circlePosition, sizeTouch, scaleFactor);
+		blackOverlayPanel.GetComponent <TutorialCircleFocus>().SetCircleFocus (show, circlePosition, sizeTouch, scaleFactor);
 
 		blackOverlayPanel.SetActive(show);
 	}
@@ -385,7 +382,7 @@ public class TutorialManager : MonoBehaviour {
 
 	private IEnumerator OnEnableTouchOnButton ()
 	{
-		yield return new WaitForSeconds (_touchRate);
+		yield return new WaitForSeconds (_enableTouchDelay);
 		EndGamePopup.Instance.ignoreAnyTouchsPanel.SetActive (false);
 		yield break;
 	}
@@ -432,7 +429,7 @@ public class TutorialManager : MonoBehaviour {
 			{
 				ShowBlackOverlay (true, leaderboardBtnTransform.position, new Vector2 (200, 200));
 
-				GameObject hand = Instantiate (handTutorialPrefab) as GameObject;
+				GameObject hand = Instantiate (handTutorialPrefab);
 				hand.transform.SetParent (this.transform);
 				hand.transform.position = leaderboardBtnTransform.position;
 				hand.transform.localScale = _pigTutorialController.transform.localScale;
@@ -456,8 +453,7 @@ public class TutorialManager : MonoBehaviour {
 				// The position is stored so step 4 can bring the pig back after it moves 20 units
 				// off-screen.
 				_pigCurrentPosition = _pigTutorialController.transform.position;
-				Vector3 newPosition = 20.0f * Vector3.right;
-				_pigTutorialController.MoveTo (_pigCurrentPosition + newPosition, 50.0f);
+				_pigTutorialController.MoveTo (_pigCurrentPosition + 20.0f * Vector3.right, 50.0f);
 				_handTutorialController.Disappear ();
 
 				break;
@@ -494,8 +490,7 @@ public class TutorialManager : MonoBehaviour {
 		_dialogueBoxScript.MoveBy (new Vector3 (-5, 0, 0), 6);
 		_pigTutorialController.MoveTo (new Vector3 (7, 15, 0), 12);
 
-		GameObject skipTut = Instantiate (skipTutorialPrefab) as GameObject;
-		_skipTutorialScript = skipTut.GetComponent<SkipTutorialHelper> ();
+		_skipTutorialScript = Instantiate (skipTutorialPrefab).GetComponent<SkipTutorialHelper> ();
 	}
 
 	public void PlayerOpenedLeaderboardPanel ()
@@ -583,7 +578,7 @@ public class TutorialManager : MonoBehaviour {
 
 			StartCoroutine (OnEnableTouchOnButton ());
 
-			GameObject hand = Instantiate (handTutorialPrefab) as GameObject;
+			GameObject hand = Instantiate (handTutorialPrefab);
 			hand.transform.SetParent (this.transform);
 			hand.transform.position = luckyWheelTransform.position;
 			hand.transform.localScale = _pigTutorialController.transform.localScale;
@@ -648,8 +643,7 @@ public class TutorialManager : MonoBehaviour {
 	public void FTUEShowTutorial ()
 	{
 		if (_ftueTutorialScript == null) {
-			GameObject ftue = ftueUIPrefab.Spawn (this.transform);
-			_ftueTutorialScript = ftue.GetSafeComponent<FTUETutorial> ();
+			_ftueTutorialScript = ftueUIPrefab.Spawn (this.transform).GetSafeComponent<FTUETutorial> ();
 
 			_ftueTutorialScript.ShowTutorial ();
 		}
@@ -660,8 +654,7 @@ public class TutorialManager : MonoBehaviour {
 		if (_ftueTutorialScript != null) {
 			_ftueTutorialScript.HideTutorial ();
 
-			GameObject ftue = _ftueTutorialScript.gameObject;
-			ftue.Recycle ();
+			_ftueTutorialScript.gameObject.Recycle ();
 
 			_ftueTutorialScript = null;
 
